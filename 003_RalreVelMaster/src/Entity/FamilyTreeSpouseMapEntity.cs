@@ -1,0 +1,345 @@
+using RalreVel.Core.DatabaseAccessor.Entity;
+using RalreVel.Core.Authorization;
+
+namespace RalreVel.Master.Entity
+{
+    /// <summary>
+    /// 家庭树-配偶关系映射
+    /// </summary>
+    [TypeScriptAttribute]
+    [System.ComponentModel.DataAnnotations.Schema.Table("family_tree_spouse_map")]
+    public class FamilyTreeSpouseMapEntity : EntityBase<FamilyTreeSpouseMapEntityKey>
+    {
+        /// <summary>创建人</summary>
+        public const string CREATED_BY = "CreatedBy";
+        /// <summary>创建日期</summary>
+        public const string CREATED_DATETIME = "CreatedDatetime";
+        /// <summary>离婚日期</summary>
+        public const string DIVORCE_DATE = "DivorceDate";
+        /// <summary>离婚日期文本信息</summary>
+        public const string DIVORCE_DATE_TEXT = "DivorceDateText";
+        /// <summary>是否当前配偶</summary>
+        public const string IS_CURRENT = "IsCurrent";
+        /// <summary>结婚日期</summary>
+        public const string MARRY_DATE = "MarryDate";
+        /// <summary>结婚日期文本信息</summary>
+        public const string MARRY_DATE_TEXT = "MarryDateText";
+        /// <summary>婚姻类型</summary>
+        public const string MARRY_TYPE = "MarryType";
+        /// <summary>排序</summary>
+        public const string ORDERBY = "Orderby";
+        /// <summary>家族树成员ID</summary>
+        public const string PERSON_ID = "PersonId";
+        /// <summary>备注信息</summary>
+        public const string REMARK = "Remark";
+        /// <summary>配偶ID</summary>
+        public const string SPOUSE_ID = "SpouseId";
+        /// <summary>家族树ID</summary>
+        public const string TREE_ID = "TreeId";
+        /// <summary>最終更新者</summary>
+        public const string UPDATED_BY = "UpdatedBy";
+        /// <summary>最終更新日時</summary>
+        public const string UPDATED_DATETIME = "UpdatedDatetime";
+
+
+        /// <summary>数据库表名 - 家庭树-配偶关系映射</summary>
+        public const string DB_NAME_FAMILY_TREE_SPOUSE_MAP = "family_tree_spouse_map";
+        /// <summary>数据库表所有字段名</summary>
+        public const string DB_NAME_FIELDS = "created_by,created_datetime,divorce_date,divorce_date_text,is_current,marry_date,marry_date_text,marry_type,orderby,person_id,remark,spouse_id,tree_id,updated_by,updated_datetime";
+        /// <summary>创建人</summary>
+        public const string DB_CREATED_BY = "created_by";
+        /// <summary>创建日期</summary>
+        public const string DB_CREATED_DATETIME = "created_datetime";
+        /// <summary>离婚日期</summary>
+        public const string DB_DIVORCE_DATE = "divorce_date";
+        /// <summary>离婚日期文本信息</summary>
+        public const string DB_DIVORCE_DATE_TEXT = "divorce_date_text";
+        /// <summary>是否当前配偶</summary>
+        public const string DB_IS_CURRENT = "is_current";
+        /// <summary>结婚日期</summary>
+        public const string DB_MARRY_DATE = "marry_date";
+        /// <summary>结婚日期文本信息</summary>
+        public const string DB_MARRY_DATE_TEXT = "marry_date_text";
+        /// <summary>婚姻类型</summary>
+        public const string DB_MARRY_TYPE = "marry_type";
+        /// <summary>排序</summary>
+        public const string DB_ORDERBY = "orderby";
+        /// <summary>家族树成员ID</summary>
+        public const string DB_PERSON_ID = "person_id";
+        /// <summary>备注信息</summary>
+        public const string DB_REMARK = "remark";
+        /// <summary>配偶ID</summary>
+        public const string DB_SPOUSE_ID = "spouse_id";
+        /// <summary>家族树ID</summary>
+        public const string DB_TREE_ID = "tree_id";
+        /// <summary>最終更新者</summary>
+        public const string DB_UPDATED_BY = "updated_by";
+        /// <summary>最終更新日時</summary>
+        public const string DB_UPDATED_DATETIME = "updated_datetime";
+
+
+        /// <summary>
+        /// 家庭树-配偶关系映射默认构造function
+        /// </summary>
+        public FamilyTreeSpouseMapEntity()
+        {
+        }
+
+
+        /// <summary>创建人</summary>
+        [System.ComponentModel.DataAnnotations.Schema.Column("created_by")]
+        public string CreatedBy { get; set; }
+        /// <summary>创建日期</summary>
+        [System.ComponentModel.DataAnnotations.Schema.Column("created_datetime")]
+        public System.DateTime CreatedDatetime { get; set; }
+        /// <summary>离婚日期</summary>
+        [System.ComponentModel.DataAnnotations.Schema.Column("divorce_date")]
+        public System.Nullable<System.DateTime> DivorceDate { get; set; }
+        /// <summary>离婚日期文本信息</summary>
+        [System.ComponentModel.DataAnnotations.Schema.Column("divorce_date_text")]
+        public string DivorceDateText { get; set; }
+        /// <summary>是否当前配偶</summary>
+        [System.ComponentModel.DataAnnotations.Schema.Column("is_current")]
+        public string IsCurrent { get; set; }
+        /// <summary>结婚日期</summary>
+        [System.ComponentModel.DataAnnotations.Schema.Column("marry_date")]
+        public System.Nullable<System.DateTime> MarryDate { get; set; }
+        /// <summary>结婚日期文本信息</summary>
+        [System.ComponentModel.DataAnnotations.Schema.Column("marry_date_text")]
+        public string MarryDateText { get; set; }
+        /// <summary>婚姻类型</summary>
+        [System.ComponentModel.DataAnnotations.Schema.Column("marry_type")]
+        public string MarryType { get; set; }
+        /// <summary>排序</summary>
+        [System.ComponentModel.DataAnnotations.Schema.Column("orderby")]
+        public int Orderby { get; set; }
+        /// <summary>家族树成员ID</summary>
+        [System.ComponentModel.DataAnnotations.Schema.Column("person_id")]
+        public string PersonId { get; set; }
+        /// <summary>备注信息</summary>
+        [System.ComponentModel.DataAnnotations.Schema.Column("remark")]
+        public string Remark { get; set; }
+        /// <summary>配偶ID</summary>
+        [System.ComponentModel.DataAnnotations.Schema.Column("spouse_id")]
+        public string SpouseId { get; set; }
+        /// <summary>家族树ID</summary>
+        [System.ComponentModel.DataAnnotations.Schema.Column("tree_id")]
+        public string TreeId { get; set; }
+        /// <summary>最終更新者</summary>
+        [System.ComponentModel.DataAnnotations.Schema.Column("updated_by")]
+        public string UpdatedBy { get; set; }
+        /// <summary>最終更新日時</summary>
+        [System.ComponentModel.DataAnnotations.Schema.Column("updated_datetime")]
+        public System.DateTime UpdatedDatetime { get; set; }
+
+
+        private string ProviderName { get; set; }
+        /// <summary>
+        /// 获得家庭树-配偶关系映射对象数据库数实例
+        /// </summary>
+        /// <param name="providerName">实体类数据库链接提供者名称</param>
+        public static FamilyTreeSpouseMapEntity GetInstance(string providerName)
+        {
+            return new FamilyTreeSpouseMapEntity()
+            {
+                ProviderName = providerName,
+            };
+        }
+
+        #region public virtual void CopyFrom(FamilyTreeSpouseMapEntity source) 复制对象数据
+        /// <summary>
+        /// 复制对象数据-包含系统属性
+        /// </summary>
+        /// <param name="source">源数据实体</param>
+        public virtual void CopyFrom(FamilyTreeSpouseMapEntity source)
+        {
+            CopyFrom(source, true);
+        }
+        #endregion
+
+
+        #region public virtual void CopyFrom(FamilyTreeSpouseMapEntity source, bool includeSystemFields) 复制对象数据
+        /// <summary>
+        /// 复制对象数据
+        /// </summary>
+        /// <param name="source">源数据实体</param>
+        /// <param name="includeSystemFields">是否包含系统属性<c>true:包含系统属性</c><c>false:不包含系统属性</c></param>
+        public virtual void CopyFrom(FamilyTreeSpouseMapEntity source, bool includeSystemFields)
+        {
+            if (source == null)
+            {
+                throw new System.NullReferenceException("Source entity is null.");
+            }
+            CreatedBy = source.CreatedBy;
+            CreatedDatetime = source.CreatedDatetime;
+            DivorceDate = source.DivorceDate;
+            DivorceDateText = source.DivorceDateText;
+            IsCurrent = source.IsCurrent;
+            MarryDate = source.MarryDate;
+            MarryDateText = source.MarryDateText;
+            MarryType = source.MarryType;
+            Orderby = source.Orderby;
+            PersonId = source.PersonId;
+            Remark = source.Remark;
+            SpouseId = source.SpouseId;
+            TreeId = source.TreeId;
+            UpdatedBy = source.UpdatedBy;
+            UpdatedDatetime = source.UpdatedDatetime;
+            if (includeSystemFields)
+            {
+                CreatedBy = source.CreatedBy;
+                CreatedDatetime = source.CreatedDatetime;
+                UpdatedBy = source.UpdatedBy;
+                UpdatedDatetime = source.UpdatedDatetime;
+            }
+        }
+        #endregion
+
+
+        #region public override string GetSelectFrom() 取查询表FROM部分sql文
+        /// <summary>
+        /// 取查询表FROM部分sql文
+        /// </summary>
+        public override string GetSelectFrom()
+        {
+            if (ProviderName.Contains("MySql"))
+            {
+                return GetSelectFromByMySql();
+            }
+            else if (ProviderName.Contains("SqlServer"))
+            {
+                return GetSelectFromByBySqlServer();
+            }
+            else
+            {
+                throw new System.NotSupportedException("不支持的数据库提供程序:" + ProviderName);
+            }
+        }
+        /// <summary>
+        /// 取查询表FROM部分sql文-MySql数据库
+        /// </summary>
+        public string GetSelectFromByMySql()
+        {
+            return " select created_by,created_datetime,divorce_date,divorce_date_text,is_current,marry_date,marry_date_text,marry_type,orderby,person_id,remark,spouse_id,tree_id,updated_by,updated_datetime from family_tree_spouse_map   ";
+        }
+        /// <summary>
+        /// 取查询表FROM部分sql文-SqlServer数据库
+        /// </summary>
+        public string GetSelectFromByBySqlServer()
+        {
+            return " select created_by,created_datetime,divorce_date,divorce_date_text,is_current,marry_date,marry_date_text,marry_type,orderby,person_id,remark,spouse_id,tree_id,updated_by,updated_datetime from family_tree_spouse_map  with(nolock) ";
+        }
+        #endregion
+
+
+        #region public override string GetSelectCountFrom(string sqlWhere) 取查询记录数量的sql文
+        /// <summary>
+        /// 取查询记录数量的sql文
+        /// </summary>
+        /// <param name="sqlWhere">WHERE后面的sql文，如：" and F_USER_CD = 'A001'"</param>
+        public override string GetSelectCountFrom(string sqlWhere)
+        {
+            if (ProviderName.Contains("MySql"))
+            {
+                return GetSelectCountFromByMySql(sqlWhere);
+            }
+            else if (ProviderName.Contains("SqlServer"))
+            {
+                return GetSelectCountFromBySqlServer(sqlWhere);
+            }
+            else
+            {
+                throw new System.NotSupportedException("不支持的数据库提供程序:" + ProviderName);
+            }
+        }
+        /// <summary>
+        /// 取查询记录数量的sql文-MySql数据库
+        /// </summary>
+        /// <param name="sqlWhere">WHERE后面的sql文，如：" and F_USER_CD = 'A001'"</param>
+        public string GetSelectCountFromByMySql(string sqlWhere)
+        {
+            return " select count(*) from family_tree_spouse_map   where 1=1 " + sqlWhere;
+        }
+        /// <summary>
+        /// 取查询记录数量的sql文-SqlServer数据库
+        /// </summary>
+        /// <param name="sqlWhere">WHERE后面的sql文，如：" and F_USER_CD = 'A001'"</param>
+        public string GetSelectCountFromBySqlServer(string sqlWhere)
+        {
+            return " select count(*) from family_tree_spouse_map  with(nolock) where 1=1 " + sqlWhere;
+        }
+        #endregion
+
+
+        #region public override string GetSelectTopFrom(int limit, int start, string orderby, string orderbytag, string sqlWhere) 取得自定义查询Top行的sql文
+        /// <summary>
+        /// 取得自定义查询Top行的sql文
+        /// </summary>
+        /// <param name="limit">取得行数</param>
+        /// <param name="start">查询开始页码</param>
+        /// <param name="orderby">排序字段名</param>
+        /// <param name="orderbytag">回避排序方式</param>
+        /// <param name="sqlWhere">WHERE后面的sql文，如：" and F_USER_CD = 'A001'"</param>
+        public override string GetSelectTopFrom(int limit, int start, string orderby, string orderbytag, string sqlWhere)
+        {
+            if (ProviderName.Contains("MySql"))
+            {
+                return GetSelectTopFromByMySql(limit, start, orderby, orderbytag, sqlWhere);
+            }
+            else if (ProviderName.Contains("SqlServer"))
+            {
+                return GetSelectTopFromBySqlServer(limit, start, orderby, orderbytag, sqlWhere);
+            }
+            else
+            {
+                throw new System.NotSupportedException("不支持的数据库提供程序:" + ProviderName);
+            }
+        }
+        /// <summary>
+        /// 取得自定义查询Top行的sql文-MySql数据库
+        /// </summary>
+        /// <param name="limit">取得行数</param>
+        /// <param name="start">查询开始页码</param>
+        /// <param name="orderby">排序字段名</param>
+        /// <param name="orderbytag">回避排序方式</param>
+        /// <param name="sqlWhere">WHERE后面的sql文，如：" and F_USER_CD = 'A001'"</param>
+        public string GetSelectTopFromByMySql(int limit, int start, string orderby, string orderbytag, string sqlWhere)
+        {
+            if (string.IsNullOrEmpty(orderbytag) || orderbytag.Trim() != "desc") orderbytag = "asc";
+            if (string.IsNullOrEmpty(orderby) || !DB_NAME_FIELDS.Contains(orderby)) orderby = DB_PERSON_ID;
+            int num = limit * (start - 1);
+            string query = $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_TREE_SPOUSE_MAP}   where 1=1 {sqlWhere} ) a where num> {num} LIMIT {limit} ";
+            return query;
+        }
+        /// <summary>
+        /// 取得自定义查询Top行的sql文-SqlServer数据库
+        /// </summary>
+        /// <param name="limit">取得行数</param>
+        /// <param name="start">查询开始页码</param>
+        /// <param name="orderby">排序字段名</param>
+        /// <param name="orderbytag">回避排序方式</param>
+        /// <param name="sqlWhere">WHERE后面的sql文，如：" and F_USER_CD = 'A001'"</param>
+        public string GetSelectTopFromBySqlServer(int limit, int start, string orderby, string orderbytag, string sqlWhere)
+        {
+            if (string.IsNullOrEmpty(orderbytag) || orderbytag.Trim() != "desc") orderbytag = "asc";
+            if (string.IsNullOrEmpty(orderby) || !DB_NAME_FIELDS.Contains(orderby)) orderby = DB_PERSON_ID;
+            string limitStr = limit > 0 ? $"top {limit}" : "";
+            string query = $" select {limitStr} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_TREE_SPOUSE_MAP}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)}";
+            return query;
+        }
+        #endregion
+
+
+        #region public FamilyTreeSpouseMapEntity Clone() 克隆对象
+        /// <summary>
+        /// 克隆对象
+        /// </summary>
+        public FamilyTreeSpouseMapEntity Clone()
+        {
+            FamilyTreeSpouseMapEntity target = new FamilyTreeSpouseMapEntity();
+            target.CopyFrom(this);
+            return target;
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,45 @@
+using RalreVel.Core.Authorization;
+
+namespace RalreVel.Master;
+
+/// <summary>
+/// Key linking a published photo item to a family group. One row exists per pair.
+/// </summary>
+[TypeScript]
+public class PublishPhotoFamilyGroupEntityKey
+{
+    
+    public string FamilyName { get; set; }
+
+    
+    public string PublishName { get; set; }
+
+
+    /// <summary>
+    /// Both parts must match ordinally. A non-matching type returns false.
+    /// </summary>
+    public override bool Equals(object obj)
+    {
+        if (this == obj) return true;
+
+        if (!(obj is PublishPhotoFamilyGroupEntityKey t)) return false;
+
+        if (FamilyName != t.FamilyName) return false;
+
+        if (PublishName != t.PublishName) return false;
+
+        return true;
+    }
+
+    /// <summary>
+    /// Emits declarations in key order, doubling single quotes. A null value becomes ''.
+    /// </summary>
+    public override string ToString()
+    {
+        var result = "";
+        result += "declare @__tkey_FamilyName_0 varchar(50) select @__tkey_FamilyName_0 ='" + this.FamilyName?.Replace("'", "''") + "'; ";
+        result += "declare @__tkey_PublishName_1 varchar(50) select @__tkey_PublishName_1 ='" + this.PublishName?.Replace("'", "''") + "'; ";
+        
+        return result;
+    }
+}

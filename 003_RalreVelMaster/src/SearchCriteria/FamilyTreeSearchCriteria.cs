@@ -1,0 +1,13 @@
+using RalreVel.Core.Service;
+using System.ComponentModel.DataAnnotations;
+using RalreVel.Core.Authorization;
+
+namespace RalreVel.Master.SearchCriteria;
+
+/// <summary>
+/// Tree search filter that uses only the inherited criteria.
+/// </summary>
+[TypeScript]
+public class FamilyTreeSearchCriteria : AbstractSearchCriteria
+{
+}

@@ -1,0 +1,23 @@
+using RalreVel.Core.Service;
+using RalreVel.Core.Data;
+using RalreVel.Master.Data;
+using RalreVel.Master.Entity;
+using RalreVel.Master.SearchCriteria;
+
+namespace RalreVel.Master.Service
+{
+    public interface IPublishAudioService : IServiceBase<PublishAudioData, string, PublishAudioSearchCriteria>
+    {
+        PublishAudioResultData FindBySearchCriteria(PublishAudioSearchCriteria tc);
+        object PrintBySearchCriteria(PublishAudioSearchCriteria tc);
+
+        /// <summary>
+        /// Loads the default audio album.
+        /// </summary>
+        PublishAudioData FindPublishAudioDefault();
+        /// <summary>
+        /// Adds one stored file to the album named in publishData.
+        /// </summary>
+        void InsertPublishAudioDetail(PublishData publishData);
+    }
+}

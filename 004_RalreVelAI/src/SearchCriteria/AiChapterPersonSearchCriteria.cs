@@ -1,0 +1,14 @@
+using RalreVel.Core.Authorization;
+using RalreVel.Core.Service;
+
+namespace RalreVel.AI.SearchCriteria
+{
+    /// <summary>
+    /// Search criteria for chapter persons. They add nothing to the base class.
+    /// </summary>
+    [TypeScriptAttribute]
+    public class AiChapterPersonSearchCriteria : AbstractSearchCriteria
+    {
+        public AiChapterPersonSearchCriteria() { }
+    }
+}

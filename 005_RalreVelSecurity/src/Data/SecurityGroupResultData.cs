@@ -1,0 +1,12 @@
+using RalreVel.Core.Authorization;
+using RalreVel.Core.Service;
+using RalreVel.Security.Entity;
+
+namespace RalreVel.Security.Data
+{
+    [TypeScript]
+    public class SecurityGroupResultData : SearchCriteriaResultData
+    {
+        public SecurityGroupEntity[] Datas { get; set; }
+    }
+}

@@ -1,0 +1,20 @@
+using RalreVel.Core.Service;
+using RalreVel.Core.Authorization;
+
+namespace RalreVel.Security.SearchCriteria
+{
+    /// <summary>
+    /// SecurityHelpFunctionSearchCriteria搜索类
+    /// </summary>
+    [TypeScript]
+    public class SecurityHelpFunctionSearchCriteria : AbstractSearchCriteria
+    {
+        /// <summary>
+        /// Keeps the base paging defaults because the constructor sets nothing.
+        /// </summary>
+        public SecurityHelpFunctionSearchCriteria()
+        {
+
+        }
+    }
+}
