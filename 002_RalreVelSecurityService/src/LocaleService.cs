@@ -3,12 +3,10 @@ using RalreVel.Core.Service;
 using RalreVel.Security.Data;
 using RalreVel.Security.Entity;
 using RalreVel.Security.SearchCriteria;
-using Libs;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using RalreVel.Core.DatabaseAccessor;
 using RalreVel.Core.DatabaseAccessor.Entity;
-using RalreVel.Core.Libs;
 using SearchFilter = RalreVel.Core.Service.SearchFilter;
 
 namespace RalreVel.Security.Service;
@@ -100,6 +98,32 @@ public class LocaleService : ILocaleService {
                 && x.Name == key.Name  ).FirstOrDefault();
     }
     
+    [PermissionOperate("Locale", Operate.Insert)]
+    [UnitOfWork]
+    public LocaleEntity Insert(LocaleEntity data) {
+        if (FindByKey(KeyOf(data)) != null) {
+            throw new ValidatedException("记录已存在.");
+        }
+        this.repository.InsertNow(data);
+        return data;
+    }
+
+    [PermissionOperate("Locale", Operate.Update)]
+    [UnitOfWork]
+    public LocaleEntity Update(LocaleEntity data) {
+        var entity = FindByKey(KeyOf(data));
+        if (entity == null) {
+            throw new ValidatedException("记录不存在.");
+        }
+        data.Copy(entity);
+        this.repository.UpdateNow(entity);
+        return entity;
+    }
+
+    private static LocaleEntityKey KeyOf(LocaleEntity data) {
+        return new LocaleEntityKey() { GroupName = data.GroupName, Name = data.Name, Lang = data.Lang };
+    }
+
     [PermissionOperate("Locale", Operate.Update)]
     [UnitOfWork]
     public void UpdateLocaleData(LocaleData data) {

@@ -4,6 +4,7 @@ using Microsoft.EntityFrameworkCore;
 using Microsoft.AspNetCore.Authorization;
 using RalreVel.Core.DatabaseAccessor;
 using RalreVel.Core.DatabaseAccessor.Entity;
+using RalreVel.Core.Report;
 using RalreVel.Core.Service;
 using RalreVel.Security.SearchCriteria;
 using RalreVel.Security.Data;
@@ -53,6 +54,13 @@ namespace RalreVel.Security.Service
         public SecurityActorEntity[] FindAllByNoPermission()
         {
             return repository.DetachedEntities.ToArray();
+        }
+
+        [PermissionOperate("SecurityActor", Operate.Print)]
+        public object PrintBySearchCriteria(SecurityActorSearchCriteria criteria)
+        {
+            return new DataToExcelHelper<SecurityActorEntity>(service).Print(repository,
+                SecurityActorEntity.GetInstance(repository.GetDbContext().Database.ProviderName), criteria);
         }
 
         [PermissionOperate("SecurityActor", Operate.Forbidden)]

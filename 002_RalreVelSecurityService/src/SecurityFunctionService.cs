@@ -1,6 +1,7 @@
 using System.Linq.Expressions;
 using RalreVel.Core.DatabaseAccessor;
 using RalreVel.Core.DatabaseAccessor.Entity;
+using RalreVel.Core.Report;
 using RalreVel.Core.Service;
 using RalreVel.Security.Data;
 using RalreVel.Security.Entity;
@@ -56,6 +57,13 @@ namespace RalreVel.Security.Service
             result.SecurityFunctionMapParents = functionMapViewRepository.DetachedEntities.Where(x => x.SonFunctionName == key).OrderBy(x => x.Orderby).ToArray();
             result.SecurityFunctionMapSons = functionMapViewRepository.DetachedEntities.Where(x => x.ParentFunctionName == key).OrderBy(x => x.Orderby).ToArray();
             return result;
+        }
+
+        [PermissionOperate("SecurityFunction", Operate.Print)]
+        public object PrintBySearchCriteria(SecurityFunctionSearchCriteria criteria)
+        {
+            return new DataToExcelHelper<SecurityFunctionEntity>(service).Print(repository,
+                SecurityFunctionEntity.GetInstance(repository.GetDbContext().Database.ProviderName), criteria);
         }
 
         /// <summary>

@@ -5,7 +5,6 @@ using RalreVel.Core.Report;
 using RalreVel.Core.Service;
 using RalreVel.Security.Data;
 using RalreVel.Security.Entity;
-using RalreVel.Security.IService;
 using RalreVel.Security.SearchCriteria;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.Extensions.DependencyInjection;
@@ -98,6 +97,15 @@ public class SecurityGeneratorNumberService : ISecurityGeneratorNumberService
 
         return dataToExcelHelper.ToExcel(criteria.ReportName, criteria.ReportName, columns, headers.ToArray(),
             datas, presetData);
+    }
+
+    [PermissionOperate("SecurityGeneratorNumber", Operate.Add)]
+    [UnitOfWork]
+    public SecurityGeneratorNumberEntity Insert(SecurityGeneratorNumberEntity data)
+    {
+        repository.InsertNow(data);
+
+        return data;
     }
 
     [PermissionOperate("SecurityGeneratorNumber", Operate.Edit)]

@@ -1,6 +1,7 @@
 using RalreVel.Core;
 using RalreVel.Core.DatabaseAccessor;
 using RalreVel.Core.DatabaseAccessor.Entity;
+using RalreVel.Core.Report;
 using RalreVel.Core.Service;
 using RalreVel.Security.Data;
 using RalreVel.Security.Entity;
@@ -84,6 +85,13 @@ namespace RalreVel.Security.Service
         public SecurityGroupEntity[] FindAll()
         {
             return this.repository.DetachedEntities.ToArray();
+        }
+
+        [PermissionOperate("SecurityGroup", Operate.Print)]
+        public object PrintBySearchCriteria(SecurityGroupSearchCriteria criteria)
+        {
+            return new DataToExcelHelper<SecurityGroupEntity>(service).Print(repository,
+                SecurityGroupEntity.GetInstance(repository.GetDbContext().Database.ProviderName), criteria);
         }
 
         /// <summary>

@@ -227,6 +227,20 @@ namespace RalreVel.Security.Service
             return FindByFunctionName(function.FunctionName);
         }
 
+        [PermissionOperate("SecurityHelpFunction", Operate.Update)]
+        [UnitOfWork]
+        public SecurityHelpFunctionData Insert(SecurityHelpFunctionData data)
+        {
+            return SaveFunction(data);
+        }
+
+        [PermissionOperate("SecurityHelpFunction", Operate.Update)]
+        [UnitOfWork]
+        public SecurityHelpFunctionData Update(SecurityHelpFunctionData data)
+        {
+            return SaveFunction(data);
+        }
+
         /// <summary>
         /// 根据功能名删除帮助功能
         /// </summary>

@@ -1,5 +1,6 @@
 using RalreVel.Core.DatabaseAccessor;
 using RalreVel.Core.DatabaseAccessor.Entity;
+using RalreVel.Core.Report;
 using RalreVel.Core.Service;
 using RalreVel.Security.Data;
 using RalreVel.Security.Entity;
@@ -37,6 +38,13 @@ namespace RalreVel.Security.Service
             if (deps is not null && deps.Length > 0)
                 result.SecurityPermissionDependents = deps;
             return result;
+        }
+
+        [PermissionOperate("SecurityPermission", Operate.Print)]
+        public object PrintBySearchCriteria(SecurityPermissionSearchCriteria criteria)
+        {
+            return new DataToExcelHelper<SecurityPermissionEntity>(service).Print(repository,
+                SecurityPermissionEntity.GetInstance(repository.GetDbContext().Database.ProviderName), criteria);
         }
 
         [PermissionOperate("SecurityPermission", Operate.Get)]

@@ -1,5 +1,6 @@
 using RalreVel.Core.DatabaseAccessor;
 using RalreVel.Core.DatabaseAccessor.Entity;
+using RalreVel.Core.Report;
 using RalreVel.Core.Service;
 using RalreVel.Security.Entity;
 using RalreVel.Security.SearchCriteria;
@@ -25,6 +26,27 @@ namespace RalreVel.Security.Service
             return repository.DetachedEntities.Where(x => true
                     && x.Username == service.UserId
                     && x.PreferenceKey == key.PreferenceKey).FirstOrDefault();
+        }
+
+        /// <summary>
+        /// The signed-in user's own preferences that the filter selects, one page of them.
+        /// </summary>
+        [AllowAnonymous]
+        public SecurityUserPreferenceEntity[] FindBySearchCriteria(SecurityUserPreferenceSearchCriteria criteria)
+        {
+            var where = criteria.Filter == null ? "" : SearchFilter.ComposeWhereClause(criteria.Filter);
+            var entity = SecurityUserPreferenceEntity.GetInstance(repository.GetDbContext().Database.ProviderName);
+            return repository.FromSql($"{entity.GetSelectFrom()} where 1=1 {where}")
+                .Where(x => x.Username == service.UserId).OrderBy(x => x.PreferenceKey)
+                .Skip(criteria.limit * (criteria.page - 1)).Take(criteria.limit).ToArray();
+        }
+
+        [AllowAnonymous]
+        public object PrintBySearchCriteria(SecurityUserPreferenceSearchCriteria criteria)
+        {
+            return new DataToExcelHelper<SecurityUserPreferenceEntity>(service).Print(repository,
+                SecurityUserPreferenceEntity.GetInstance(repository.GetDbContext().Database.ProviderName), criteria,
+                rows => rows.Where(x => x.Username == service.UserId));
         }
 
         [AllowAnonymous]

@@ -1,4 +1,5 @@
 using RalreVel.Core.DatabaseAccessor.Entity;
+using RalreVel.Core.Report;
 using RalreVel.Core.Service;
 using RalreVel.Security.Data;
 using RalreVel.Security.Entity;
@@ -76,6 +77,13 @@ namespace RalreVel.Security.Service
             return this.repository.DetachedEntities.ToArray();
         }
 
+
+        [PermissionOperate("SecurityUser", Operate.Print)]
+        public object PrintBySearchCriteria(SecurityUserSearchCriteria criteria)
+        {
+            return new DataToExcelHelper<SecurityUserEntity>(service).Print(repository,
+                SecurityUserEntity.GetInstance(repository.GetDbContext().Database.ProviderName), criteria);
+        }
 
         /// <summary>
         /// 通过查询条件取视图结果集。

@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using RalreVel.Core.DatabaseAccessor;
 using RalreVel.Core.DatabaseAccessor.Entity;
+using RalreVel.Core.Report;
 using RalreVel.Core.Service;
 using RalreVel.Master.Data;
 using RalreVel.Master.Entity;
@@ -45,6 +46,26 @@ namespace RalreVel.Master.Service
 		public DmsFileEntity FindByKey(long key)
         {
 			return repository.DetachedEntities.Where(x => x.FileId == key).FirstOrDefault();
+		}
+		[PermissionOperate("DmsFile", Operate.Print)]
+		public object PrintBySearchCriteria(DmsFileSearchCriteria criteria)
+		{
+			return new DataToExcelHelper<DmsFileUploadViewEntity>(service).Print(repository.GetRepository<IRepository<DmsFileUploadViewEntity>>(),
+				DmsFileUploadViewEntity.GetInstance(repository.GetDbContext().Database.ProviderName), criteria,
+				rows => rows.Where(x => x.CreatedBy == service.UserId));
+		}
+		[PermissionOperate("DmsFile", Operate.Insert)]
+		[UnitOfWork]
+		public DmsFileEntity Insert(DmsFileEntity data)
+		{
+			return CreateDmsFile(data);
+		}
+		[PermissionOperate("DmsFile", Operate.Edit)]
+		[UnitOfWork]
+		public DmsFileEntity Update(DmsFileEntity data)
+		{
+			UpdateDmsFolder(data);
+			return FindByKey(data.FileId);
 		}
 		[PermissionOperate("DmsFile", Operate.View)]
 		public DmsFileResultData FindBySearchCriteria(DmsFileSearchCriteria criteria)

@@ -8,6 +8,7 @@ using Microsoft.AspNetCore.Authorization;
 using RalreVel.Core;
 using RalreVel.Core.DatabaseAccessor;
 using RalreVel.Core.DatabaseAccessor.Entity;
+using RalreVel.Core.Report;
 using RalreVel.Core.Service;
 using RalreVel.Master.Data;
 using RalreVel.Master.Entity;
@@ -198,6 +199,16 @@ namespace RalreVel.Master.Service
 		}
 
 		
+        [PermissionOperate("FamilyGroup", Operate.Print)]
+        public object PrintBySearchCriteria(FamilyGroupSearchCriteria criteria)
+        {
+            var managers = repository.GetRepository<IRepository<FamilyGroupManagerEntity>>().DetachedEntities;
+            return new DataToExcelHelper<FamilyGroupEntity>(service).Print(repository,
+                FamilyGroupEntity.GetInstance(repository.GetDbContext().Database.ProviderName), criteria,
+                rows => rows.Where(x => x.ValidIndc == "Y" && (x.OpenIndc == "Y"
+                    || managers.Any(m => m.FamilyName == x.FamilyName && m.UserName == service.UserId))));
+        }
+
 		[PermissionOperate("FamilyGroup", Operate.Read)]
         public FamilyGroupResultData FindBySearchCriteria(FamilyGroupSearchCriteria criteria)
         {

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using RalreVel.Core.DatabaseAccessor;
 using RalreVel.Core.DatabaseAccessor.Entity;
+using RalreVel.Core.Report;
 using RalreVel.Core.Service;
 using RalreVel.Master.Data;
 using RalreVel.Master.Entity;
@@ -83,7 +84,8 @@ namespace RalreVel.Master.Service
         [PermissionOperate("FamilyPerson", Operate.Print)]
         public object PrintBySearchCriteria(FamilyPersonSearchCriteria criteria)
         {
-            throw new NotSupportedException();
+            return new DataToExcelHelper<FamilyPersonEntity>(service).Print(repository,
+                FamilyPersonEntity.GetInstance(repository.GetDbContext().Database.ProviderName), criteria);
         }
 
         [PermissionOperate("FamilyPerson", Operate.Insert)]

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using RalreVel.Core.DatabaseAccessor;
 using RalreVel.Core.DatabaseAccessor.Entity;
+using RalreVel.Core.Report;
 using RalreVel.Core.Service;
 using RalreVel.Master.Data;
 using RalreVel.Master.Entity;
@@ -207,7 +208,8 @@ namespace RalreVel.Master.Service
 
         public object PrintBySearchCriteria(FamilyTreeSearchCriteria criteria)
         {
-            throw new NotImplementedException();
+            return new DataToExcelHelper<FamilyTreeViewEntity>(service).Print(repository.GetRepository<IRepository<FamilyTreeViewEntity>>(),
+                FamilyTreeViewEntity.GetInstance(repository.GetDbContext().Database.ProviderName), criteria);
         }
 
         #endregion Find

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using RalreVel.Core.DatabaseAccessor;
 using RalreVel.Core.DatabaseAccessor.Entity;
+using RalreVel.Core.Report;
 using RalreVel.Core.Service;
 using RalreVel.Master.Data;
 using RalreVel.Master.Entity;
@@ -158,7 +159,9 @@ public class PublishAudioService : IPublishAudioService
   [PermissionOperate("PublishAudio", Operate.Print)]
   public object PrintBySearchCriteria(PublishAudioSearchCriteria criteria)
   {
-    throw new NotSupportedException();
+    return new DataToExcelHelper<PublishAudioEntity>(service).Print(repository,
+        PublishAudioEntity.GetInstance(repository.GetDbContext().Database.ProviderName), criteria,
+        rows => rows.Where(x => x.OwnerName == service.UserId || x.OpenIndc == (criteria.IsModal ? service.UserId : "Y")));
   }
 
 

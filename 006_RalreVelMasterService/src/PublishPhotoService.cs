@@ -4,9 +4,8 @@ using System.Diagnostics;
 
 using RalreVel.Core.DatabaseAccessor.Entity;
 using RalreVel.Core.DatabaseAccessor;
-using RalreVel.Security.Attribute;
-using RalreVel.Core.DatabaseAccessor.Entity.Bogus;
 using RalreVel.Security.Service;
+using RalreVel.Core.Report;
 using RalreVel.Core.Service;
 using RalreVel.Master.Service;
 using RalreVel.Master.Data;
@@ -134,7 +133,9 @@ namespace RalreVel.Master.Service
         [PermissionOperate("PublishPhoto", Operate.Export)]
         public object PrintBySearchCriteria(PublishPhotoSearchCriteria criteria)
         {
-            throw new NotSupportedException();
+            return new DataToExcelHelper<PublishPhotoEntity>(service).Print(repository,
+                PublishPhotoEntity.GetInstance(repository.GetDbContext().Database.ProviderName), criteria,
+                rows => rows.Where(x => x.OwnerName == service.UserId || x.OpenIndc == (criteria.IsModal ? service.UserId : "Y")));
         }
 
         [PermissionOperate("PublishPhoto", Operate.Insert)]

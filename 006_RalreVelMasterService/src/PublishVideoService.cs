@@ -2,8 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using RalreVel.Core.DatabaseAccessor;
+using RalreVel.Core.Report;
 using RalreVel.Core.Service;
-using RalreVel.Master.Utility;
+using PermissionId = RalreVel.Master.Policy.MasterPermissionPolicy;
+using YesNo = RalreVel.Core.DatabaseAccessor.Entity.YesNoPolicy;
 using RalreVel.Master.Entity;
 using RalreVel.Master.Data;
 using RalreVel.Master.SearchCriteria;
@@ -139,7 +141,9 @@ namespace RalreVel.Master.Service
         [PermissionOperate(PermissionId.PublishVideo, Operate.Print)]
         public object PrintBySearchCriteria(PublishVideoSearchCriteria criteria)
         {
-            throw new NotSupportedException();
+            return new DataToExcelHelper<PublishVideoEntity>(service).Print(repository,
+                PublishVideoEntity.GetInstance(repository.GetDbContext().Database.ProviderName), criteria,
+                rows => rows.Where(x => x.OwnerName == service.UserId || x.OpenIndc == (criteria.IsModal ? service.UserId : YesNo.Yes)));
         }
 
         [PermissionOperate(PermissionId.PublishVideo, Operate.Add)]

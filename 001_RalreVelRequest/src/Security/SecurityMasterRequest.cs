@@ -1,4 +1,3 @@
-using RalreVel.Core.Request;
 using RalreVel.Security.Entity;
 using RalreVel.Security;
 using RalreVel.Security.SearchCriteria;

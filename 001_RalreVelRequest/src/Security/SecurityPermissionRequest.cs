@@ -1,4 +1,3 @@
-using RalreVel.Core.Request;
 using RalreVel.Security.SearchCriteria;
 using RalreVel.Security.Data;
 using RalreVel.Core.DependencyInjection.Request;

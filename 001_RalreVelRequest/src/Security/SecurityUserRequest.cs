@@ -1,5 +1,4 @@
 using RalreVel.Core.DependencyInjection.Request;
-using RalreVel.Core.Request;
 using RalreVel.Core.Service;
 using RalreVel.Security.Data;
 using RalreVel.Security.Entity;

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 
-using RalreVel.Core.Library;
 using RalreVel.Core.DatabaseAccessor.Entity;
 using RalreVel.Core.Authorization;
 

@@ -3,7 +3,6 @@ using System.Linq;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using RalreVel.Core.DatabaseAccessor.Entity;
-using RalreVel.Core.DatabaseAccessor.Entity.Builder;
 using RalreVel.Core.Authorization;
 
 namespace RalreVel.Master.Entity

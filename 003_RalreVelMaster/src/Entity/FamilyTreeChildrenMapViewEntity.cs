@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using Microsoft.EntityFrameworkCore;
-using RalreVel.Core.Extension;
 using RalreVel.Core.Authorization;
 using RalreVel.Core.DatabaseAccessor.Entity;
 

@@ -3,8 +3,6 @@ using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Linq;
 using RalreVel.Core.Authorization;
-using RalreVel.Core.Common.Limitations;
-using RalreVel.Core.Exceptions;
 using RalreVel.Core.DatabaseAccessor.Entity;
 
 namespace RalreVel.Master.Entity

@@ -1,7 +1,6 @@
 using RalreVel.Core.Authorization;
 using RalreVel.Core.DatabaseAccessor;
 using RalreVel.Core.DatabaseAccessor.Entity;
-using RalreVel.Core.Serialization;
 using Newtonsoft.Json;
 using System;
 using System.ComponentModel.DataAnnotations;

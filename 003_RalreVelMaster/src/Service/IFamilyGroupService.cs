@@ -1,7 +1,6 @@
 using System.Transactions;
 
 using RalreVel.Core.Service;
-using RalreVel.Core.Data;
 using RalreVel.Master.Data;
 using RalreVel.Master.Entity;
 

@@ -1,5 +1,4 @@
 using RalreVel.Core.Service;
-using RalreVel.Core.Data;
 using RalreVel.Master.Data;
 using RalreVel.Master.Entity;
 using RalreVel.Master.SearchCriteria;

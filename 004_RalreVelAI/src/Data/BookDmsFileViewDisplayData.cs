@@ -1,6 +1,5 @@
 using RalreVel.AI.Entity;
 using RalreVel.Core.Authorization;
-using RalreVel.Core.ExceptionHandling;
 using RalreVel.Core.Service;
 using System.ComponentModel.DataAnnotations.Schema;
 

@@ -1,7 +1,6 @@
 using RalreVel.Core.DependencyInjection.Form;
 using RalreVel.Core.DependencyInjection.Policy;
 using RalreVel.Core.DependencyInjection.Request;
-using RalreVel.Core.DependencyInjection.ServiceProvide;
 using Microsoft.Extensions.DependencyInjection;
 using System.ComponentModel;
 using System.Web;

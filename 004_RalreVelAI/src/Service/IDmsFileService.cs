@@ -2,7 +2,6 @@ using RalreVel.AI.Data;
 using RalreVel.AI.Entity;
 using RalreVel.AI.SearchCriteria;
 using RalreVel.Core.Service;
-using RalreVel.Core.Service.Pdf;
 using Microsoft.AspNetCore.Http;
 
 namespace RalreVel.AI.Service

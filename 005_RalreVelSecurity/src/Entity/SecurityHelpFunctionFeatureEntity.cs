@@ -1,6 +1,5 @@
 using RalreVel.Core.Authorization;
 using RalreVel.Core.DatabaseAccessor.Entity;
-using RalreVel.Core.Validation;
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;

@@ -4,9 +4,7 @@ using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using RalreVel.Core.DatabaseAccessor.Entity;
-using RalreVel.Core.Exceptions;
 using RalreVel.Core.Authorization;
-using RalreVel.Core.Lang;
 namespace RalreVel.Security.Entity 
 {
 #pragma warning disable

@@ -3,9 +3,7 @@ using System.Data.Common;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using RalreVel.Core.DatabaseAccessor.Entity;
-using RalreVel.Core.Exceptions;
 using RalreVel.Core.Authorization;
-using RalreVel.Core.Lang;
 namespace RalreVel.Security.Entity 
 {
 #pragma warning disable

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Linq;
-using RalreVel.Core.Serialization;
 using RalreVel.Core.DatabaseAccessor.Entity;
 using RalreVel.Core.Authorization;
 

@@ -1,5 +1,4 @@
 using RalreVel.Core.DatabaseAccessor.Entity;
-using RalreVel.Master.Commands;
 using RalreVel.Master.Entity;
 using System;
 using System.Collections.Generic;
