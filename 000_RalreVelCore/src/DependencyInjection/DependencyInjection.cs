@@ -64,7 +64,7 @@ namespace RalreVel.Core.DependencyInjection.EFCore
         {
             var types = Assembly.Load(assemblyName).GetTypes().Where(x => !x.IsAbstract
                 && typeof(ViewEntityBase).IsAssignableFrom(x)
-                && x.GetCustomAttribute<System.ComponentModel.DataAnnotations.Schema.TableAttribute>() != null);
+                && x.GetCustomAttribute<System.ComponentModel.DataAnnotations.Schema.TableAttribute>(false) != null);
             foreach (var type in types)
             {
                 var entity = builder.Entity(type);
