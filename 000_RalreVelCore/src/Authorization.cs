@@ -13,7 +13,7 @@ namespace RalreVel.Core.Authorization
     /// </summary>
     public class JwtInfo
     {
-        public string AccessToken { get; set; }
-        public string RefreshToken { get; set; }
+        public string? AccessToken { get; set; }
+        public string? RefreshToken { get; set; }
     }
 }

@@ -6,6 +6,6 @@ namespace RalreVel.Core
     public class TableName<T>
     {
         public T Value { get; set; }
-        public string DisplayName { get; set; }
+        public string? DisplayName { get; set; }
     }
 }

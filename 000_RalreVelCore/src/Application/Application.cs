@@ -53,13 +53,13 @@ namespace RalreVel.Core.Application.Options
 {
     public class WebAuthnOptions
     {
-        public string Origin { get; set; }
-        public string RpId { get; set; }
+        public string? Origin { get; set; }
+        public string? RpId { get; set; }
     }
 
     public class StoredBiometricCredential
     {
-        public byte[] CredentialId { get; set; }
-        public byte[] PublicKey { get; set; }
+        public byte[]? CredentialId { get; set; }
+        public byte[]? PublicKey { get; set; }
     }
 }

@@ -11,10 +11,10 @@ namespace RalreVel.Core.DependencyInjection.Form
     /// </summary>
     public static class ApplicationServiceContext
     {
-        private static IServiceProvider root;
+        private static IServiceProvider? root;
 
         public static IServiceProvider ServiceProvider =>
-            root.GetService<IHttpContextAccessor>()?.HttpContext?.RequestServices ?? root;
+            root!.GetService<IHttpContextAccessor>()?.HttpContext?.RequestServices ?? root;
 
         public static void Configure(IServiceProvider serviceProvider)
         {

@@ -14,12 +14,10 @@ namespace RalreVel.Core.DependencyInjection.Policy
 
     public abstract class AbstractPolicy
     {
-        protected readonly IContext context;
         protected string[] values = [];
 
         protected AbstractPolicy(IContext context)
         {
-            this.context = context;
         }
 
         public virtual string[] GetValues() => values;
@@ -64,7 +62,7 @@ namespace RalreVel.Core.Policy
             this.localeMessageManager = localeMessageManager;
         }
 
-        public string Name { get; set; }
+        public string? Name { get; set; }
 
         public override string[] GetValues() =>
             localeMessageManager.GetDataSource(Name)?.Select(x => x.Value).ToArray() ?? [];

@@ -90,7 +90,7 @@ namespace RalreVel.Core.DependencyInjection.Request
     {
         private readonly Func<object> permissionInfo;
         private readonly string culture;
-        private object info;
+        private object? info;
 
         public LoginContext(string culture, Func<object> permissionInfo)
         {

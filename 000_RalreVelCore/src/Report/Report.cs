@@ -10,8 +10,8 @@ namespace RalreVel.Core.Report
     /// </summary>
     public class TemplateHeader
     {
-        public string Name { get; set; }
-        public string Value { get; set; }
+        public string? Name { get; set; }
+        public string? Value { get; set; }
     }
 
     /// <summary>
@@ -19,11 +19,8 @@ namespace RalreVel.Core.Report
     /// </summary>
     public class DataToExcelHelper<T> where T : class
     {
-        private readonly IApplicationService service;
-
         public DataToExcelHelper(IApplicationService service)
         {
-            this.service = service;
         }
 
         /// <summary>
@@ -46,7 +43,7 @@ namespace RalreVel.Core.Report
         /// The header lines first, then a row of column names and one row per data item; a value
         /// that presetData maps for its column is written as its display text.
         /// </summary>
-        public object ToExcel(string reportName, string sheetName, object columns, TemplateHeader[] headers, T[] datas,
+        public object ToExcel(string? reportName, string? sheetName, object columns, TemplateHeader[] headers, T[] datas,
             Dictionary<string, Dictionary<string, object>> presetData)
         {
             reportName = string.IsNullOrEmpty(reportName) ? typeof(T).Name : reportName;

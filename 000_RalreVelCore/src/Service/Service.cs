@@ -34,8 +34,8 @@ namespace RalreVel.Core.Service
 
     public class SelectOption
     {
-        public string BindValue { get; set; }
-        public string DisplayName { get; set; }
+        public string? BindValue { get; set; }
+        public string? DisplayName { get; set; }
     }
 
     public class SearchCriteriaResultData
@@ -43,7 +43,7 @@ namespace RalreVel.Core.Service
         public int Limit { get; set; }
         public int Page { get; set; }
         public long Total { get; set; }
-        public string ErrorMessage { get; set; }
+        public string? ErrorMessage { get; set; }
     }
 
     /// <summary>
@@ -51,9 +51,9 @@ namespace RalreVel.Core.Service
     /// </summary>
     public class FilterItem
     {
-        public string Column { get; set; }
-        public string Operator { get; set; }
-        public string Value { get; set; }
+        public string? Column { get; set; }
+        public string? Operator { get; set; }
+        public string? Value { get; set; }
     }
 
     public abstract class AbstractSearchCriteria
@@ -66,11 +66,11 @@ namespace RalreVel.Core.Service
         /// <summary>
         /// A property name, and "asc" or "desc".
         /// </summary>
-        public string orderby { get; set; }
-        public string orderbytag { get; set; }
-        public FilterItem[] Filter { get; set; }
+        public string? orderby { get; set; }
+        public string? orderbytag { get; set; }
+        public FilterItem[]? Filter { get; set; }
         public bool IsModal { get; set; }
-        public string ReportName { get; set; }
+        public string? ReportName { get; set; }
 
         /// <summary>
         /// Sets the report's header lines to the search conditions (the value as its display text
