@@ -1,5 +1,6 @@
 using System.Data.Common;
 using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Metadata.Conventions;
 using Microsoft.EntityFrameworkCore.Storage;
 using Microsoft.Extensions.DependencyInjection;
 using RalreVel.Core.DatabaseAccessor.Entity;
@@ -48,6 +49,14 @@ namespace RalreVel.Core.DatabaseAccessor
         }
 
         public bool SkipAudit { get; set; }
+
+        /// <summary>
+        /// Every column but a key may be NULL, whatever the entities' nullable annotations say.
+        /// </summary>
+        protected override void ConfigureConventions(ModelConfigurationBuilder configurationBuilder)
+        {
+            configurationBuilder.Conventions.Remove(typeof(NonNullableReferencePropertyConvention));
+        }
 
         protected override void OnModelCreating(ModelBuilder modelBuilder)
         {
