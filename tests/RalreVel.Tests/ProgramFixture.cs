@@ -1,0 +1,59 @@
+using System.Net.Http.Headers;
+using System.Text;
+using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.IdentityModel.JsonWebTokens;
+using Microsoft.IdentityModel.Tokens;
+using RalreVel.Core.DatabaseAccessor.Entity;
+using RalreVel.Core.DependencyInjection.Request;
+
+namespace RalreVel.Tests;
+
+/// <summary>
+/// The program in process, against the MariaDB that .ci/run sets up.
+/// </summary>
+public class ProgramFixture : WebApplicationFactory<Program>
+{
+    /// <summary>
+    /// A client of the program, signed in as the user when one is given.
+    /// </summary>
+    public IServiceRequest Request(string? user = null, string? language = null)
+    {
+        var client = CreateClient();
+        if (user != null)
+            client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", Token(user));
+        if (language != null)
+            client.DefaultRequestHeaders.AcceptLanguage.ParseAdd(language);
+        return new ServiceRequest(client);
+    }
+
+    /// <summary>
+    /// A token signed with the configured key, as AuthService will issue them.
+    /// </summary>
+    private string Token(string user)
+    {
+        var key = Encoding.UTF8.GetBytes(Services.GetRequiredService<IConfiguration>()["Jwt:Key"]!);
+        return new JsonWebTokenHandler().CreateToken(new SecurityTokenDescriptor
+        {
+            Claims = new Dictionary<string, object> { [JwtRegisteredClaimNames.Name] = user },
+            SigningCredentials = new SigningCredentials(new SymmetricSecurityKey(key), SecurityAlgorithms.HmacSha256)
+        });
+    }
+
+    /// <summary>
+    /// Saves rows that a test makes for itself.
+    /// </summary>
+    public void Insert<T>(params T[] rows) where T : class
+    {
+        using var scope = Services.CreateScope();
+        scope.ServiceProvider.GetRequiredService<IRepository<T>>().InsertNow(rows);
+    }
+
+    public static string Name(string prefix) => prefix + Guid.NewGuid().ToString("N")[..12];
+}
+
+[CollectionDefinition("Program")]
+public class ProgramCollection : ICollectionFixture<ProgramFixture>
+{
+}
