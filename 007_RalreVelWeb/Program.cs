@@ -135,7 +135,7 @@ static async Task Invoke(HttpContext context, Type contract, MethodInfo[] target
         var text = await new StreamReader(context.Request.Body).ReadToEndAsync();
         if (!string.IsNullOrWhiteSpace(text)) body = JToken.Parse(text);
     }
-    var method = targets.OrderByDescending(x => x.GetParameters().Length)
+    var method = targets.Length == 1 ? targets[0] : targets.OrderByDescending(x => x.GetParameters().Length)
         .FirstOrDefault(x => x.GetParameters().All(p => p.HasDefaultValue || Value(p, context.Request.Query, body) != null))
         ?? targets.MinBy(x => x.GetParameters().Length)!;
 
@@ -155,11 +155,11 @@ static async Task Invoke(HttpContext context, Type contract, MethodInfo[] target
         ? value.ToObject(p.ParameterType)
         : p.HasDefaultValue ? p.DefaultValue : p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray();
     var service = context.RequestServices.GetRequiredService(contract);
-    var database = context.RequestServices.GetRequiredService<MasterDbContext>().Database;
+    var database = context.RequestServices.GetRequiredService<MasterDbContext>();
     object? result;
     try
     {
-        using var transaction = method.IsDefined(typeof(UnitOfWorkAttribute)) ? database.BeginTransaction() : null;
+        using var transaction = method.IsDefined(typeof(UnitOfWorkAttribute)) ? database.Database.BeginTransaction() : null;
         result = method.Invoke(service, args);
         if (result is Task task)
         {
@@ -168,7 +168,7 @@ static async Task Invoke(HttpContext context, Type contract, MethodInfo[] target
         }
         if (transaction != null)
         {
-            context.RequestServices.GetRequiredService<MasterDbContext>().SaveChanges();
+            database.SaveChanges();
             transaction.Commit();
         }
     }
