@@ -66,6 +66,7 @@ builder.Services.AddHttpContextAccessor();
 builder.Services.AddScoped<IContext>(x => new LoginContext(Culture(x.GetRequiredService<IHttpContextAccessor>().HttpContext),
     () => new PermissionContext(x.GetRequiredService<IApplicationService>()).GetUserPermissionInfo()));
 builder.Services.AddMvcCore();
+builder.Services.AddMemoryCache();
 builder.Services.Configure<WebAuthnOptions>(configuration.GetSection("WebAuthn"));
 builder.Services.AddSingleton<IFido2>(new Fido2(new Fido2Configuration
 {
