@@ -20,16 +20,24 @@ public class ProgramFixture : WebApplicationFactory<Program>
     /// </summary>
     public IServiceRequest Request(string? user = null, string? language = null)
     {
+        return Bearer(user == null ? null : Token(user), language);
+    }
+
+    /// <summary>
+    /// A client of the program that sends the access token when one is given.
+    /// </summary>
+    public IServiceRequest Bearer(string? accessToken, string? language = null)
+    {
         var client = CreateClient();
-        if (user != null)
-            client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", Token(user));
+        if (accessToken != null)
+            client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
         if (language != null)
             client.DefaultRequestHeaders.AcceptLanguage.ParseAdd(language);
         return new ServiceRequest(client);
     }
 
     /// <summary>
-    /// A token signed with the configured key, as AuthService will issue them.
+    /// A token signed with the configured key, as AuthService issues them.
     /// </summary>
     private string Token(string user)
     {
