@@ -1,3 +1,5 @@
+using Microsoft.Extensions.DependencyInjection;
+using RalreVel.Core.Policy;
 using RalreVel.Core.Service;
 using RalreVel.Request.Security;
 using RalreVel.Security;
@@ -62,5 +64,18 @@ public class SecurityLockAndMasterTests(ProgramFixture program)
         masters.Deletes(found.Datas);
         Assert.DoesNotContain(masters.FindAll(), x => x.MasterCategory == category);
         Assert.Throws<ValidatedException>(() => masters.Delete(key));
+    }
+
+    [Fact]
+    public void TheMasterManagerKeepsValuesThroughTheMasterService()
+    {
+        using var scope = program.Services.CreateScope();
+        var manager = scope.ServiceProvider.GetRequiredService<ISecurityMasterManager>();
+        var category = ProgramFixture.Name("M");
+
+        manager.SetSecurityMaster(category, "Mail", "Host", "mail.example");
+
+        Assert.Equal("mail.example", manager.GetValue(category, "Mail", "Host"));
+        Assert.Null(manager.GetValue(category, "Mail", "Port"));
     }
 }
