@@ -123,7 +123,7 @@ public class AuthService : IAuthService
         var login = logins.DetachedEntities
             .Where(x => x.RefreshToken == jwtInfo.RefreshToken && x.LogoutTime == null).FirstOrDefault();
         if (string.IsNullOrEmpty(jwtInfo.RefreshToken) || login == null)
-            throw new ValidatedException(messagePolicy.ComposeMessage(SecurityMessagePolicy.REFRESH, service.Locale));
+            throw Refusal(SecurityMessagePolicy.REFRESH);
 
         login.RefreshToken = NewRefreshToken();
         login.RefreshTokenRefreshedTime = DateTime.Now;
@@ -189,7 +189,7 @@ public class AuthService : IAuthService
     {
         if (!cache.TryGetValue(("BiometricLogin", dto.ChallengeId), out (string Username, AssertionOptions Options) challenge)
             || challenge.Username != dto.Username)
-            throw new ValidatedException(messagePolicy.ComposeMessage(SecurityMessagePolicy.REFRESH, service.Locale));
+            throw Refusal(SecurityMessagePolicy.REFRESH);
         cache.Remove(("BiometricLogin", dto.ChallengeId));
 
         var user = repository.DetachedEntities.Where(x => x.UserName == dto.Username).FirstOrDefault();
@@ -229,7 +229,7 @@ public class AuthService : IAuthService
     {
         var user = CurrentUser();
         if (!cache.TryGetValue(("BiometricRegistration", user.UserName), out (string DeviceName, CredentialCreateOptions Options) pending))
-            throw new ValidatedException(messagePolicy.ComposeMessage(SecurityMessagePolicy.REFRESH, service.Locale));
+            throw Refusal(SecurityMessagePolicy.REFRESH);
         cache.Remove(("BiometricRegistration", user.UserName));
 
         var model = JsonConvert.DeserializeObject<AuthenticatorAttestationRawResponseModel>(dto.AttestationJson);
@@ -303,9 +303,9 @@ public class AuthService : IAuthService
     private void CheckUser(SecurityUserEntity user)
     {
         if (!user.UserIsValidIndc.IsYes() || user.IsAccountsLockedIndc.IsYes())
-            throw new ValidatedException(messagePolicy.ComposeMessage(SecurityMessagePolicy.LOCKED, service.Locale));
+            throw Refusal(SecurityMessagePolicy.LOCKED);
         if (user.UserAccountsExpireDatetime != null && user.UserAccountsExpireDatetime < DateTime.Now)
-            throw new ValidatedException(messagePolicy.ComposeMessage(SecurityMessagePolicy.EXPIRED, service.Locale));
+            throw Refusal(SecurityMessagePolicy.EXPIRED);
     }
 
     /// <summary>
@@ -394,6 +394,14 @@ public class AuthService : IAuthService
         {
             throw new ValidatedException("用户名或密码错误.");
         }
+    }
+
+    /// <summary>
+    /// The refusal whose message is the SecurityMessagePolicy text of the key.
+    /// </summary>
+    private ValidatedException Refusal(string key)
+    {
+        return new ValidatedException(messagePolicy.ComposeMessage(key, service.Locale));
     }
 
     private SecurityUserEntity CurrentUser()
