@@ -67,6 +67,7 @@ builder.Services.AddScoped<IContext>(x => new LoginContext(Culture(x.GetRequired
     () => new PermissionContext(x.GetRequiredService<IApplicationService>()).GetUserPermissionInfo()));
 builder.Services.AddMvcCore();
 builder.Services.AddMemoryCache();
+builder.Services.AddHostedService<ScheduleTaskWorker>();
 builder.Services.Configure<WebAuthnOptions>(configuration.GetSection("WebAuthn"));
 builder.Services.AddSingleton<IFido2>(new Fido2(new Fido2Configuration
 {

@@ -1081,6 +1081,10 @@ namespace RalreVel.Master.Service
 				{
 					ImageToScare(fullPath, dmsFile);
 				}
+				else if (FileTypePolicy.GetType(extension.ToLower()) == "V")
+				{
+					TsToM3u8(dmsFile.OrderKey, backupName, backupName.Replace(extension, ".jpg"), 6);
+				}
 			}
 			else
 			{
@@ -1138,7 +1142,7 @@ namespace RalreVel.Master.Service
 		public string FindSourceVideoPath(long fileId)
         {
 			var data = repository.DetachedEntities.Where(x => x.FileId == fileId && x.CreatedBy == service.UserId).FirstOrDefault();
-			return FileTypePolicy.PackSourceVideoUrl(service, data.CreatedBy, data.OrderKey, data.TranscodeIndc);
+			return FileTypePolicy.PackSourceVideoUrl(service, data.CreatedBy, data.OrderKey, "N");
 		}
 		[PermissionOperate("DmsFile", Operate.View)]
 		public string FindDeleteLogM3u8Path(long fileId)
@@ -1285,6 +1289,7 @@ namespace RalreVel.Master.Service
 			dmsFileNew.FileType = FileTypePolicy.GetType(dmsFileNew.OrderKey);
 			dmsFileNew.OrgFileName = dmsFile.FileName;
 			dmsFileNew.FileSize = dmsFile.FileSize;
+			dmsFileNew.LandscapeIndc = dmsFile.LandscapeIndc;
 			dmsFileNew.AllowDeleteIndc = dmsFileNew.AllowRenameIndc = "Y";
 			dmsFileNew.IsDirectoryIndc = "N";
 			dmsFileNew.FilePath = FolderName;

@@ -28,18 +28,28 @@ public class ProgramFixture : WebApplicationFactory<Program>
     /// </summary>
     public IServiceRequest Bearer(string? accessToken, string? language = null)
     {
-        var client = CreateClient();
-        if (accessToken != null)
-            client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
+        var client = Client(accessToken);
         if (language != null)
             client.DefaultRequestHeaders.AcceptLanguage.ParseAdd(language);
         return new ServiceRequest(client);
     }
 
     /// <summary>
+    /// An HTTP client of the program that sends the access token when one is given, for calls
+    /// that the request classes cannot make, such as uploads.
+    /// </summary>
+    public HttpClient Client(string? accessToken)
+    {
+        var client = CreateClient();
+        if (accessToken != null)
+            client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
+        return client;
+    }
+
+    /// <summary>
     /// A token signed with the configured key, as AuthService issues them.
     /// </summary>
-    private string Token(string user)
+    public string Token(string user)
     {
         var key = Encoding.UTF8.GetBytes(Services.GetRequiredService<IConfiguration>()["Jwt:Key"]!);
         return new JsonWebTokenHandler().CreateToken(new SecurityTokenDescriptor
