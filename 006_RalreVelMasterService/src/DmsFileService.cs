@@ -452,7 +452,7 @@ namespace RalreVel.Master.Service
 			var sequence = service.ServiceProvider.GetService<ISecurityGeneratorNumberService>();
 			string parentFolderName = folder.FolderName;
 			folder = new DmsFolderEntity();
-			folder.FolderName = sequence.GetNo("DMS_FOLDER_DELETE_LOG", "FOLDER_NAME", "DR", "N", "00000000");
+			folder.FolderName = sequence.GetNo("DMS_FOLDER", "FOLDER_NAME", "DR", "N", "00000000");
 			folder.FolderLocalName = dmsFile.OrgFileName;
 
 			repository1.InsertNow(folder);
@@ -473,7 +473,7 @@ namespace RalreVel.Master.Service
 			var uploadDelog = new DmsFileUploadEntity();
 			uploadDelog.FileId = dmsFileDeleteLog.FileId;
 			uploadDelog.FileCategory = "MASTER";
-			uploadDelog.UploadName = sequence.GetNo("DMS_FOLDER_DELETE_LOG", "UPLOAD_NAME", "DR", "N", "00000000"); ;
+			uploadDelog.UploadName = sequence.GetNo("UPLOAD_DMS_FILE", "UPLOAD_NAME", "DR", "N", "00000000"); ;
 			uploadDelog.OrgFileName = dmsFileDeleteLog.OrgFileName;
 			var repository4 = repository.GetRepository<IRepository<DmsFileUploadEntity>>();
 			repository4.InsertNow(uploadDelog);
@@ -499,7 +499,7 @@ namespace RalreVel.Master.Service
 			if (folder == null)
 			{
 				folder = new DmsFolderEntity();
-				folder.FolderName = sequence.GetNo("DMS_FOLDER_DELETE_LOG", "FOLDER_NAME", null, "N", "00000000");
+				folder.FolderName = sequence.GetNo("DMS_FOLDER", "FOLDER_NAME", null, "N", "00000000");
 				folder.FolderLocalName = service.UserId;
 				repository3.InsertNow(folder);
 			}
@@ -516,7 +516,7 @@ namespace RalreVel.Master.Service
 
 				DmsFileUploadEntity dmsFileUpload = new DmsFileUploadEntity();
 				dmsFileUpload.FileCategory = "MASTER";
-				dmsFileUpload.UploadName = sequence.GetNo("DMS_FOLDER_DELETE_LOG", "UPLOAD_NAME", "FL", "N", "00000000");
+				dmsFileUpload.UploadName = sequence.GetNo("UPLOAD_DMS_FILE", "UPLOAD_NAME", "FL", "N", "00000000");
 				dmsFileUpload.OrgFileName = fileUpload.OrgFileName;
 
 				DmsFileEntity dmsFileDeleteLog = new DmsFileEntity();

@@ -94,6 +94,23 @@ public class DmsFileTests(ProgramFixture program)
     }
 
     [Fact]
+    public void ADeletedFolderIsRestoredWithItsFiles()
+    {
+        var (user, drive) = Member();
+        var box = drive.CreateDmsFolder(new DmsFileEntity { FileName = "Box" });
+        Upload(user, "UploadDmsFile", "inside.txt", "inside"u8.ToArray(), 1, box);
+        drive.Delete(Rows(drive, "Y").Single(x => x.FileName == box).FileId);
+        Assert.Empty(Rows(drive));
+
+        var logs = drive.FindDeleteLogBySearchCriteria(new DmsFileSearchCriteria { limit = 50 }).Logs;
+        Assert.Equal(["Box", "inside.txt"], logs.Select(x => x.OrgFileName).Order());
+        drive.RestoreDmsFile(logs.Single(x => x.OrgFileName == "Box").FileId);
+
+        var folder = Rows(drive, "Y").Single(x => x.OrgFileName == "Box");
+        Assert.Equal(folder.FileName, Rows(drive).Single(x => x.OrgFileName == "inside.txt").FilePath);
+    }
+
+    [Fact]
     public void AnUploadedVideoGetsItsThumbnailAndIsTranscodedByTheWorker()
     {
         var (user, drive) = Member();
