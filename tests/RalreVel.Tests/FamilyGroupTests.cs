@@ -1,0 +1,141 @@
+using RalreVel.Core.Service;
+using RalreVel.Master.Data;
+using RalreVel.Master.Entity;
+using RalreVel.Master.SearchCriteria;
+using RalreVel.Request.Master;
+using RalreVel.Request.Security;
+using RalreVel.Security.Data;
+
+namespace RalreVel.Tests;
+
+/// <summary>
+/// Family groups, their managers, shared top folders and favourites through FamilyGroupRequest.
+/// </summary>
+[Collection("Program")]
+public class FamilyGroupTests(ProgramFixture program)
+{
+    private FamilyGroupRequest Groups(string user) => new(program.Request(user));
+
+    private string Register()
+    {
+        var name = ProgramFixture.Name("F");
+        new AuthRequest(program.Request()).Register(new RegisterData { UserName = name, UserPassword = "pw", ConfirmUserPassword = "pw", Agree = "Y" });
+        return name;
+    }
+
+    private static FamilyGroupData NewGroup(FamilyGroupRequest groups, bool open, params string[] folders) =>
+        groups.Insert(new FamilyGroupData
+        {
+            FamilyGroup = new FamilyGroupEntity { FamilyLocalName = ProgramFixture.Name("G"), Notice = "n" },
+            IsOpen = open, IsAdd = true,
+            FamilyGroupFolders = folders.Select(x => new FamilyGroupFolderDisplayData { FolderLocalName = x }).ToArray()
+        });
+
+    private static string[] Found(FamilyGroupRequest groups, string localName) => groups.FindBySearchCriteria(new FamilyGroupSearchCriteria
+    {
+        Filter = [new FilterItem { Column = "family_local_name", Value = localName }]
+    }).Datas.Select(x => x.FamilyName).ToArray();
+
+    [Fact]
+    public void AFamilyGroupIsCreatedWithItsManagerAndTopFolders()
+    {
+        var group = NewGroup(Groups("admin"), false, "Photos", "Papers");
+
+        Assert.StartsWith("FM", group.FamilyGroup.FamilyName);
+        Assert.True(group.IsManager);
+        Assert.Equal("admin", group.FamilyGroupManagers.Single().UserName);
+        Assert.Equal(["Papers", "Photos"], group.FamilyGroupFolders.Select(x => x.FolderLocalName).Order());
+        Assert.All(group.FamilyGroupFolders, x => Assert.True(x.IsSharePermission));
+    }
+
+    [Fact]
+    public void AStrangerSeesNoPrivateGroupUntilAManagerApprovesThenRemovesHim()
+    {
+        var owner = Groups(Register());
+        var name = Register();
+        var member = Groups(name);
+        var group = NewGroup(owner, false, "Photos", "Papers");
+        var key = group.FamilyGroup.FamilyName;
+        var local = group.FamilyGroup.FamilyLocalName;
+
+        Assert.Null(member.FindByKey(key).FamilyGroup);
+        Assert.Empty(Found(member, local));
+        Assert.Equal([key], Found(owner, local));
+
+        member.InsertFamilyGroupManager(new FamilyGroupManagerEntity { FamilyName = key, Notice = "let me in" });
+        Assert.Equal("您已申请加入,耐心等待审核。", Assert.Throws<ValidatedException>(() => member.InsertFamilyGroupManager(new FamilyGroupManagerEntity { FamilyName = key })).Message);
+        Assert.Null(member.FindByKey(key).FamilyGroup);
+        Assert.Equal([name], owner.FindByKey(key).FamilyGroupRequests.Select(x => x.UserName));
+        Assert.Equal("您不是管理员", Assert.Throws<ValidatedException>(() => member.UpdateFamilyGroupManager(new FamilyGroupManagerEntity { FamilyName = key, UserName = name, ValidIndc = "Y" })).Message);
+
+        owner.UpdateFamilyGroupManager(new FamilyGroupManagerEntity { FamilyName = key, UserName = name, ValidIndc = "Y" });
+        var seen = member.FindByKey(key);
+        Assert.Equal((false, local), (seen.IsManager, seen.FamilyGroup.FamilyLocalName));
+        Assert.Null(seen.FamilyGroupPermissions);
+        Assert.All(seen.FamilyGroupFolders, x => Assert.False(x.IsSharePermission));
+        Assert.Equal([key], Found(member, local));
+
+        var photos = group.FamilyGroupFolders.Single(x => x.FolderLocalName == "Photos").FolderName;
+        var ungranted = owner.FindFamilyUserBySearchCriteria(new FamilyGroupManagerUserSearchCriteria { FamilyName = key, FolderName = photos });
+        Assert.Equal([name], ungranted.Users.Select(x => x.UserName));
+        owner.InsertFamilyGroupPermission([new FamilyGroupPermissionEntity { FamilyName = key, FolderName = photos, UserName = name }]);
+        Assert.Empty(owner.FindFamilyUserBySearchCriteria(new FamilyGroupManagerUserSearchCriteria { FamilyName = key, FolderName = photos }).Users);
+        Assert.Equal(["Photos"], member.FindByKey(key).FamilyGroupFolders.Where(x => x.IsSharePermission).Select(x => x.FolderLocalName));
+
+        owner.DeleteFamilyGroupManager(new FamilyGroupManagerEntity { FamilyName = key, UserName = name });
+        Assert.Null(member.FindByKey(key).FamilyGroup);
+    }
+
+    [Fact]
+    public void AnUpdateRenamesTheGroupAndAddsAndDropsItsTopFolders()
+    {
+        var groups = Groups(Register());
+        var group = NewGroup(groups, true, "Photos", "Papers");
+        var other = NewGroup(groups, true);
+        group.FamilyGroup.FamilyLocalName = ProgramFixture.Name("H");
+        group.FamilyGroupFolders = [.. group.FamilyGroupFolders.Where(x => x.FolderLocalName == "Photos"), new FamilyGroupFolderDisplayData { FolderLocalName = "Music" }];
+
+        var updated = groups.Update(group);
+
+        Assert.Equal(group.FamilyGroup.FamilyLocalName, updated.FamilyGroup.FamilyLocalName);
+        Assert.Equal(["Music", "Photos"], updated.FamilyGroupFolders.Select(x => x.FolderLocalName).Order());
+        Assert.True(updated.IsManager);
+        other.FamilyGroup.FamilyLocalName = group.FamilyGroup.FamilyLocalName;
+        Assert.Equal("群组名称已存在.", Assert.Throws<ValidatedException>(() => groups.Update(other)).Message);
+        Assert.Equal("群组名称已存在.", Assert.Throws<ValidatedException>(() => groups.Insert(new FamilyGroupData { FamilyGroup = updated.FamilyGroup })).Message);
+    }
+
+    [Fact]
+    public void OnlyAManagerDissolvesAGroupAndItIsThenHiddenButKept()
+    {
+        var owner = Groups(Register());
+        var name = Register();
+        var member = Groups(name);
+        var key = NewGroup(owner, true).FamilyGroup.FamilyName;
+        Assert.NotNull(member.FindByKey(key).FamilyGroup);
+
+        Assert.Equal("您不是管理员,不能解散", Assert.Throws<ValidatedException>(() => member.Delete(key)).Message);
+        owner.Delete(key);
+
+        Assert.Null(owner.FindByKey(key).FamilyGroup);
+        Assert.Equal("记录不存在.", Assert.Throws<ValidatedException>(() => owner.Delete("FM-none")).Message);
+    }
+
+    [Fact]
+    public void AFavouriteFolderIsAddedListedAndRemoved()
+    {
+        var user = Register();
+        var groups = Groups(user);
+        var folders = NewGroup(groups, false, "Photos", "Papers").FamilyGroupFolders;
+
+        groups.InsertFamilyFolderFavorite(folders[0].FolderName);
+        groups.InsertFamilyFolderFavorite(folders[1].FolderName);
+        var found = groups.FamilyFolderFavoriteBySearchCriteria(new FamilyGroupManagerUserSearchCriteria()).Favorites;
+        Assert.Equal(folders.Select(x => x.FolderName).Order(), found.Select(x => x.FolderName).Order());
+
+        groups.DeleteFamilyFolderFavorite(folders[0].FolderName);
+        Assert.Equal([folders[1].FolderName], groups.FamilyFolderFavoriteBySearchCriteria(new FamilyGroupManagerUserSearchCriteria()).Favorites.Select(x => x.FolderName));
+        groups.DeleteFamilyFolderFavorites([new FamilyFolderFavoriteEntity { FolderName = folders[1].FolderName, UserName = user }]);
+        Assert.Empty(groups.FamilyFolderFavoriteBySearchCriteria(new FamilyGroupManagerUserSearchCriteria()).Favorites);
+    }
+}
