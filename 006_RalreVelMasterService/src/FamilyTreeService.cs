@@ -332,7 +332,7 @@ namespace RalreVel.Master.Service
             for (var i = 0; i < datas.Length; i++)
             {
                 var map = datas[i];
-                person = personrepository.DetachedEntities.Where(x => x.PersonId == map.PersonId && string.IsNullOrEmpty(x.TreeId)).FirstOrDefault();
+                person = personrepository.DetachedEntities.Where(x => x.PersonId == map.SpouseId && string.IsNullOrEmpty(x.TreeId)).FirstOrDefault();
                 if (person != null)
                 {
                     person.TreeId = map.TreeId;
@@ -386,7 +386,7 @@ namespace RalreVel.Master.Service
             for (var i = 0; i < datas.Length; i++)
             {
                 var map = datas[i];
-                person = personrepository.DetachedEntities.Where(x => x.PersonId == map.PersonId && string.IsNullOrEmpty(x.TreeId)).FirstOrDefault();
+                person = personrepository.DetachedEntities.Where(x => x.PersonId == map.ChildrenId && string.IsNullOrEmpty(x.TreeId)).FirstOrDefault();
                 if (person != null)
                 {
                     person.TreeId = map.TreeId;
