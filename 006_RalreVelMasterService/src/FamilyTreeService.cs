@@ -311,11 +311,6 @@ namespace RalreVel.Master.Service
             { 
                 foreach (var old in oldmaps) 
                 {
-                    person = personrepository.DetachedEntities.Where(x => x.PersonId == old.PersonId).FirstOrDefault();
-                    if (person != null)
-                    {
-                        personrepository.DeleteNow(person);
-                    }
                     spnrepository.DeleteNow(new FamilyTreeSpouseMapEntity()
                     {
                         TreeId = old.TreeId
@@ -365,11 +360,6 @@ namespace RalreVel.Master.Service
             {
                 foreach (var old in oldmaps)
                 {
-                    person = personrepository.DetachedEntities.Where(x => x.PersonId == old.PersonId).FirstOrDefault();
-                    if (person != null)
-                    {
-                        personrepository.DeleteNow(person);
-                    }
                     spnrepository.DeleteNow(new FamilyTreeChildrenMapEntity()
                     {
                         TreeId = old.TreeId

@@ -70,4 +70,25 @@ public class FamilyPersonAndTreeTests(ProgramFixture program)
         Assert.Equal(["Grand", "Son", "Wife"], read.CurrentPerson.FamilyTreePersons.Select(x => x.GenealogyName).Order());
         Assert.All(new[] { ancestor, spouse, child }, x => Assert.True(persons.FindByKey(x).FamilyPerson.IsCanAmend));
     }
+
+    [Fact]
+    public void ATreeUpdateRenamesItAndReplacesTheFocusPersonsSpousesAndKeepsThePerson()
+    {
+        var user = Register();
+        var persons = new FamilyPersonRequest(program.Request(user));
+        var trees = new FamilyTreeRequest(program.Request(user));
+        string ancestor = Person(persons, "Grand"), spouse = Person(persons, "Wife"), child = Person(persons, "Son"), second = Person(persons, "Second");
+        var tree = Tree(trees, ancestor, spouse, child);
+        tree.FamilyTree.OrgTreeName = tree.FamilyTree.TreeName;
+        tree.FamilyTree.TreeName = ProgramFixture.Name("Tree");
+        tree.CurrentPerson.FamilyTreeSpouseMaps = [new FamilyTreeSpouseMapViewEntity { SpouseId = second, Orderby = 1 }];
+
+        var updated = trees.Update(tree);
+
+        Assert.Equal(tree.FamilyTree.TreeName, updated.FamilyTree.TreeName);
+        Assert.Equal("Grand", updated.CurrentPerson.FamilyPerson.GenealogyName);
+        Assert.Equal([second], updated.CurrentPerson.FamilyTreeSpouseMaps.Select(x => x.SpouseId));
+        Assert.Equal([child], updated.CurrentPerson.FamilyTreeChildrenMaps.Select(x => x.ChildrenId));
+        Assert.Equal([tree.FamilyTree.TreeId], trees.FindBySearchCriteria(new FamilyTreeSearchCriteria { Filter = [new FilterItem { Column = "tree_name", Value = tree.FamilyTree.TreeName }] }).Datas.Select(x => x.TreeId));
+    }
 }
