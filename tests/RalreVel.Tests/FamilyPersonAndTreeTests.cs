@@ -48,6 +48,8 @@ public class FamilyPersonAndTreeTests(ProgramFixture program)
         Assert.Equal(("Ming", avatar), (found.GenealogyName, found.AvatarFilename));
         Assert.Equal("http://127.0.0.1:5000/files/backup/FamilyPersonAvatar/png/" + avatar, found.AvatarUrl);
         Assert.Equal([id], persons.FindBySearchCriteria(new FamilyPersonSearchCriteria { Filter = [new FilterItem { Column = "person_id", Value = id }] }).Datas.Select(x => x.PersonId));
+        Assert.Contains(persons.FindAll(), x => x.PersonId == id);
+        Assert.Equal("记录已存在.", Assert.Throws<ValidatedException>(() => persons.Insert(new FamilyPersonData { FamilyPerson = found })).Message);
         persons.Delete(id);
         Assert.Null(persons.FindByKey(id).FamilyPerson);
     }
@@ -69,6 +71,7 @@ public class FamilyPersonAndTreeTests(ProgramFixture program)
         Assert.Equal([child], read.CurrentPerson.FamilyTreeChildrenMaps.Select(x => x.ChildrenId));
         Assert.Equal(["Grand", "Son", "Wife"], read.CurrentPerson.FamilyTreePersons.Select(x => x.GenealogyName).Order());
         Assert.All(new[] { ancestor, spouse, child }, x => Assert.True(persons.FindByKey(x).FamilyPerson.IsCanAmend));
+        Assert.Equal(["Grand", "Son", "Wife"], trees.FindAllByTreeId(tree.FamilyTree.TreeId).CurrentPerson.FamilyTreePersons.Select(x => x.GenealogyName).Order());
     }
 
     [Fact]
@@ -90,5 +93,58 @@ public class FamilyPersonAndTreeTests(ProgramFixture program)
         Assert.Equal([second], updated.CurrentPerson.FamilyTreeSpouseMaps.Select(x => x.SpouseId));
         Assert.Equal([child], updated.CurrentPerson.FamilyTreeChildrenMaps.Select(x => x.ChildrenId));
         Assert.Equal([tree.FamilyTree.TreeId], trees.FindBySearchCriteria(new FamilyTreeSearchCriteria { Filter = [new FilterItem { Column = "tree_name", Value = tree.FamilyTree.TreeName }] }).Datas.Select(x => x.TreeId));
+    }
+
+    [Fact]
+    public void AStrangerSeesATreeReadOnlyUntilItsManagerApprovesHisRequestForABranch()
+    {
+        var owner = Register();
+        var persons = new FamilyPersonRequest(program.Request(owner));
+        var trees = new FamilyTreeRequest(program.Request(owner));
+        string ancestor = Person(persons, "Grand"), spouse = Person(persons, "Wife"), child = Person(persons, "Son");
+        var treeId = Tree(trees, ancestor, spouse, child).FamilyTree.TreeId;
+        string stranger = Register(), rejected = Register();
+        var strangerTrees = new FamilyTreeRequest(program.Request(stranger));
+        var strangerPersons = new FamilyPersonRequest(program.Request(stranger));
+
+        var seen = strangerTrees.FindByCurrentPerson(treeId, child);
+        Assert.Equal((false, false, "Son"), (seen.IsManager, seen.IsCanAmend, seen.CurrentPerson.FamilyPerson.GenealogyName));
+        Assert.Empty(seen.FamilyTreePermissions);
+        var son = strangerPersons.FindByKey(child);
+        Assert.False(son.FamilyPerson.IsCanAmend);
+        son.FamilyPerson.Alias = "Xiao";
+        Assert.Equal("您没有修改权限.", Assert.Throws<ValidatedException>(() => strangerPersons.Update(son)).Message);
+
+        strangerTrees.RequestFamilyTreePermission(treeId, child);
+        new FamilyTreeRequest(program.Request(rejected)).RequestFamilyTreePermission(treeId, child);
+        Assert.Equal([(stranger, "N")], strangerTrees.FindByKey(treeId).FamilyTreePermissions.Select(x => (x.UserName, x.ValidIndc)));
+        Assert.Equal(new[] { owner, rejected, stranger }.Order(), trees.FindByKey(treeId).FamilyTreePermissions.Select(x => x.UserName).Order());
+
+        trees.ApproveFamilyTreePermission(treeId, child, stranger, "N");
+        trees.RejectFamilyTreePermission(treeId, child, rejected);
+
+        Assert.Equal(new[] { owner, stranger }.Order(), trees.FindByKey(treeId).FamilyTreePermissions.Select(x => x.UserName).Order());
+        Assert.True(strangerTrees.FindByCurrentPerson(treeId, child).IsCanAmend);
+        Assert.Equal("Xiao", strangerPersons.Update(son).FamilyPerson.Alias);
+        Assert.False(strangerPersons.FindByKey(spouse).FamilyPerson.IsCanAmend);
+        Assert.Equal("您没有删除权限.", Assert.Throws<ValidatedException>(() => new FamilyTreeRequest(program.Request(rejected)).Delete(treeId)).Message);
+    }
+
+    [Fact]
+    public void DeletingATreeRemovesItAndItsAncestorAndADuplicateOrMissingTreeIsRefused()
+    {
+        var user = Register();
+        var persons = new FamilyPersonRequest(program.Request(user));
+        var trees = new FamilyTreeRequest(program.Request(user));
+        string ancestor = Person(persons, "Grand"), spouse = Person(persons, "Wife"), child = Person(persons, "Son");
+        var tree = Tree(trees, ancestor, spouse, child);
+        Assert.Equal("家族名称已存在.", Assert.Throws<ValidatedException>(() => trees.Insert(tree)).Message);
+
+        trees.Deletes([tree.FamilyTree.TreeId]);
+
+        Assert.Null(trees.FindByKey(tree.FamilyTree.TreeId).FamilyTree);
+        Assert.Null(persons.FindByKey(ancestor).FamilyPerson);
+        Assert.NotNull(persons.FindByKey(spouse).FamilyPerson);
+        Assert.Equal("记录不存在.", Assert.Throws<ValidatedException>(() => trees.Update(tree)).Message);
     }
 }
