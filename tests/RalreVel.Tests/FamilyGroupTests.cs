@@ -9,7 +9,7 @@ using RalreVel.Security.Data;
 namespace RalreVel.Tests;
 
 /// <summary>
-/// Family groups, their managers, shared top folders and favourites through FamilyGroupRequest.
+/// Family groups, their managers, shared top folders, folder permissions and favourites through FamilyGroupRequest.
 /// </summary>
 [Collection("Program")]
 public class FamilyGroupTests(ProgramFixture program)
@@ -30,6 +30,12 @@ public class FamilyGroupTests(ProgramFixture program)
             IsOpen = open, IsAdd = true,
             FamilyGroupFolders = folders.Select(x => new FamilyGroupFolderDisplayData { FolderLocalName = x }).ToArray()
         });
+
+    private Dictionary<string, string> Drive(string user, string key, Func<FamilyDmsFileViewEntity, string> indicator) =>
+        new DmsFileRequest(program.Request(user)).FindFamilyBySearchCriteria(new DmsFileSearchCriteria
+        {
+            Filter = [new FilterItem { Column = "family_name", Value = key }, new FilterItem { Column = "file_path", Value = key }]
+        }).Families.ToDictionary(x => x.FolderLocalName, indicator);
 
     private static string[] Found(FamilyGroupRequest groups, string localName) => groups.FindBySearchCriteria(new FamilyGroupSearchCriteria
     {
@@ -60,6 +66,7 @@ public class FamilyGroupTests(ProgramFixture program)
 
         Assert.Null(member.FindByKey(key).FamilyGroup);
         Assert.Empty(Found(member, local));
+        Assert.DoesNotContain(new DmsFileRequest(program.Request(name)).FindFamilyDmsFolders(), x => x.BindValue == key);
         Assert.Equal([key], Found(owner, local));
 
         member.InsertFamilyGroupManager(new FamilyGroupManagerEntity { FamilyName = key, Notice = "let me in" });
@@ -74,6 +81,7 @@ public class FamilyGroupTests(ProgramFixture program)
         Assert.Null(seen.FamilyGroupPermissions);
         Assert.All(seen.FamilyGroupFolders, x => Assert.False(x.IsSharePermission));
         Assert.Equal([key], Found(member, local));
+        Assert.Contains(new DmsFileRequest(program.Request(name)).FindFamilyDmsFolders(), x => x.BindValue == key);
 
         var photos = group.FamilyGroupFolders.Single(x => x.FolderLocalName == "Photos").FolderName;
         var ungranted = owner.FindFamilyUserBySearchCriteria(new FamilyGroupManagerUserSearchCriteria { FamilyName = key, FolderName = photos });
@@ -81,6 +89,7 @@ public class FamilyGroupTests(ProgramFixture program)
         owner.InsertFamilyGroupPermission([new FamilyGroupPermissionEntity { FamilyName = key, FolderName = photos, UserName = name }]);
         Assert.Empty(owner.FindFamilyUserBySearchCriteria(new FamilyGroupManagerUserSearchCriteria { FamilyName = key, FolderName = photos }).Users);
         Assert.Equal(["Photos"], member.FindByKey(key).FamilyGroupFolders.Where(x => x.IsSharePermission).Select(x => x.FolderLocalName));
+        Assert.Equal(new() { ["Photos"] = "Y", ["Papers"] = "N" }, Drive(name, key, x => x.PermissionIndc));
 
         owner.DeleteFamilyGroupManager(new FamilyGroupManagerEntity { FamilyName = key, UserName = name });
         Assert.Null(member.FindByKey(key).FamilyGroup);
@@ -106,18 +115,21 @@ public class FamilyGroupTests(ProgramFixture program)
     }
 
     [Fact]
-    public void OnlyAManagerDissolvesAGroupAndItIsThenHiddenButKept()
+    public void AStrangerSeesAnOpenGroupAndOnlyAManagerDissolvesItKeepingTheRow()
     {
         var owner = Groups(Register());
-        var name = Register();
-        var member = Groups(name);
-        var key = NewGroup(owner, true).FamilyGroup.FamilyName;
-        Assert.NotNull(member.FindByKey(key).FamilyGroup);
+        var stranger = Groups(Register());
+        var group = NewGroup(owner, true).FamilyGroup;
+        var key = group.FamilyName;
+        var seen = stranger.FindByKey(key);
+        Assert.Equal((key, false), (seen.FamilyGroup.FamilyName, seen.IsManager));
+        Assert.Null(seen.FamilyGroupManagers);
 
-        Assert.Equal("您不是管理员,不能解散", Assert.Throws<ValidatedException>(() => member.Delete(key)).Message);
+        Assert.Equal("您不是管理员,不能解散", Assert.Throws<ValidatedException>(() => stranger.Delete(key)).Message);
         owner.Delete(key);
 
         Assert.Null(owner.FindByKey(key).FamilyGroup);
+        Assert.Equal("群组名称已存在.", Assert.Throws<ValidatedException>(() => owner.Insert(new FamilyGroupData { FamilyGroup = group })).Message);
         Assert.Equal("记录不存在.", Assert.Throws<ValidatedException>(() => owner.Delete("FM-none")).Message);
     }
 
@@ -134,6 +146,7 @@ public class FamilyGroupTests(ProgramFixture program)
         Assert.Equal(folders.Select(x => x.FolderName).Order(), found.Select(x => x.FolderName).Order());
 
         groups.DeleteFamilyFolderFavorite(folders[0].FolderName);
+        Assert.Equal(new() { [folders[0].FolderLocalName] = "N", [folders[1].FolderLocalName] = "Y" }, Drive(user, folders[0].FamilyName, x => x.FavoriteIndc));
         Assert.Equal([folders[1].FolderName], groups.FamilyFolderFavoriteBySearchCriteria(new FamilyGroupManagerUserSearchCriteria()).Favorites.Select(x => x.FolderName));
         groups.DeleteFamilyFolderFavorites([new FamilyFolderFavoriteEntity { FolderName = folders[1].FolderName, UserName = user }]);
         Assert.Empty(groups.FamilyFolderFavoriteBySearchCriteria(new FamilyGroupManagerUserSearchCriteria()).Favorites);
