@@ -60,13 +60,14 @@ public class FamilyPersonAndTreeTests(ProgramFixture program)
         var user = Register();
         var persons = new FamilyPersonRequest(program.Request(user));
         var trees = new FamilyTreeRequest(program.Request(user));
-        string ancestor = Person(persons, "Grand"), spouse = Person(persons, "Wife"), child = Person(persons, "Son");
+        string ancestor = Person(persons, "Grand", "grand.jpg"), spouse = Person(persons, "Wife"), child = Person(persons, "Son");
 
         var tree = Tree(trees, ancestor, spouse, child);
         var read = trees.FindByCurrentPerson(tree.FamilyTree.TreeId, ancestor);
 
         Assert.StartsWith("T", tree.FamilyTree.TreeId);
         Assert.Equal((true, true, "Grand"), (read.IsManager, read.IsCanAmend, read.FamilyTree.AncestorPersonGenealogyName));
+        Assert.EndsWith("/FamilyPersonAvatar/jpg/grand.jpg", read.CurrentPerson.FamilyPerson.AvatarUrl);
         Assert.Equal([spouse], read.CurrentPerson.FamilyTreeSpouseMaps.Select(x => x.SpouseId));
         Assert.Equal([child], read.CurrentPerson.FamilyTreeChildrenMaps.Select(x => x.ChildrenId));
         Assert.Equal(["Grand", "Son", "Wife"], read.CurrentPerson.FamilyTreePersons.Select(x => x.GenealogyName).Order());
