@@ -311,11 +311,6 @@ namespace RalreVel.Master.Service
             { 
                 foreach (var old in oldmaps) 
                 {
-                    person = personrepository.DetachedEntities.Where(x => x.PersonId == old.PersonId).FirstOrDefault();
-                    if (person != null)
-                    {
-                        personrepository.DeleteNow(person);
-                    }
                     spnrepository.DeleteNow(new FamilyTreeSpouseMapEntity()
                     {
                         TreeId = old.TreeId
@@ -332,7 +327,7 @@ namespace RalreVel.Master.Service
             for (var i = 0; i < datas.Length; i++)
             {
                 var map = datas[i];
-                person = personrepository.DetachedEntities.Where(x => x.PersonId == map.PersonId && string.IsNullOrEmpty(x.TreeId)).FirstOrDefault();
+                person = personrepository.DetachedEntities.Where(x => x.PersonId == map.SpouseId && string.IsNullOrEmpty(x.TreeId)).FirstOrDefault();
                 if (person != null)
                 {
                     person.TreeId = map.TreeId;
@@ -365,11 +360,6 @@ namespace RalreVel.Master.Service
             {
                 foreach (var old in oldmaps)
                 {
-                    person = personrepository.DetachedEntities.Where(x => x.PersonId == old.PersonId).FirstOrDefault();
-                    if (person != null)
-                    {
-                        personrepository.DeleteNow(person);
-                    }
                     spnrepository.DeleteNow(new FamilyTreeChildrenMapEntity()
                     {
                         TreeId = old.TreeId
@@ -386,7 +376,7 @@ namespace RalreVel.Master.Service
             for (var i = 0; i < datas.Length; i++)
             {
                 var map = datas[i];
-                person = personrepository.DetachedEntities.Where(x => x.PersonId == map.PersonId && string.IsNullOrEmpty(x.TreeId)).FirstOrDefault();
+                person = personrepository.DetachedEntities.Where(x => x.PersonId == map.ChildrenId && string.IsNullOrEmpty(x.TreeId)).FirstOrDefault();
                 if (person != null)
                 {
                     person.TreeId = map.TreeId;
@@ -429,6 +419,7 @@ namespace RalreVel.Master.Service
             }
             tree = repository.DetachedEntities.Where(x => x.TreeId == data.FamilyTree.TreeId)
                 .FirstOrDefault();
+            if (tree == null) throw new ValidatedException("记录不存在.");
             Validate(data.FamilyTree);
             var isHasPermission = new FamilyTreePermissionHelper(service).HasPermission(tree.TreeId, tree.AncestorPersonId);
             if (!isHasPermission)
