@@ -200,6 +200,7 @@ namespace RalreVel.Security.Service
                     repositorysecurity_actor_group.DeleteNow(ent);
                 }
             }
+            SaveSecurityUserActor(new SecurityActorData() { SecurityActor = entity });
         }
 
         [PermissionOperate("SecurityActor", Operate.Delete)]

@@ -69,17 +69,17 @@ public class SecurityServiceTests(ProgramFixture program)
 
         found.SecurityActor.ActorLocalName = "two";
         found.SecurityActorGroups = [new SecurityActorGroupViewEntity { GroupName = "AdministratorGroup" }];
-        found.SecurityUserActors = null;
         actors.Update(found);
         var result = actors.FindBySearchCriteria(new SecurityActorSearchCriteria { Filter = By("actor_name", actor) });
         Assert.Equal((1L, "two"), (result.Total, result.Datas.Single().ActorLocalName));
         found = actors.FindByKey(actor);
-        Assert.Equal(("AdministratorGroup", 0), (found.SecurityActorGroups.Single().GroupName, found.SecurityUserActors.Length));
+        Assert.Equal(("AdministratorGroup", user), (found.SecurityActorGroups.Single().GroupName, found.SecurityUserActors.Single().UserName));
         Assert.Contains(actors.FindAllByNoPermission(), x => x.ActorName == actor);
 
         actors.Deletes([actor]);
         Assert.Null(actors.FindByKey(actor).SecurityActor);
         Assert.DoesNotContain(new SecurityGroupRequest(program.Request("admin")).FindByKey("AdministratorGroup").SecurityActorGroups, x => x.ActorName == actor);
+        Assert.Empty(new SecurityUserRequest(program.Request("admin")).FindByKey(user).SecurityUserActors);
     }
 
     [Fact]
