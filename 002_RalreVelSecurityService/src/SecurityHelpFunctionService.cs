@@ -218,6 +218,7 @@ namespace RalreVel.Security.Service
             }
             else
             {
+                function.HelpFunctionId = oldFunction.HelpFunctionId;
                 ObjectCopyHelper.Copy(function, oldFunction);
                 repository.UpdateNow(oldFunction);
                 function = oldFunction;
@@ -297,6 +298,7 @@ namespace RalreVel.Security.Service
             }
             else
             {
+                group.HelpFeatureGroupId = oldGroup.HelpFeatureGroupId;
                 ObjectCopyHelper.Copy(group, oldGroup);
                 repositoryGroup.UpdateNow(oldGroup);
                 group = oldGroup;

@@ -193,13 +193,17 @@ public class SecurityServiceTests(ProgramFixture program)
         });
         Assert.Matches("^[0-9]{6}$", saved.SecurityHelpFunction.HelpFunctionId);
         Assert.Equal([(1, "first"), (2, "second")], saved.SecurityHelpSteps.Select(x => (x.StepNo, x.Title)));
-        saved.SecurityHelpFunction.Intro = "changed";
-        saved.SecurityHelpSteps = [saved.SecurityHelpSteps[1]];
-        help.Update(saved);
+        help.Update(new SecurityHelpFunctionData
+        {
+            SecurityHelpFunction = new SecurityHelpFunctionEntity { FunctionName = function, Intro = "changed", EnabledIndc = "Y" },
+            SecurityHelpSteps = [saved.SecurityHelpSteps[1]],
+            SecurityHelpFunctionFeatures = saved.SecurityHelpFunctionFeatures
+        });
         var found = help.FindByKey(function);
-        Assert.Equal(("changed", "second", code), (found.SecurityHelpFunction.Intro, found.SecurityHelpSteps.Single().Title, found.SecurityHelpFunctionFeatures.Single().GroupCode));
+        Assert.Equal((saved.SecurityHelpFunction.HelpFunctionId, "changed", "second", code), (found.SecurityHelpFunction.HelpFunctionId, found.SecurityHelpFunction.Intro, found.SecurityHelpSteps.Single().Title, found.SecurityHelpFunctionFeatures.Single().GroupCode));
         Assert.Equal(1L, help.FindBySearchCriteria(new SecurityHelpFunctionSearchCriteria { Filter = By("function_name", function) }).Total);
 
+        help.SaveFeatureGroup(new SecurityHelpFeatureData { SecurityHelpFeatureGroup = new SecurityHelpFeatureGroupEntity { GroupCode = code, GroupName = "first" } });
         var group = help.SaveFeatureGroup(new SecurityHelpFeatureData
         {
             SecurityHelpFeatureGroup = new SecurityHelpFeatureGroupEntity { GroupCode = code, GroupName = "basics" },
