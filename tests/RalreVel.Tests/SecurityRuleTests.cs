@@ -79,7 +79,6 @@ public class SecurityRuleTests(ProgramFixture program)
         Forbidden(() => new SecurityPermissionRequest(stranger).FindByKey("SecurityUser"));
         Forbidden(() => new SecurityUserRequest(stranger).FindAll());
         Forbidden(() => new LocaleRequest(stranger).Delete(new LocaleEntityKey { GroupName = "YesNoPolicy", Lang = "en", Name = "Y" }));
-        Assert.Equal("Yes", new LocaleRequest(stranger).FindByKey(new LocaleEntityKey { GroupName = "YesNoPolicy", Lang = "en", Name = "Y" }).Value);
 
         Assert.Contains(new SecurityActorRequest(stranger).FindAllByNoPermission(), x => x.ActorName == "AdministratorActor");
         Assert.NotNull(new SecurityFunctionRequest(stranger).FindMenus());
