@@ -61,7 +61,7 @@ namespace RalreVel.Master.Service
             {
                 var familyGroupManagerRepository = repository.GetRepository<IRepository<FamilyGroupManagerEntity>>();
                 var managers = familyGroupManagerRepository.DetachedEntities.Where(e => e.UserName == service.UserId &&
-                                                                  data.FamilyGroups.Where(x => x.FamilyName == e.FamilyName).Count() > 0).Select(e => e.UserName);
+                                                                  data.FamilyGroups.Select(x => x.FamilyName).Contains(e.FamilyName)).Select(e => e.UserName);
                 if (managers.Count() == 0) throw new ValidatedException(NOT_ALLOW);
             }
 
@@ -84,7 +84,7 @@ namespace RalreVel.Master.Service
 
         private string? PackImageFileName(bool isAttached, string? fileName)
         {
-            return (isAttached ? service.Configuration["ApplicationUrl"] : "") + fileName?.Replace("\\", "/");
+            return service.Configuration["ApplicationUrl"] + fileName?.Replace("\\", "/");
         }
 
         [PermissionOperate("PublishPhoto", Operate.Get)]
@@ -343,12 +343,12 @@ namespace RalreVel.Master.Service
             foreach (var result in results)
             {
                 if (result.FileName.ToLower().StartsWith("http")) continue;
-                result.FileName = (isAttached ? service.Configuration["ApplicationUrl"] : "") + result.FileName;
+                result.FileName = service.Configuration["ApplicationUrl"] + result.FileName;
             }
             return results;
         }
 
-        [PermissionOperate("PublishAudio", Operate.Insert)]
+        [PermissionOperate("PublishPhoto", Operate.Insert)]
         public void InsertPublishPhotoDetail(PublishData publishData)
         {
             var dmsFileRepository = repository.GetRepository<IRepository<DmsFileEntity>>();
@@ -360,7 +360,7 @@ namespace RalreVel.Master.Service
             InsertPublishPhotoDetail(dmsFile, publishData.PublishName);
         }
 
-        [PermissionOperate("PublishAudio", Operate.Insert)]
+        [PermissionOperate("PublishPhoto", Operate.Insert)]
         public void InsertPublishPhotoDetailByFamilyGroup(PublishData publishData)
         {
             var dmsFileRepository = repository.GetRepository<IRepository<FamilyDmsFileViewEntity>>();

@@ -56,7 +56,7 @@ namespace RalreVel.Master.Service
             }
             if (publish.OwnerName != service.UserId && !YesNoPolicy.IsYes(publish.OpenIndc) && data.FamilyGroups.Length != 0) 
             {
-                var result = repository.GetRepository<IRepository<FamilyGroupManagerEntity>>().DetachedEntities.Where(e => e.UserName == service.UserId && data.FamilyGroups.Where(x => x.FamilyName == e.FamilyName).Count() > 0).Select(e => e.UserName);
+                var result = repository.GetRepository<IRepository<FamilyGroupManagerEntity>>().DetachedEntities.Where(e => e.UserName == service.UserId && data.FamilyGroups.Select(x => x.FamilyName).Contains(e.FamilyName)).Select(e => e.UserName);
                 if (result.Count() == 0) throw new ValidatedException("没有权限.");
             }
 
@@ -166,7 +166,7 @@ namespace RalreVel.Master.Service
             ObjectCopyHelper.Copy(data.PublishVideo, photoPublish);
 
             ISecurityGeneratorNumberService securityGeneratorNumberService = service.ServiceProvider.GetService<ISecurityGeneratorNumberService>();
-            photoPublish.PublishName = securityGeneratorNumberService.GetNo("AUDIO_PUBLISH", "PUBLISH_NAME", "AP", YesNo.Yes, "yymmdd" + "00000");
+            photoPublish.PublishName = securityGeneratorNumberService.GetNo("VIDEO_PUBLISH", "PUBLISH_NAME", "VP", YesNo.Yes, "yymmdd" + "00000");
 
             photoPublish.OwnerName = service.UserId;
 
