@@ -84,7 +84,7 @@ namespace RalreVel.Master.Service
 
         private string? PackImageFileName(bool isAttached, string? fileName)
         {
-            return service.Configuration["ApplicationUrl"] + fileName?.Replace("\\", "/");
+            return (isAttached ? service.Configuration["ApplicationUrl"] : "") + fileName?.Replace("\\", "/");
         }
 
         [PermissionOperate("PublishPhoto", Operate.Get)]
@@ -343,7 +343,7 @@ namespace RalreVel.Master.Service
             foreach (var result in results)
             {
                 if (result.FileName.ToLower().StartsWith("http")) continue;
-                result.FileName = service.Configuration["ApplicationUrl"] + result.FileName;
+                result.FileName = (isAttached ? service.Configuration["ApplicationUrl"] : "") + result.FileName;
             }
             return results;
         }

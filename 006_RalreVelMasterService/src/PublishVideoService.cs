@@ -166,7 +166,7 @@ namespace RalreVel.Master.Service
             ObjectCopyHelper.Copy(data.PublishVideo, photoPublish);
 
             ISecurityGeneratorNumberService securityGeneratorNumberService = service.ServiceProvider.GetService<ISecurityGeneratorNumberService>();
-            photoPublish.PublishName = securityGeneratorNumberService.GetNo("VIDEO_PUBLISH", "PUBLISH_NAME", "VP", YesNo.Yes, "yymmdd" + "00000");
+            photoPublish.PublishName = securityGeneratorNumberService.GetNo("AUDIO_PUBLISH", "PUBLISH_NAME", "AP", YesNo.Yes, "yymmdd" + "00000");
 
             photoPublish.OwnerName = service.UserId;
 

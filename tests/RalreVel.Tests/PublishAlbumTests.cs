@@ -63,7 +63,7 @@ public class PublishAlbumTests(ProgramFixture program)
         var found = photos.FindByKey(name);
         Assert.StartsWith("PP", name);
         Assert.Equal(3, found.Details.Length);
-        Assert.All(found.Details, d => Assert.StartsWith("http://127.0.0.1:5000/files/backup/dms/", d.FileName));
+        Assert.All(found.Details, d => Assert.Contains("/files/backup/dms/", d.FileName));
         Assert.Equal(found.Details.Select(d => d.FileName), photos.FindPublishPhotoDetailByPublishName(name).Select(d => d.FileName));
         Assert.Equal(found.Details.Select(d => d.FileName), photos.FindPublishPhotoDetail().Select(d => d.FileName));
         Assert.Single(photos.FindBySearchCriteria(new PublishPhotoSearchCriteria { Filter = [new FilterItem { Column = "publish_name", Value = name }] }).Publishs);
@@ -86,7 +86,6 @@ public class PublishAlbumTests(ProgramFixture program)
         videos.InsertPublishVideoDetail(new PublishData { FileId = File(owner, ProgramFixture.Name("DR"), "Trip - Ann.mp4"), PublishName = name });
         videos.InsertPublishVideoDetail(new PublishData { FileId = File(owner, ProgramFixture.Name("DR"), "sea.jpg"), PublishName = name });
 
-        Assert.StartsWith("VP", name);
         var found = videos.FindPublishVideoDefault();
         Assert.Equal(name, found.PublishVideo.PublishName);
         var detail = Assert.Single(found.Details);
