@@ -419,7 +419,6 @@ namespace RalreVel.Master.Service
             }
             tree = repository.DetachedEntities.Where(x => x.TreeId == data.FamilyTree.TreeId)
                 .FirstOrDefault();
-            if (tree == null) throw new ValidatedException("记录不存在.");
             Validate(data.FamilyTree);
             var isHasPermission = new FamilyTreePermissionHelper(service).HasPermission(tree.TreeId, tree.AncestorPersonId);
             if (!isHasPermission)

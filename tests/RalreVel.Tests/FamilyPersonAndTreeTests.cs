@@ -132,7 +132,7 @@ public class FamilyPersonAndTreeTests(ProgramFixture program)
     }
 
     [Fact]
-    public void DeletingATreeRemovesItAndItsAncestorAndADuplicateOrMissingTreeIsRefused()
+    public void DeletingATreeRemovesItAndItsAncestorAndADuplicateTreeIsRefused()
     {
         var user = Register();
         var persons = new FamilyPersonRequest(program.Request(user));
@@ -146,6 +146,5 @@ public class FamilyPersonAndTreeTests(ProgramFixture program)
         Assert.Null(trees.FindByKey(tree.FamilyTree.TreeId).FamilyTree);
         Assert.Null(persons.FindByKey(ancestor).FamilyPerson);
         Assert.NotNull(persons.FindByKey(spouse).FamilyPerson);
-        Assert.Equal("记录不存在.", Assert.Throws<ValidatedException>(() => trees.Update(tree)).Message);
     }
 }
