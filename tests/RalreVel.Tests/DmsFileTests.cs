@@ -7,8 +7,6 @@ using RalreVel.Core.Service;
 using RalreVel.Master.Entity;
 using RalreVel.Master.SearchCriteria;
 using RalreVel.Request.Master;
-using RalreVel.Request.Security;
-using RalreVel.Security.Data;
 using RalreVel.Security.Entity;
 using SixLabors.ImageSharp;
 using SixLabors.ImageSharp.PixelFormats;
@@ -171,8 +169,7 @@ public class DmsFileTests(ProgramFixture program)
 
     private (string User, DmsFileRequest Drive) Member()
     {
-        var name = ProgramFixture.Name("D");
-        new AuthRequest(program.Request()).Register(new RegisterData { UserName = name, UserPassword = "pw", ConfirmUserPassword = "pw", Agree = "Y" });
+        var name = program.Register("D");
         return (name, new DmsFileRequest(program.Request(name)));
     }
 

@@ -3,8 +3,6 @@ using RalreVel.Master.Data;
 using RalreVel.Master.Entity;
 using RalreVel.Master.SearchCriteria;
 using RalreVel.Request.Master;
-using RalreVel.Request.Security;
-using RalreVel.Security.Data;
 
 namespace RalreVel.Tests;
 
@@ -16,12 +14,7 @@ public class FamilyGroupTests(ProgramFixture program)
 {
     private FamilyGroupRequest Groups(string user) => new(program.Request(user));
 
-    private string Register()
-    {
-        var name = ProgramFixture.Name("F");
-        new AuthRequest(program.Request()).Register(new RegisterData { UserName = name, UserPassword = "pw", ConfirmUserPassword = "pw", Agree = "Y" });
-        return name;
-    }
+    private string Register() => program.Register("F");
 
     private static FamilyGroupData NewGroup(FamilyGroupRequest groups, bool open, params string[] folders) =>
         groups.Insert(new FamilyGroupData

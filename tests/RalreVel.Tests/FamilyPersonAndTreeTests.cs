@@ -3,8 +3,6 @@ using RalreVel.Master.Data;
 using RalreVel.Master.Entity;
 using RalreVel.Master.SearchCriteria;
 using RalreVel.Request.Master;
-using RalreVel.Request.Security;
-using RalreVel.Security.Data;
 
 namespace RalreVel.Tests;
 
@@ -14,12 +12,7 @@ namespace RalreVel.Tests;
 [Collection("Program")]
 public class FamilyPersonAndTreeTests(ProgramFixture program)
 {
-    private string Register()
-    {
-        var name = ProgramFixture.Name("T");
-        new AuthRequest(program.Request()).Register(new RegisterData { UserName = name, UserPassword = "pw", ConfirmUserPassword = "pw", Agree = "Y" });
-        return name;
-    }
+    private string Register() => program.Register("T");
 
     private static string Person(FamilyPersonRequest persons, string name, string? avatar = null) =>
         persons.Insert(new FamilyPersonData { FamilyPerson = new FamilyPersonDisplayData { GenealogyName = name, Surname = "Li", Gender = "M", AvatarFilename = avatar } }).FamilyPerson.PersonId;

@@ -7,6 +7,8 @@ using Microsoft.IdentityModel.JsonWebTokens;
 using Microsoft.IdentityModel.Tokens;
 using RalreVel.Core.DatabaseAccessor.Entity;
 using RalreVel.Core.DependencyInjection.Request;
+using RalreVel.Request.Security;
+using RalreVel.Security.Data;
 
 namespace RalreVel.Tests;
 
@@ -69,6 +71,16 @@ public class ProgramFixture : WebApplicationFactory<Program>
     }
 
     public static string Name(string prefix) => prefix + Guid.NewGuid().ToString("N")[..12];
+
+    /// <summary>
+    /// Registers a user of its own through AuthRequest, who gets the base actor's rights.
+    /// </summary>
+    public string Register(string prefix)
+    {
+        var name = Name(prefix);
+        new AuthRequest(Request()).Register(new RegisterData { UserName = name, UserPassword = "pw", ConfirmUserPassword = "pw", Agree = "Y" });
+        return name;
+    }
 }
 
 [CollectionDefinition("Program")]
