@@ -146,12 +146,12 @@ public class DmsFileTests(ProgramFixture program)
     {
         var (user, drive) = Member();
         Upload(user, "UploadDmsFile", "report.txt", "report body"u8.ToArray(), 1);
-        Upload(user, "UploadDmsFile", "photo.png", Png(20, 10), 1);
+        Upload(user, "UploadDmsFile", "photo.png", Png(2000, 1000), 1);
         var report = Rows(drive).Single(x => x.OrgFileName == "report.txt");
         var photo = Rows(drive).Single(x => x.OrgFileName == "photo.png");
 
         Assert.Equal("report body"u8.ToArray(), (byte[])drive.DownloadFile(report.FileId));
-        Assert.Equal(Png(20, 10).Length > 0, ((byte[])drive.DownloadFilePreview(new DmsFileEntity { OrderKey = photo.OrderKey, CreatedBy = user })).Length > 0);
+        Assert.Equal(new Size(932, 466), Image.Identify((byte[])drive.DownloadFilePreview(new DmsFileEntity { OrderKey = photo.OrderKey, CreatedBy = user })).Size());
         Assert.Equal("report body"u8.ToArray(), (byte[])drive.DownloadFileCombine(report.OrderKey));
         Assert.Equal("文件不存在.", Assert.Throws<ValidatedException>(() => drive.DownloadFile(-1)).Message);
         Assert.Equal("文件不存在.", Assert.Throws<ValidatedException>(() => Member().Drive.DownloadFile(report.FileId)).Message);

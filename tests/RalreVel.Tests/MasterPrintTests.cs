@@ -1,4 +1,3 @@
-using ClosedXML.Excel;
 using RalreVel.Core.Service;
 using RalreVel.Master.Data;
 using RalreVel.Master.Entity;
@@ -24,15 +23,6 @@ public class MasterPrintTests(ProgramFixture program)
         Assert.Equal("视频", new FileTypePolicyRequest(program.Request()).FindSelectOption(false)[0].DisplayName);
     }
 
-    /// <summary>
-    /// The cells of the first sheet of a workbook that a print returned.
-    /// </summary>
-    private static string[] Cells(object print)
-    {
-        using var workbook = new XLWorkbook(new MemoryStream(Assert.IsType<byte[]>(print)));
-        return workbook.Worksheet(1).CellsUsed().Select(x => x.GetString()).ToArray();
-    }
-
     [Fact]
     public void EachMasterPrintReturnsAWorkbookOfTheSearchedRows()
     {
@@ -52,16 +42,16 @@ public class MasterPrintTests(ProgramFixture program)
         new PublishAudioRequest(request).Insert(new PublishAudioData { PublishAudio = new PublishAudioEntity { PublishLocalName = tag + "pa" } });
         new PublishAudioRequest(program.Request("admin")).Insert(new PublishAudioData { PublishAudio = new PublishAudioEntity { PublishLocalName = tag + "pz", OpenIndc = "N" } });
 
-        Assert.Contains(tag + "f", Cells(new DmsFileRequest(request).PrintBySearchCriteria(new DmsFileSearchCriteria { Filter = Filter("org_file_name") })));
-        var groups = Cells(new FamilyGroupRequest(request).PrintBySearchCriteria(new FamilyGroupSearchCriteria { Filter = Filter("family_name") }));
+        Assert.Contains(tag + "f", ProgramFixture.Cells(new DmsFileRequest(request).PrintBySearchCriteria(new DmsFileSearchCriteria { Filter = Filter("org_file_name") })));
+        var groups = ProgramFixture.Cells(new FamilyGroupRequest(request).PrintBySearchCriteria(new FamilyGroupSearchCriteria { Filter = Filter("family_name") }));
         Assert.Contains(tag + "g", groups);
         Assert.DoesNotContain(tag + "h", groups);
-        Assert.Contains("Ann", Cells(new FamilyPersonRequest(request).PrintBySearchCriteria(new FamilyPersonSearchCriteria { Filter = Filter("person_id") })));
+        Assert.Contains("Ann", ProgramFixture.Cells(new FamilyPersonRequest(request).PrintBySearchCriteria(new FamilyPersonSearchCriteria { Filter = Filter("person_id") })));
         var trees = request.PostAsJsonAsync<FamilyTreeSearchCriteria, object>("/FamilyTree/PrintBySearchCriteria", new FamilyTreeSearchCriteria { Filter = Filter("tree_id") }).Result;
-        Assert.Contains("Lee", Cells(trees));
-        Assert.Contains(tag + "pp", Cells(new PublishPhotoRequest(request).PrintBySearchCriteria(new PublishPhotoSearchCriteria { Filter = Filter("publish_local_name") })));
-        Assert.Contains(tag + "pv", Cells(new PublishVideoRequest(request).PrintBySearchCriteria(new PublishVideoSearchCriteria { Filter = Filter("publish_local_name") })));
-        var audios = Cells(new PublishAudioRequest(request).PrintBySearchCriteria(new PublishAudioSearchCriteria { Filter = Filter("publish_local_name") }));
+        Assert.Contains("Lee", ProgramFixture.Cells(trees));
+        Assert.Contains(tag + "pp", ProgramFixture.Cells(new PublishPhotoRequest(request).PrintBySearchCriteria(new PublishPhotoSearchCriteria { Filter = Filter("publish_local_name") })));
+        Assert.Contains(tag + "pv", ProgramFixture.Cells(new PublishVideoRequest(request).PrintBySearchCriteria(new PublishVideoSearchCriteria { Filter = Filter("publish_local_name") })));
+        var audios = ProgramFixture.Cells(new PublishAudioRequest(request).PrintBySearchCriteria(new PublishAudioSearchCriteria { Filter = Filter("publish_local_name") }));
         Assert.Contains(tag + "pa", audios);
         Assert.DoesNotContain(tag + "pz", audios);
         var refused = Assert.Throws<HttpRequestException>(() => new PublishAudioRequest(program.Request(ProgramFixture.Name("U"))).PrintBySearchCriteria(new PublishAudioSearchCriteria()));

@@ -1,3 +1,4 @@
+using ClosedXML.Excel;
 using System.Net.Http.Headers;
 using System.Text;
 using Microsoft.AspNetCore.Mvc.Testing;
@@ -71,6 +72,15 @@ public class ProgramFixture : WebApplicationFactory<Program>
     }
 
     public static string Name(string prefix) => prefix + Guid.NewGuid().ToString("N")[..12];
+
+    /// <summary>
+    /// The cells of the first sheet of a workbook that a print returned.
+    /// </summary>
+    public static string[] Cells(object print)
+    {
+        using var workbook = new XLWorkbook(new MemoryStream(Assert.IsType<byte[]>(print)));
+        return workbook.Worksheet(1).CellsUsed().Select(x => x.GetString()).ToArray();
+    }
 
     /// <summary>
     /// Registers a user of its own through AuthRequest, who gets the base actor's rights.

@@ -1,5 +1,4 @@
 using System.Net;
-using ClosedXML.Excel;
 using RalreVel.Core.Service;
 using RalreVel.Request.Security;
 using RalreVel.Security;
@@ -122,18 +121,17 @@ public class SecurityRuleTests(ProgramFixture program)
         program.Insert(new SecurityGeneratorNumberEntity { SystemId = name, SubsystemId = "NO", Prefix = "", RefreshPeriod = "Y", Format = "000", NextId = 1, LastGeneratorDate = DateTime.Now });
         new SecurityUserPreferenceRequest(program.Request(user)).Insert(new SecurityUserPreferenceEntity { PreferenceKey = name, Preference = "mine" });
         new SecurityUserPreferenceRequest(admin).Insert(new SecurityUserPreferenceEntity { PreferenceKey = name, Preference = "admin's" });
-        static string[] Cells(object file) => new XLWorkbook(new MemoryStream((byte[])file)).Worksheet(1).CellsUsed().Select(x => x.GetString()).ToArray();
 
-        var actors = Cells(new SecurityActorRequest(admin).PrintBySearchCriteria(new SecurityActorSearchCriteria { Filter = By("actor_name", name) }));
+        var actors = ProgramFixture.Cells(new SecurityActorRequest(admin).PrintBySearchCriteria(new SecurityActorSearchCriteria { Filter = By("actor_name", name) }));
         Assert.Contains(name, actors);
         Assert.DoesNotContain(other, actors);
-        Assert.Contains(name, Cells(new SecurityFunctionRequest(admin).PrintBySearchCriteria(new SecurityFunctionSearchCriteria { Filter = By("function_name", name) })));
-        Assert.Contains(name, Cells(new SecurityGroupRequest(admin).PrintBySearchCriteria(new SecurityGroupSearchCriteria { Filter = By("group_name", name) })));
-        Assert.Contains(name, Cells(new SecurityPermissionRequest(admin).PrintBySearchCriteria(new SecurityPermissionSearchCriteria { Filter = By("permission_name", name) })));
-        Assert.Contains(name, Cells(new SecurityUserRequest(admin).PrintBySearchCriteria(new SecurityUserSearchCriteria { Filter = By("user_name", name) })));
-        var numbers = Cells(new SecurityGeneratorNumberRequest(admin).PrintBySearchCriteria(new SecurityGeneratorNumberSearchCriteria { Filter = By("system_id", name) }));
+        Assert.Contains(name, ProgramFixture.Cells(new SecurityFunctionRequest(admin).PrintBySearchCriteria(new SecurityFunctionSearchCriteria { Filter = By("function_name", name) })));
+        Assert.Contains(name, ProgramFixture.Cells(new SecurityGroupRequest(admin).PrintBySearchCriteria(new SecurityGroupSearchCriteria { Filter = By("group_name", name) })));
+        Assert.Contains(name, ProgramFixture.Cells(new SecurityPermissionRequest(admin).PrintBySearchCriteria(new SecurityPermissionSearchCriteria { Filter = By("permission_name", name) })));
+        Assert.Contains(name, ProgramFixture.Cells(new SecurityUserRequest(admin).PrintBySearchCriteria(new SecurityUserSearchCriteria { Filter = By("user_name", name) })));
+        var numbers = ProgramFixture.Cells(new SecurityGeneratorNumberRequest(admin).PrintBySearchCriteria(new SecurityGeneratorNumberSearchCriteria { Filter = By("system_id", name) }));
         Assert.Equal([name, "是"], numbers.Where(x => x == name || x == "是"));
-        var preferences = Cells(new SecurityUserPreferenceRequest(program.Request(user)).PrintBySearchCriteria(new SecurityUserPreferenceSearchCriteria { Filter = By("preference_key", name) }));
+        var preferences = ProgramFixture.Cells(new SecurityUserPreferenceRequest(program.Request(user)).PrintBySearchCriteria(new SecurityUserPreferenceSearchCriteria { Filter = By("preference_key", name) }));
         Assert.Contains("mine", preferences);
         Assert.DoesNotContain("admin's", preferences);
     }
