@@ -711,6 +711,11 @@ namespace RalreVel.Master.Service
             if (r != null)
             {
                 repo.DeleteNow(r);
+                IRepository<FamilyGroupPermissionEntity> familyGroupPermissionRepository = repository.GetRepository<IRepository<FamilyGroupPermissionEntity>>();
+                foreach (FamilyGroupPermissionEntity p in familyGroupPermissionRepository.DetachedEntities.Where(x => x.FamilyName == r.FamilyName && x.UserName == r.UserName).ToArray())
+                {
+                    familyGroupPermissionRepository.DeleteNow(p);
+                }
             }
         }
 

@@ -66,7 +66,7 @@ public class PublishAudioService : IPublishAudioService
     {
       var managers = repository.GetRepository<IRepository<FamilyGroupManagerEntity>>();
       var ffs = managers.DetachedEntities
-                .Where(e => e.UserName == service.UserId && data.FamilyGroups.Select(x => x.FamilyName).Contains(e.FamilyName))
+                .Where(e => e.UserName == service.UserId && e.ValidIndc == "Y" && data.FamilyGroups.Select(x => x.FamilyName).Contains(e.FamilyName))
                 .Select(e => e.UserName);
       if (ffs.Count() == 0) throw new ValidatedException("没有权限.");
     }

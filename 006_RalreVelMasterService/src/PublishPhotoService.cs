@@ -60,7 +60,7 @@ namespace RalreVel.Master.Service
             if (publish.OwnerName != service.UserId && !YesNoPolicy.IsYes(publish.OpenIndc) && data.FamilyGroups.Length != 0)
             {
                 var familyGroupManagerRepository = repository.GetRepository<IRepository<FamilyGroupManagerEntity>>();
-                var managers = familyGroupManagerRepository.DetachedEntities.Where(e => e.UserName == service.UserId &&
+                var managers = familyGroupManagerRepository.DetachedEntities.Where(e => e.UserName == service.UserId && e.ValidIndc == "Y" &&
                                                                   data.FamilyGroups.Select(x => x.FamilyName).Contains(e.FamilyName)).Select(e => e.UserName);
                 if (managers.Count() == 0) throw new ValidatedException(NOT_ALLOW);
             }

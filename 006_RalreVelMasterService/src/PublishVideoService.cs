@@ -56,7 +56,7 @@ namespace RalreVel.Master.Service
             }
             if (publish.OwnerName != service.UserId && !YesNoPolicy.IsYes(publish.OpenIndc) && data.FamilyGroups.Length != 0) 
             {
-                var result = repository.GetRepository<IRepository<FamilyGroupManagerEntity>>().DetachedEntities.Where(e => e.UserName == service.UserId && data.FamilyGroups.Select(x => x.FamilyName).Contains(e.FamilyName)).Select(e => e.UserName);
+                var result = repository.GetRepository<IRepository<FamilyGroupManagerEntity>>().DetachedEntities.Where(e => e.UserName == service.UserId && e.ValidIndc == "Y" && data.FamilyGroups.Select(x => x.FamilyName).Contains(e.FamilyName)).Select(e => e.UserName);
                 if (result.Count() == 0) throw new ValidatedException("没有权限.");
             }
 

@@ -86,6 +86,7 @@ public class FamilyGroupTests(ProgramFixture program)
 
         owner.DeleteFamilyGroupManager(new FamilyGroupManagerEntity { FamilyName = key, UserName = name });
         Assert.Null(member.FindByKey(key).FamilyGroup);
+        Assert.Equal([group.FamilyGroupManagers.Single().UserName], owner.FindByKey(key).FamilyGroupManagers.Select(x => x.UserName));
     }
 
     [Fact]

@@ -119,7 +119,7 @@ public class PublishAlbumTests(ProgramFixture program)
     }
 
     [Fact]
-    public void AClosedAlbumIsSeenByItsOwnerAndFamilyMembersButNotByAStranger()
+    public void AClosedAlbumIsSeenByItsOwnerAndFamilyMembersButNotByAStrangerOrAPendingRequester()
     {
         var family = ProgramFixture.Name("FG");
         program.Insert(new FamilyGroupEntity { FamilyName = family, FamilyLocalName = family, ValidIndc = "Y", OpenIndc = "N" });
@@ -127,6 +127,8 @@ public class PublishAlbumTests(ProgramFixture program)
         var member = new PublishPhotoRequest(User(out var memberName));
         var stranger = new PublishPhotoRequest(User(out var strangerName));
         program.Insert(new FamilyGroupManagerEntity { FamilyName = family, UserName = memberName, ValidIndc = "Y", ManagerIndc = "N" });
+        User(out var pendingName);
+        program.Insert(new FamilyGroupManagerEntity { FamilyName = family, UserName = pendingName, ValidIndc = "N", ManagerIndc = "N" });
         var tag = ProgramFixture.Name("A");
         var closed = photos.Insert(new PublishPhotoData
         {
@@ -137,6 +139,7 @@ public class PublishAlbumTests(ProgramFixture program)
 
         Assert.Equal(family, Assert.Single(member.FindByKey(closed).FamilyGroups).FamilyName);
         Assert.Equal("没有权限.", Refused(() => stranger.FindByKey(closed)));
+        Assert.Equal("没有权限.", Refused(() => new PublishPhotoRequest(program.Request(pendingName)).FindByKey(closed)));
         Assert.Equal(open, stranger.FindByKey(open).PublishPhoto.PublishName);
         var search = new PublishPhotoSearchCriteria { Filter = [new FilterItem { Column = "publish_local_name", Operator = "like", Value = tag + "%" }] };
         Assert.Equal([open], stranger.FindBySearchCriteria(search).Publishs.Select(x => x.PublishName));
@@ -144,10 +147,12 @@ public class PublishAlbumTests(ProgramFixture program)
         var video = new PublishVideoRequest(program.Request(owner)).Insert(new PublishVideoData
             { PublishVideo = new PublishVideoEntity { PublishLocalName = tag + "v" }, FamilyGroups = [new PublishVideoFamilyGroupEntity { FamilyName = family }] });
         Assert.Equal(tag + "v", new PublishVideoRequest(program.Request(memberName)).FindByKey(video.PublishVideo.PublishName).PublishVideo.PublishLocalName);
+        Assert.Equal("没有权限.", Refused(() => new PublishVideoRequest(program.Request(pendingName)).FindByKey(video.PublishVideo.PublishName)));
         var audio = new PublishAudioRequest(program.Request(owner)).Insert(new PublishAudioData
             { PublishAudio = new PublishAudioEntity { PublishLocalName = tag + "a" }, FamilyGroups = [new PublishAudioFamilyGroupEntity { FamilyName = family }] });
         Assert.Equal(tag + "a", new PublishAudioRequest(program.Request(memberName)).FindByKey(audio.PublishAudio.PublishName).PublishAudio.PublishLocalName);
         Assert.Equal("没有权限.", Refused(() => new PublishAudioRequest(program.Request(strangerName)).FindByKey(audio.PublishAudio.PublishName)));
+        Assert.Equal("没有权限.", Refused(() => new PublishAudioRequest(program.Request(pendingName)).FindByKey(audio.PublishAudio.PublishName)));
     }
 
     [Fact]
