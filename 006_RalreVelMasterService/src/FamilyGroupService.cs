@@ -546,21 +546,26 @@ namespace RalreVel.Master.Service
                     if (old.ValidIndc != "Y")
                         continue;
 					familyGroupManagerRepository.DeleteNow(old);
-					IRepository<FamilyGroupPermissionEntity> familyGroupPermissionRepository = repository.GetRepository<IRepository<FamilyGroupPermissionEntity>>();
-					FamilyGroupPermissionEntity[] ps = familyGroupPermissionRepository.DetachedEntities.Where(x => x.FamilyName == old.FamilyName && x.UserName == old.UserName).ToArray();
-					if (ps != null && ps.Length > 0)
-					{
-						foreach (FamilyGroupPermissionEntity p in ps)
-						{
-							familyGroupPermissionRepository.DeleteNow(p);
-						}
-					}
+					DeleteFamilyGroupPermissions(old);
 				}
 			}
 
 
 
 			
+		}
+
+		private void DeleteFamilyGroupPermissions(FamilyGroupManagerEntity old)
+		{
+			IRepository<FamilyGroupPermissionEntity> familyGroupPermissionRepository = repository.GetRepository<IRepository<FamilyGroupPermissionEntity>>();
+			FamilyGroupPermissionEntity[] ps = familyGroupPermissionRepository.DetachedEntities.Where(x => x.FamilyName == old.FamilyName && x.UserName == old.UserName).ToArray();
+			if (ps != null && ps.Length > 0)
+			{
+				foreach (FamilyGroupPermissionEntity p in ps)
+				{
+					familyGroupPermissionRepository.DeleteNow(p);
+				}
+			}
 		}
 		[PermissionOperate("FamilyGroup", Operate.Update)]
         [UnitOfWork]
@@ -711,11 +716,7 @@ namespace RalreVel.Master.Service
             if (r != null)
             {
                 repo.DeleteNow(r);
-                IRepository<FamilyGroupPermissionEntity> familyGroupPermissionRepository = repository.GetRepository<IRepository<FamilyGroupPermissionEntity>>();
-                foreach (FamilyGroupPermissionEntity p in familyGroupPermissionRepository.DetachedEntities.Where(x => x.FamilyName == r.FamilyName && x.UserName == r.UserName).ToArray())
-                {
-                    familyGroupPermissionRepository.DeleteNow(p);
-                }
+                DeleteFamilyGroupPermissions(r);
             }
         }
 
