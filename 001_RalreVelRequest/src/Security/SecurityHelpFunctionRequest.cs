@@ -51,7 +51,7 @@ namespace RalreVel.Request.Security
 		{
 			// Exceptions from the call surface here through GetResult unwrapped, not as an
 			// AggregateException.
-			Task.Run(async () => await serviceRequest.PostAsync("/SecurityHelpFunction/Delete?key=" + key.ToString())).GetAwaiter().GetResult();
+			Task.Run(async () => await serviceRequest.PostAsync("/SecurityHelpFunction/Delete?key=" + Uri.EscapeDataString(key.ToString()))).GetAwaiter().GetResult();
 		}
 		public SecurityHelpFunctionData FindByFunctionName(string functionName)
 		{
@@ -65,7 +65,7 @@ namespace RalreVel.Request.Security
 		}
 		public void DeleteByFunctionName(string functionName)
 		{
-			Task.Run(async () => await serviceRequest.PostAsync("/SecurityHelpFunction/DeleteByFunctionName?functionName=" + functionName.ToString())).GetAwaiter().GetResult();
+			Task.Run(async () => await serviceRequest.PostAsync("/SecurityHelpFunction/DeleteByFunctionName?functionName=" + Uri.EscapeDataString(functionName.ToString()))).GetAwaiter().GetResult();
 		}
 		/// <summary>
 		/// Group lookups return SecurityHelpFeatureData although they share the
@@ -81,7 +81,7 @@ namespace RalreVel.Request.Security
 		}
 		public void DeleteByGroupCode(string groupCode)
 		{
-			Task.Run(async () => await serviceRequest.PostAsync("/SecurityHelpFunction/DeleteByGroupCode?groupCode=" + groupCode.ToString())).GetAwaiter().GetResult();
+			Task.Run(async () => await serviceRequest.PostAsync("/SecurityHelpFunction/DeleteByGroupCode?groupCode=" + Uri.EscapeDataString(groupCode.ToString()))).GetAwaiter().GetResult();
 		}
 		public SecurityFunctionDisplayData[] FindFunctionNameOptions()
 		{
