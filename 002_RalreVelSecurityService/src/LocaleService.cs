@@ -180,7 +180,7 @@ public class LocaleService : ILocaleService {
         } 
     }
 
-    [AllowAnonymous]
+    [PermissionOperate("Locale", Operate.Update)]
     [HttpGet]
     public object Copy() {
         repository.ChangeSecondaryDatabase();
@@ -190,11 +190,16 @@ public class LocaleService : ILocaleService {
         if (this.repository.GetDbContext() is MasterDbContext dbContext) {
             dbContext.SkipAudit = true;
         }
-        this.repository.ExecuteNonQuery("TRUNCATE TABLE locale");
-        this.repository.InsertNow(entities);
-
-        if (this.repository.GetDbContext() is MasterDbContext dbContext2) {
-            dbContext2.SkipAudit = false;
+        try {
+            using var transaction = this.repository.GetDbContext().Database.BeginTransaction();
+            this.repository.ExecuteNonQuery("DELETE FROM locale");
+            this.repository.InsertNow(entities);
+            transaction.Commit();
+        }
+        finally {
+            if (this.repository.GetDbContext() is MasterDbContext dbContext2) {
+                dbContext2.SkipAudit = false;
+            }
         }
 
         return string.Empty;
