@@ -194,7 +194,7 @@ public class SecurityGeneratorNumberService : ISecurityGeneratorNumberService
         var no = item.Prefix + noDate + string.Format("{0:" + noFormat + "}", item.NextId - 1);
 
         var maxNo = Convert.ToInt64(noFormat.Replace("0", "9"));
-        if (maxNo == item.NextId) throw new Exception("系统编号已达到最大值.");
+        if (maxNo <= item.NextId) throw new Exception("系统编号已达到最大值.");
 
         return no;
     }
@@ -252,7 +252,7 @@ public class SecurityGeneratorNumberService : ISecurityGeneratorNumberService
         var noFormat = item.Format.Replace("y", "").Replace("Y", "").Replace("M", "").Replace("m", "")
             .Replace("d", "").Replace("D", "");
         var maxNo = Convert.ToInt64(noFormat.Replace("0", "9"));
-        if (maxNo == item.NextId - length)
+        if (maxNo <= item.NextId - 1)
             throw new Exception("系统编号已达到最大值.");
         return item.NextId - length - 1;
     }
