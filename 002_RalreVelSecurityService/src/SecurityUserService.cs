@@ -74,6 +74,12 @@ namespace RalreVel.Security.Service
         [PermissionOperate("SecurityUser", Operate.Query)]
         public SecurityUserEntity[] FindAll()
         {
+            var context = new PermissionContext(service);
+            if (!context.CanView("CanSeeAllUser"))
+            {
+                var username = service.UserId;
+                return this.repository.DetachedEntities.Where(x => x.UserName == username).ToArray();
+            }
             return this.repository.DetachedEntities.ToArray();
         }
 
