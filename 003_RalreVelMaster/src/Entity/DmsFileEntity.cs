@@ -452,8 +452,6 @@ namespace RalreVel.Master.Entity
             }
             this.AllowDeleteIndc = source.AllowDeleteIndc;
             this.AllowRenameIndc = source.AllowRenameIndc;
-            this.CreatedBy = source.CreatedBy;
-            this.CreatedDatetime = source.CreatedDatetime;
             this.FileId = source.FileId;
             this.FileName = source.FileName;
             this.FilePath = source.FilePath;
@@ -469,8 +467,6 @@ namespace RalreVel.Master.Entity
             this.OwerId = source.OwerId;
             this.RevisionNo = source.RevisionNo;
             this.TranscodeIndc = source.TranscodeIndc;
-            this.UpdatedBy = source.UpdatedBy;
-            this.UpdatedDatetime = source.UpdatedDatetime;
             if (includeSystemFields)
             {
                 this.CreatedBy = source.CreatedBy;
