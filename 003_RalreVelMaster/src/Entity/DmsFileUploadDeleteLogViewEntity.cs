@@ -387,7 +387,7 @@ namespace RalreVel.Master.Entity
             int limitEnd = limit * (start - 1);
 			// row_number() numbers the filtered rows in the requested order, num > limitEnd drops
 			// earlier pages, and LIMIT caps the page. With limit 0, LIMIT 0 returns no rows.
-			return $@" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from dms_file_upload_delete_log_view   where 1=1 {sqlWhere} ) a where num> {limitEnd} LIMIT {limit} ";
+			return $@" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from dms_file_upload_delete_log_view   where 1=1 {sqlWhere} ) a where num> {limitEnd} order by num LIMIT {limit} ";
         }
         public string GetSelectTopFromBySqlServer(int limit, int start, string orderby, string orderbytag, string sqlWhere)
         {
@@ -398,9 +398,8 @@ namespace RalreVel.Master.Entity
             // returned. This differs from MySQL, where LIMIT 0 returns nothing.
             string limitTop = limit > 0 ? $"top {limit}" : "";
             int limitEnd = limit * (start - 1);
-            // The outer query has no order by, so the order of the returned rows is not guaranteed
-            // to follow num.
-            return $@" select {limitTop} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from dms_file_upload_delete_log_view  with(nolock) where 1=1 {sqlWhere} ) a where num> {limitEnd}";
+            // The outer query orders by num, so the returned rows follow the requested order.
+            return $@" select {limitTop} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from dms_file_upload_delete_log_view  with(nolock) where 1=1 {sqlWhere} ) a where num> {limitEnd} order by num";
         }
 
         private static bool IsFieldName(string name)
