@@ -539,7 +539,7 @@ namespace RalreVel.Master.Entity
 			 // row_number numbers the filtered rows in the chosen order, and "num > tempS" drops
 			 // earlier pages. LIMIT then caps the page size. sqlWhere goes after "where 1=1"
 			 // inside the subquery, so it must begin with "and".
-			 return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_DMS_FILE_UPLOAD_VIEW}   where 1=1 {sqlWhere} ) a where num> {tempS} LIMIT {limit} ";
+			 return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_DMS_FILE_UPLOAD_VIEW}   where 1=1 {sqlWhere} ) a where num> {tempS} order by num LIMIT {limit} ";
 		}
 		
 		/// <summary>
@@ -560,7 +560,7 @@ namespace RalreVel.Master.Entity
 			 // The offset is computed inline as limit*(start-1). For example, limit 10 and start 1
 			 // give 0, which is the first ten rows. Unlike the count query, the inner select
 			 // carries with(nolock).
-			 return $" select {StrTopN} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_DMS_FILE_UPLOAD_VIEW}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit*(start-1) }";
+			 return $" select {StrTopN} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_DMS_FILE_UPLOAD_VIEW}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit*(start-1) } order by num";
 		}		
 
 		#endregion
