@@ -307,7 +307,7 @@ namespace RalreVel.Master.Entity
 			 Int64 tempS = limit * (start - 1);
 			 // Rows are numbered in the requested order inside the subquery. The outer filter and
 			 // LIMIT then cut out one page.
-			 return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_DMS_FOLDER}   where 1=1 {sqlWhere} ) a where num> {tempS} LIMIT {limit} ";
+			 return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_DMS_FOLDER}   where 1=1 {sqlWhere} ) a where num> {tempS} order by num LIMIT {limit} ";
 		}
 		
 		/// <summary>
@@ -325,7 +325,7 @@ namespace RalreVel.Master.Entity
 			 string StrTopN= limit >0 ? $"top {limit}" : "";
 			 // The offset limit*(start-1) is computed inline. With start 1, every row with num
 			 // above 0 qualifies.
-			 return $" select {StrTopN} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_DMS_FOLDER}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit*(start-1) }";
+			 return $" select {StrTopN} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_DMS_FOLDER}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit*(start-1) } order by num";
 		}		
 
 		#endregion
@@ -335,8 +335,8 @@ namespace RalreVel.Master.Entity
 		/// <returns></returns>
 		public DmsFolderEntity Clone()
 		{
-		   // The plain constructor leaves ProviderName unset on the copy.
-		   DmsFolderEntity newEntity = new DmsFolderEntity();
+		   // The copy keeps the same ProviderName as this instance.
+		   DmsFolderEntity newEntity = GetInstance(ProviderName);
            // Copies every column, including FolderId and the audit fields.
            newEntity.CopyFrom(this);
 		   
