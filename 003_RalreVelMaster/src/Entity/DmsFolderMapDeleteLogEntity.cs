@@ -157,17 +157,9 @@ namespace RalreVel.Master.Entity
                 throw new System.NullReferenceException("Source entity is null.");
             }
 
-            // The audit columns are assigned here whatever includeSystemFields says, so passing
-            // false does not keep this instance's own audit values.
-            CreatedDatetime = source.CreatedDatetime;
-            CreatedBy = source.CreatedBy;
-            UpdatedDatetime = source.UpdatedDatetime;
-            UpdatedBy = source.UpdatedBy;
             FolderNameParent = source.FolderNameParent;
             FolderNameSon = source.FolderNameSon;
             Orderby = source.Orderby;
-            // Repeats the audit assignments; with the assignments above, the result is the same
-            // for true and false.
             if (includeSystemFields)
             {
                 CreatedDatetime = source.CreatedDatetime;
