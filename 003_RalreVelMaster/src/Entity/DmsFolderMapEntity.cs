@@ -153,15 +153,11 @@ namespace RalreVel.Master.Entity
                 throw new System.NullReferenceException("Source entity is null.");
             }
 
-            // Audit columns are assigned in this block whatever includeSystemFields says.
-            CreatedBy = source.CreatedBy;
-            CreatedDatetime = source.CreatedDatetime;
+            // Non-audit columns are assigned in this block whatever includeSystemFields says.
             FolderNameParent = source.FolderNameParent;
             FolderNameSon = source.FolderNameSon;
             Orderby = source.Orderby;
-            UpdatedBy = source.UpdatedBy;
-            UpdatedDatetime = source.UpdatedDatetime;
-            // Assigns the audit fields again; the outcome is the same for true and false.
+            // Assigns the audit fields only when includeSystemFields is true.
             if (includeSystemFields)
             {
                 CreatedBy = source.CreatedBy;
@@ -289,7 +285,7 @@ namespace RalreVel.Master.Entity
             var skip = limit * (start - 1);
             // row_number() numbers the filtered rows in the chosen order; the outer query keeps
             // rows after skip and LIMIT caps the count.
-            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_DMS_FOLDER_MAP}   where 1=1 {sqlWhere} ) a where num> {skip} LIMIT {limit} ";
+            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_DMS_FOLDER_MAP}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";
         }
         /// <summary>
         /// TOP
@@ -312,7 +308,7 @@ namespace RalreVel.Master.Entity
             // returned.
             var selectTop = limit > 0 ? $"top {limit}" : "";
             // Skip is limit * (start - 1): limit 10 and start 4 keep num above 30.
-            return $" select {selectTop} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_DMS_FOLDER_MAP}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)}"; 
+            return $" select {selectTop} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_DMS_FOLDER_MAP}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num"; 
         }
 
         /// <summary>
