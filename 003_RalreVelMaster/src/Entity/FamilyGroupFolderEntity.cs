@@ -343,7 +343,7 @@ namespace RalreVel.Master.Entity
 
 			// For example, limit 25 and start 4 give skip 75, so rows 76 to 100 are returned.
 			int skip = limit * (start - 1);
-			string sql = $" select {FamilyGroupFolderEntity.DB_NAME_FIELDS} from (select {FamilyGroupFolderEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {FamilyGroupFolderEntity.DB_NAME_FAMILY_GROUP_FOLDER}   where 1=1 {sqlWhere} ) a where num> {skip} LIMIT {limit} ";
+			string sql = $" select {FamilyGroupFolderEntity.DB_NAME_FIELDS} from (select {FamilyGroupFolderEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {FamilyGroupFolderEntity.DB_NAME_FAMILY_GROUP_FOLDER}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";
 			return sql;
 		}
 
@@ -367,7 +367,7 @@ namespace RalreVel.Master.Entity
             // A non-positive limit omits top, so all rows after the offset are returned.
             string top = limit > 0 ? $"top {limit}" : "";
             // The offset is limit * (start - 1), and the nolock hint applies to the inner scan.
-            string sql = $" select {top} {FamilyGroupFolderEntity.DB_NAME_FIELDS} from (select {FamilyGroupFolderEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {FamilyGroupFolderEntity.DB_NAME_FAMILY_GROUP_FOLDER}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)}";
+            string sql = $" select {top} {FamilyGroupFolderEntity.DB_NAME_FIELDS} from (select {FamilyGroupFolderEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {FamilyGroupFolderEntity.DB_NAME_FAMILY_GROUP_FOLDER}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
 			return sql;
 		}
 		/// <summary>
