@@ -64,13 +64,9 @@ namespace RalreVel.Master.Entity
                 throw new NullReferenceException("Source entity is null.");
             }
 
-            this.CreatedBy = source.CreatedBy;
-            this.CreatedDatetime = source.CreatedDatetime;
             this.FamilyName = source.FamilyName;
             this.ManagerIndc = source.ManagerIndc;
             this.Notice = source.Notice;
-            this.UpdatedBy = source.UpdatedBy;
-            this.UpdatedDatetime = source.UpdatedDatetime;
             this.UserName = source.UserName;
             this.ValidIndc = source.ValidIndc;
 
@@ -206,6 +202,7 @@ namespace RalreVel.Master.Entity
         {
             var result = new FamilyGroupManagerEntity();
             result.CopyFrom(this);
+            result.ProviderName = this.ProviderName;
             
             return result;
         }
