@@ -509,8 +509,7 @@ namespace RalreVel.Master.Entity
                 throw new System.NullReferenceException("Source entity is null.");
             }
             // Assigns every mapped column, including the PersonId key. Both instances then
-            // describe the same row, and the system fields are set here no matter which way the
-            // flag points.
+            // describe the same row.
             this.Alias = source.Alias;
             this.AvatarFilename = source.AvatarFilename;
             this.BindUserId = source.BindUserId;
@@ -518,8 +517,6 @@ namespace RalreVel.Master.Entity
             this.BirthOrder = source.BirthOrder;
             this.BirthText = source.BirthText;
             this.CommonName = source.CommonName;
-            this.CreatedBy = source.CreatedBy;
-            this.CreatedDatetime = source.CreatedDatetime;
             this.DeathDate = source.DeathDate;
             this.DeathText = source.DeathText;
             this.Duty = source.Duty;
@@ -541,12 +538,8 @@ namespace RalreVel.Master.Entity
             this.Surname = source.Surname;
             this.Title = source.Title;
             this.TreeId = source.TreeId;
-            this.UpdatedBy = source.UpdatedBy;
-            this.UpdatedDatetime = source.UpdatedDatetime;
             this.Zi = source.Zi;
 
-            // The system fields were already set above, so passing false leaves them with the
-            // source's values all the same.
             if(includeSystemFields)
             {
                 this.CreatedBy = source.CreatedBy;
@@ -673,7 +666,7 @@ namespace RalreVel.Master.Entity
             // row_number() numbers the filtered rows in the chosen order, then num > row skips the
             // earlier pages and LIMIT keeps one page. A limit of 0 gives LIMIT 0, which returns no
             // rows.
-            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_PERSON}   where 1=1 {sqlWhere} ) a where num> {row} LIMIT {limit} ";
+            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_PERSON}   where 1=1 {sqlWhere} ) a where num> {row} order by num LIMIT {limit} ";
         }
         
         public string GetSelectTopFromBySqlServer(int limit, int start, string orderby, string orderbytag, string sqlWhere)
@@ -687,7 +680,7 @@ namespace RalreVel.Master.Entity
             string top = limit > 0 ? $"top {limit}" : "";
             // The offset is computed inline, the same way as in the MySQL builder. With limit 10
             // and start 2, num > 10, and top 10 keeps rows 11 to 20.
-            return $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_PERSON}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)}";
+            return $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_PERSON}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
         }
         #endregion
 
