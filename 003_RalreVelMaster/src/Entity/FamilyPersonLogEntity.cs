@@ -205,10 +205,6 @@ namespace RalreVel.Master.Entity
             {
                 throw new System.NullReferenceException("Source entity is null.");
             }
-            this.CreatedDatetime = source.CreatedDatetime;
-            this.CreatedBy = source.CreatedBy;
-            this.UpdatedDatetime = source.UpdatedDatetime;
-            this.UpdatedBy = source.UpdatedBy;
             // LogId is a database-generated identity key. Copying it makes the target refer to the
             // same log row, not a new one.
             this.LogId = source.LogId;
@@ -218,8 +214,6 @@ namespace RalreVel.Master.Entity
             this.OldValue = source.OldValue;
             this.NewValue = source.NewValue;
 
-            // The four system fields were already copied above, so false does not keep the
-            // target's own values.
             if(includeSystemFields)
             {
                 this.CreatedDatetime = source.CreatedDatetime;
