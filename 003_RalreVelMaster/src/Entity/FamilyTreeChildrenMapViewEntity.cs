@@ -356,7 +356,7 @@ namespace RalreVel.Master.Entity
 			// row_number() numbers the filtered rows in the requested order. The outer query skips
 			// the first currentStart of them, and LIMIT caps the page. With limit 0 MySQL returns
 			// no rows.
-			return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_TREE_CHILDREN_MAP_VIEW}   where 1=1 {sqlWhere} ) a where num> {currentStart} LIMIT {limit} ";
+			return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_TREE_CHILDREN_MAP_VIEW}   where 1=1 {sqlWhere} ) a where num> {currentStart} order by num LIMIT {limit} ";
 		}
 
 		/// <summary>
@@ -378,7 +378,7 @@ namespace RalreVel.Master.Entity
 			var strLimit = limit > 0 ? $"top {limit}" : "";
 			// Same paging as the MySQL form, with TOP in place of LIMIT. The offset is computed
 			// inline: limit 10 and start 2 gives num > 10, so rows 11 to 20.
-			return $" select {strLimit} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_TREE_CHILDREN_MAP_VIEW}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)}";
+			return $" select {strLimit} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_TREE_CHILDREN_MAP_VIEW}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
 		}
 		
 		/// <summary>
