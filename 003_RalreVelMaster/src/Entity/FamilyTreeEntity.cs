@@ -173,11 +173,6 @@ namespace RalreVel.Master.Entity
 			{
 				throw new System.NullReferenceException("Source entity is null.");
 			}
-						// Every column is copied here, including the created and updated fields.
-						this.CreatedDatetime = source.CreatedDatetime;
-			this.CreatedBy = source.CreatedBy;
-			this.UpdatedDatetime = source.UpdatedDatetime;
-			this.UpdatedBy = source.UpdatedBy;
 			this.TreeId = source.TreeId;
 			this.TreeName = source.TreeName;
 			this.Brief = source.Brief;
@@ -186,8 +181,6 @@ namespace RalreVel.Master.Entity
 			this.PublicIndc = source.PublicIndc;
 						if (includeSystemFields)
 			{
-				// The created and updated fields are assigned again when includeSystemFields is
-				// true. With false they still hold the values from the block above.
 				this.CreatedDatetime = source.CreatedDatetime;
 				this.CreatedBy = source.CreatedBy;
 				this.UpdatedDatetime = source.UpdatedDatetime;
