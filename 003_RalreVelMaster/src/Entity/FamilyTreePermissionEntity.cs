@@ -316,7 +316,7 @@ namespace RalreVel.Master.Entity
 			var strLimit = limit > 0 ? $"top {limit}" : "";
 			// Offset is limit * (start - 1). For limit 50 and start 1 it is 0, so paging starts at
 			// row 1.
-			return $" select {strLimit} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_TREE_PERMISSION}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)}";
+			return $" select {strLimit} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_TREE_PERMISSION}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
 		}
 		
 		/// <summary>
