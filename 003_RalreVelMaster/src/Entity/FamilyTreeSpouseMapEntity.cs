@@ -170,8 +170,6 @@ namespace RalreVel.Master.Entity
             {
                 throw new System.NullReferenceException("Source entity is null.");
             }
-            CreatedBy = source.CreatedBy;
-            CreatedDatetime = source.CreatedDatetime;
             DivorceDate = source.DivorceDate;
             DivorceDateText = source.DivorceDateText;
             IsCurrent = source.IsCurrent;
@@ -183,8 +181,6 @@ namespace RalreVel.Master.Entity
             Remark = source.Remark;
             SpouseId = source.SpouseId;
             TreeId = source.TreeId;
-            UpdatedBy = source.UpdatedBy;
-            UpdatedDatetime = source.UpdatedDatetime;
             if (includeSystemFields)
             {
                 CreatedBy = source.CreatedBy;
@@ -308,7 +304,7 @@ namespace RalreVel.Master.Entity
             if (string.IsNullOrEmpty(orderbytag) || orderbytag.Trim() != "desc") orderbytag = "asc";
             if (string.IsNullOrEmpty(orderby) || !DB_NAME_FIELDS.Contains(orderby)) orderby = DB_PERSON_ID;
             int num = limit * (start - 1);
-            string query = $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_TREE_SPOUSE_MAP}   where 1=1 {sqlWhere} ) a where num> {num} LIMIT {limit} ";
+            string query = $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_TREE_SPOUSE_MAP}   where 1=1 {sqlWhere} ) a where num> {num} order by num LIMIT {limit} ";
             return query;
         }
         /// <summary>
@@ -324,7 +320,7 @@ namespace RalreVel.Master.Entity
             if (string.IsNullOrEmpty(orderbytag) || orderbytag.Trim() != "desc") orderbytag = "asc";
             if (string.IsNullOrEmpty(orderby) || !DB_NAME_FIELDS.Contains(orderby)) orderby = DB_PERSON_ID;
             string limitStr = limit > 0 ? $"top {limit}" : "";
-            string query = $" select {limitStr} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_TREE_SPOUSE_MAP}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)}";
+            string query = $" select {limitStr} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_TREE_SPOUSE_MAP}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
             return query;
         }
         #endregion
