@@ -301,11 +301,9 @@ namespace RalreVel.Master.Entity
             {
                 throw new NullReferenceException("Source entity is null.");
             }
-			// Every column is copied here, including the audit columns and the identity key
+			// Every column other than the audit columns is copied here, including the identity key
 			// DetailId. A copy therefore carries the source's primary key.
 			this.Author = source.Author;
-			this.CreatedBy = source.CreatedBy;
-			this.CreatedDatetime = source.CreatedDatetime;
 			this.DetailId = source.DetailId;
 			this.Lrc = source.Lrc;
 			this.Notice = source.Notice;
@@ -314,11 +312,9 @@ namespace RalreVel.Master.Entity
 			this.Pic = source.Pic;
 			this.PublishName = source.PublishName;
 			this.Title = source.Title;
-			this.UpdatedBy = source.UpdatedBy;
-			this.UpdatedDatetime = source.UpdatedDatetime;
 			this.Url = source.Url;
-        	// The audit fields were already copied above, so the flag makes no difference. Passing
-        	// false still copies created_by, created_datetime, updated_by and updated_datetime.
+        	// The audit fields created_by, created_datetime, updated_by and updated_datetime are
+        	// copied only when includeSystemFields is true.
         	if (includeSystemFields)
 			{
 				this.CreatedBy = source.CreatedBy;
@@ -439,7 +435,7 @@ namespace RalreVel.Master.Entity
 
             // The row_number window needs MySQL 8 or later. The outer LIMIT caps the page size,
             // and limit 0 returns no rows.
-            string top = $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_PUBLISH_VIDEO_DETAIL}   where 1=1 {sqlWhere} ) a where num> {start1} LIMIT {limit} ";
+            string top = $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_PUBLISH_VIDEO_DETAIL}   where 1=1 {sqlWhere} ) a where num> {start1} order by num LIMIT {limit} ";
             return top;
         }
 
@@ -457,9 +453,9 @@ namespace RalreVel.Master.Entity
             // kept. If limit is 0, start1 is 0.
             var start1 = limit * (start - 1);
 
-            // The outer query has no ORDER BY. Only num filters the rows, so the order of the
-            // returned page is not guaranteed by this SQL.
-            string topResult = $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_PUBLISH_VIDEO_DETAIL}  with(nolock) where 1=1 {sqlWhere} ) a where num> {start1}";
+            // The outer query filters and orders by num, so the returned page keeps the
+            // row_number order.
+            string topResult = $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_PUBLISH_VIDEO_DETAIL}  with(nolock) where 1=1 {sqlWhere} ) a where num> {start1} order by num";
             return topResult;
         }
 
