@@ -231,7 +231,7 @@ namespace RalreVel.Master.Entity
 
 
         /// <summary>
-        /// Set only through GetInstance. Instances from new or Clone have it null, and every
+        /// Set through GetInstance and copied by Clone. Instances from new have it null, and every
         /// Get...From call then throws NullReferenceException.
         /// </summary>
         private string ProviderName { get; set; }
@@ -266,10 +266,8 @@ namespace RalreVel.Master.Entity
             {
                 throw new NullReferenceException("Source entity is null.");
             }
-			// Copies all columns, including the key PublishName. The copy refers to the same
+			// Copies all non-audit columns, including the key PublishName. The copy refers to the same
 			// publish_video row.
-			this.CreatedBy = source.CreatedBy;
-			this.CreatedDatetime = source.CreatedDatetime;
 			this.DefaultIndc = source.DefaultIndc;
 			this.ExpireDatetime = source.ExpireDatetime;
 			this.Notice = source.Notice;
@@ -278,10 +276,7 @@ namespace RalreVel.Master.Entity
 			this.OwnerName = source.OwnerName;
 			this.PublishLocalName = source.PublishLocalName;
 			this.PublishName = source.PublishName;
-			this.UpdatedBy = source.UpdatedBy;
-			this.UpdatedDatetime = source.UpdatedDatetime;
-        	// The audit columns were already assigned above, so false still copies them and the
-        	// flag has no effect.
+        	// The audit columns are copied only when includeSystemFields is true.
         	if (includeSystemFields)
 			{
 				this.CreatedBy = source.CreatedBy;
@@ -399,7 +394,7 @@ namespace RalreVel.Master.Entity
             var start1 = limit * (start - 1);
 
             // LIMIT caps the page. With limit 0 the query returns nothing.
-            string top = $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_PUBLISH_VIDEO}   where 1=1 {sqlWhere} ) a where num> {start1} LIMIT {limit} ";
+            string top = $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_PUBLISH_VIDEO}   where 1=1 {sqlWhere} ) a where num> {start1} order by num LIMIT {limit} ";
             return top;
         }
 
@@ -415,9 +410,8 @@ namespace RalreVel.Master.Entity
             // If start is 0 or negative, start1 is 0 or below, which returns from the first row.
             var start1 = limit * (start - 1);
 
-            // The outer select has no ORDER BY, so the order of rows within the page comes from
-            // the server, not from num.
-            string topResult = $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_PUBLISH_VIDEO}  with(nolock) where 1=1 {sqlWhere} ) a where num> {start1}";
+            // The outer select orders by num, so the page follows the row_number order.
+            string topResult = $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_PUBLISH_VIDEO}  with(nolock) where 1=1 {sqlWhere} ) a where num> {start1} order by num";
             return topResult;
         }
 
@@ -428,8 +422,9 @@ namespace RalreVel.Master.Entity
         /// <returns></returns>
         public PublishVideoEntity Clone()
         {
-            // new leaves ProviderName null, so the clone cannot build queries.
+            // The provider name is carried over so the clone can build queries.
             PublishVideoEntity result = new PublishVideoEntity();
+            result.ProviderName = this.ProviderName;
             result.CopyFrom(this);
             return result;
         } 
