@@ -57,6 +57,12 @@ namespace RalreVel.Master.Entity
         {
             return Array.IndexOf(DB_NAME_FIELDS.Split(','), name) >= 0;
         }
+        private static string GetTieBreak(string orderby)
+        {
+            if (orderby == DB_FAMILY_NAME) return ", " + DB_PUBLISH_NAME;
+            if (orderby == DB_PUBLISH_NAME) return ", " + DB_FAMILY_NAME;
+            return ", " + DB_FAMILY_NAME + ", " + DB_PUBLISH_NAME;
+        }
         /// <summary>
         /// Use this factory rather than the constructor whenever queries are built. ProviderName
         /// has no other setter.
@@ -168,11 +174,11 @@ namespace RalreVel.Master.Entity
             // Only a trimmed lowercase "desc" sorts descending. Every other value is replaced by
             // "asc".
             if (string.IsNullOrEmpty(orderbytag) || orderbytag.Trim() != "desc") orderbytag = "asc";
-            // The default sort is family_name. Many rows can share a family, so the order within
-            // one family name is left to the database and can differ between calls.
+            // The default sort is family_name. Many rows can share a family, so ties are ordered
+            // by the remaining link columns to keep paging stable.
             if (string.IsNullOrEmpty(orderby) || !IsFieldName(orderby)) orderby = PublishAudioFamilyGroupEntity.DB_FAMILY_NAME;
             int s1 = limit * (start - 1);
-            return $@" select {PublishAudioFamilyGroupEntity.DB_NAME_FIELDS} from (select {PublishAudioFamilyGroupEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {PublishAudioFamilyGroupEntity.DB_NAME_PUBLISH_AUDIO_FAMILY_GROUP}   where 1=1 {sqlWhere} ) a where num> {s1} LIMIT {limit} ";
+            return $@" select {PublishAudioFamilyGroupEntity.DB_NAME_FIELDS} from (select {PublishAudioFamilyGroupEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}{GetTieBreak(orderby)}) as num from {PublishAudioFamilyGroupEntity.DB_NAME_PUBLISH_AUDIO_FAMILY_GROUP}   where 1=1 {sqlWhere} ) a where num> {s1} LIMIT {limit} ";
         }
         public string GetSelectTopFromBySqlServer(int limit, int start, string orderby, string orderbytag, string sqlWhere) {
             if (string.IsNullOrEmpty(orderbytag) || orderbytag.Trim() != "desc") orderbytag = "asc";
@@ -180,7 +186,7 @@ namespace RalreVel.Master.Entity
             // Without a positive limit, SQL Server returns all rows after the offset, whereas
             // MySQL's LIMIT 0 returns none.
             string s1 = limit > 0 ? $"top {limit}" : "";
-            return $@" select {s1} {PublishAudioFamilyGroupEntity.DB_NAME_FIELDS} from (select {PublishAudioFamilyGroupEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {PublishAudioFamilyGroupEntity.DB_NAME_PUBLISH_AUDIO_FAMILY_GROUP}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)}";
+            return $@" select {s1} {PublishAudioFamilyGroupEntity.DB_NAME_FIELDS} from (select {PublishAudioFamilyGroupEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}{GetTieBreak(orderby)}) as num from {PublishAudioFamilyGroupEntity.DB_NAME_PUBLISH_AUDIO_FAMILY_GROUP}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)}";
         }
         /// <summary>
         /// The clone's ProviderName is not copied, so it cannot build queries.
