@@ -30,6 +30,11 @@ namespace RalreVel.AI
             return true;
         }
 
+        public override int GetHashCode()
+        {
+            return System.HashCode.Combine(this.BookId, this.ChapterId);
+        }
+
         public override string ToString()
         {
             string keyStr = "";
