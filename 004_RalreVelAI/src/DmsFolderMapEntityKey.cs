@@ -29,6 +29,11 @@ namespace RalreVel.AI
             return true;
         }
 
+        public override int GetHashCode()
+        {
+            return System.HashCode.Combine(this.FolderNameParent, this.FolderNameSon);
+        }
+
         public override string ToString()
         {
             string keyStr = "";
