@@ -205,10 +205,6 @@ namespace RalreVel.AI.Entity
                 throw new NullReferenceException("Source entity is null.");
             }
 
-            this.CreatedDatetime = source.CreatedDatetime;
-            this.CreatedBy = source.CreatedBy;
-            this.UpdatedDatetime = source.UpdatedDatetime;
-            this.UpdatedBy = source.UpdatedBy;
             this.BookId = source.BookId;
             this.ChapterId = source.ChapterId;
             this.ChapterIndex = source.ChapterIndex;
