@@ -390,7 +390,7 @@ namespace RalreVel.AI.Entity
             // - 1). For example, limit 50 and start 2 give num > 50, which returns rows 51 to 100.
             // With start 1 the offset is 0, so the first page begins at row 1.
             return
-                $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_AI_SENTENCE}  with(nolock) where 1=1 {sqlWhere} ) a where num> {(limit) * (start - 1)}";
+                $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_AI_SENTENCE}  with(nolock) where 1=1 {sqlWhere} ) a where num> {(limit) * (start - 1)} order by num";
         }
         /// <summary>
         /// The clone keeps the source's sentence_id, which is a database-generated identity key, so
