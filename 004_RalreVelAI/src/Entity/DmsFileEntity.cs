@@ -146,10 +146,6 @@ namespace RalreVel.AI.Entity
                 throw new System.NullReferenceException("Source entity is null.");
             }
 
-            CreatedDatetime = source.CreatedDatetime;
-            CreatedBy = source.CreatedBy;
-            UpdatedDatetime = source.UpdatedDatetime;
-            UpdatedBy = source.UpdatedBy;
             FileId = source.FileId;
             FileName = source.FileName;
             FileType = source.FileType;
