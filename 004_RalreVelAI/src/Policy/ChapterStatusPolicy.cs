@@ -21,7 +21,7 @@ namespace RalreVel.AI.Policy
             this.context = context;
             this.localeMessageManager = localeMessageManager;
 
-            this.Name = typeof(BookStatusPolicy).Name;
+            this.Name = typeof(ChapterStatusPolicy).Name;
         }
     }
 }
