@@ -36,6 +36,7 @@ namespace RalreVel.AI.Policy
                 MIDDLE_AGED_MAN4,   //男中年（男性）
                 MIDDLE_AGED_MAN5,   //男中年（男性）
                 MIDDLE_AGED_MAN6,   //男中年（男性）
+                MIDDLE_AGED_MAN7,   //男中年（男性）
 
                 YOUNG_MALE1,        //男青年（男性）
                 YOUNG_MALE2,        //男青年（男性）
