@@ -176,8 +176,8 @@ namespace RalreVel.AI.Policy
 
     /// <summary>
     /// Each Description drives SoVITSTtsVoiceRandom. The text before "（" is the age group, the
-    /// bracket text is the gender, and the number after the last '-' is the pick weight. The
-    /// bracket characters must stay full-width.
+    /// bracket text is the gender, and a third number after the two fixed ones is the pick weight,
+    /// 50 when it is absent. The bracket characters must stay full-width.
     /// </summary>
     public enum SoVITSTtsVoice
     {
@@ -185,14 +185,11 @@ namespace RalreVel.AI.Policy
         [Description("老年人（男性）-1-0")]
         OLD_MAN1,   //老年人（男性）
         /// <summary>
-        /// Ends in "-80", so the weight is 80. Entries without a fourth part take their second
-        /// number as the weight.
+        /// Ends in "-80", so the weight is 80. Entries without a fourth part keep the default
+        /// weight of 50.
         /// </summary>
         [Description("老年人（男性）-2-1-80")]
         OLD_MAN2,   //老年人（男性）
-        /// <summary>
-        /// The weight is 2 here, because the second number is the last one after a dash.
-        /// </summary>
         [Description("老年人（男性）-3-2")]
         OLD_MAN3,   //老年人（男性）
         [Description("老年人（男性）-4-3")]

@@ -60,13 +60,14 @@ namespace RalreVel.AI.Utility
                 var age = desc.Substring(0, left).Trim();
                 var gender = desc.Substring(left + 1, right - left - 1).Trim();
 
-                // 权重：取描述中最后一个 '-' 之后的数字，解析失败时为 50
+                // 权重：取描述中两个固定数字之后的数字，没有或解析失败时为 50
                 var weight = 50;
-                // The weight is whatever follows the last dash, not a dedicated field. "-2-1-80"
-                // gives 80, "-1-0" gives 0, and "-3-2" gives 2, because the second number is
-                // taken. A dash at the very end keeps the default of 50.
+                // The weight is the optional field after the two fixed numbers. "-2-1-80"
+                // gives 80, while "-1-0" and "-3-2" have no weight field and keep the default
+                // of 50. A dash at the very end also keeps the default of 50.
+                var fields = desc.Substring(right + 1).Split('-');
                 var lastDash = desc.LastIndexOf('-');
-                if (lastDash >= 0 && lastDash < desc.Length - 1)
+                if (fields.Length >= 4 && lastDash >= 0 && lastDash < desc.Length - 1)
                 {
                     var val = desc.Substring(lastDash + 1);
                     if (int.TryParse(val, out var n))
