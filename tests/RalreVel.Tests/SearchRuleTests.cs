@@ -45,7 +45,7 @@ public class SearchRuleTests
 
         Assert.Contains("order by actor_local_name desc", page3);
         Assert.Contains("where 1=1  and actor_name = 'a'", page3);
-        Assert.EndsWith("where num> 20 LIMIT 10 ", page3);
+        Assert.EndsWith("where num> 20 order by num LIMIT 10 ", page3);
         Assert.Contains("order by actor_name asc", unknownOrder);
         Assert.Throws<NotSupportedException>(() => SecurityActorEntity.GetInstance("Npgsql").GetSelectFrom());
     }
