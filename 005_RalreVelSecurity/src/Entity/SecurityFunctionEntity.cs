@@ -165,10 +165,6 @@ namespace RalreVel.Security.Entity
             {
                 throw new System.NullReferenceException("Source entity is null.");
             }
-            this.CreatedDatetime = source.CreatedDatetime;
-            this.CreatedBy = source.CreatedBy;
-            this.UpdatedDatetime = source.UpdatedDatetime;
-            this.UpdatedBy = source.UpdatedBy;
             this.FunctionName = source.FunctionName;
             this.FunctionLocalName = source.FunctionLocalName;
             this.FunctionEngName = source.FunctionEngName;
