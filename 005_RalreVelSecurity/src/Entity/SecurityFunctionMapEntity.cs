@@ -116,10 +116,6 @@ namespace RalreVel.Security.Entity
             {
                 throw new System.NullReferenceException("Source entity is null.");
             }
-            this.CreatedDatetime = source.CreatedDatetime;
-            this.CreatedBy = source.CreatedBy;
-            this.UpdatedDatetime = source.UpdatedDatetime;
-            this.UpdatedBy = source.UpdatedBy;
             this.FunctionNameParent = source.FunctionNameParent;
             this.FunctionNameSon = source.FunctionNameSon;
             this.Orderby = source.Orderby;	
