@@ -245,7 +245,7 @@ namespace RalreVel.Security.Entity
 
             // row_number() numbers the filtered rows in the requested order, and LIMIT takes one
             // page after num. The window function needs MySQL 8 or later.
-            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_GROUP}   where 1=1 {sqlWhere} ) a where num> {num} LIMIT {limit} ";
+            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_GROUP}   where 1=1 {sqlWhere} ) a where num> {num} order by num LIMIT {limit} ";
         }
         public string GetSelectTopFromBySqlServer(int limit, int start, string orderby, string orderbytag, string sqlWhere)
         {
@@ -257,7 +257,7 @@ namespace RalreVel.Security.Entity
 
             // Here the offset is computed inline. It matches the MySQL version, for example limit
             // 10 and start 2 gives num > 10.
-            return $" select {topstr} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_GROUP}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)}";
+            return $" select {topstr} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_GROUP}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
         }
         #endregion
 
