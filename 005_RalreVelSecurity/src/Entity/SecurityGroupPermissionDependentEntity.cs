@@ -296,18 +296,19 @@ namespace RalreVel.Security.Entity
 
             // Same offset as the MySQL version, computed inline. For example, limit 10 and start 4
             // gives num > 30, rows 31 to 40.
-            return $" select {topstr} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_GROUP_PERMISSION_DEPENDENT}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)}";
+            return $" select {topstr} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_GROUP_PERMISSION_DEPENDENT}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
         }
         #endregion
 
         /// <summary>
-        /// Copies field values only, into an instance made by the parameterless constructor rather
+        /// Copies field values and the provider name, into an instance made by the parameterless constructor rather
         /// than by GetInstance.
         /// </summary>
         public SecurityGroupPermissionDependentEntity Clone()
         {
             SecurityGroupPermissionDependentEntity newClassInstance = new SecurityGroupPermissionDependentEntity();
             newClassInstance.CopyFrom(this);
+            newClassInstance.ProviderName = this.ProviderName;
             return newClassInstance;
         }
     }
