@@ -288,12 +288,12 @@ namespace RalreVel.Security.Entity
         #endregion
 
         /// <summary>
-        /// Copies field values only, into an instance made by the parameterless constructor rather
-        /// than by GetInstance.
+        /// Copies field values into an instance made by GetInstance with this entity's provider
+        /// name.
         /// </summary>
         public SecurityGroupPermissionDependentViewEntity Clone()
         {
-            SecurityGroupPermissionDependentViewEntity newClassInstance = new SecurityGroupPermissionDependentViewEntity();
+            SecurityGroupPermissionDependentViewEntity newClassInstance = GetInstance(ProviderName);
             newClassInstance.CopyFrom(this);
             return newClassInstance;
         }
