@@ -244,10 +244,6 @@ public class SecurityHelpFeatureEntity : ViewEntityBase
         Name = source.Name;
         Description = source.Description;
         SortNo = source.SortNo;
-        CreatedDatetime = source.CreatedDatetime;
-        CreatedBy = source.CreatedBy;
-        UpdatedDatetime = source.UpdatedDatetime;
-        UpdatedBy = source.UpdatedBy;
 
         if (includeSystemFields)
         {
