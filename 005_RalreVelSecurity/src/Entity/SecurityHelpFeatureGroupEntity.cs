@@ -183,10 +183,6 @@ public class SecurityHelpFeatureGroupEntity : ViewEntityBase
         HelpFeatureGroupId = source.HelpFeatureGroupId;
         GroupCode = source.GroupCode;
         GroupName = source.GroupName;
-        CreatedDatetime = source.CreatedDatetime;
-        CreatedBy = source.CreatedBy;
-        UpdatedDatetime = source.UpdatedDatetime;
-        UpdatedBy = source.UpdatedBy;
 
         if (includeSystemFields)
         {
