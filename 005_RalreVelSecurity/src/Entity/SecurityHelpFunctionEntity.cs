@@ -217,7 +217,7 @@ public static SecurityHelpFunctionEntity GetInstance(string providerName)
             // Rows to skip for a 1-based page number: limit 20 and start 3 give x = 40, so rows 41
             // to 60 are returned. start 1 or 0 returns from the first row.
             int x = limit * (start - 1);
-            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_HELP_FUNCTION}   where 1=1 {sqlWhere} ) a where num> {x} LIMIT {limit} " ;
+            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_HELP_FUNCTION}   where 1=1 {sqlWhere} ) a where num> {x} order by num LIMIT {limit} " ;
         }
 
         public string GetSelectTopFromBySqlServer(int limit, int start, string orderby, string orderbytag, string sqlWhere)
@@ -227,9 +227,8 @@ public static SecurityHelpFunctionEntity GetInstance(string providerName)
             // A limit of zero or less omits TOP and returns every row past the offset; with start
             // 1 the offset is zero, so all matching rows come back.
             string x= limit>0? $"top {limit}":"" ;
-            // The outer select has no order by, so the order of the returned rows is not
-            // guaranteed to follow num.
-            return $" select {x} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_HELP_FUNCTION}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)}";
+            // The outer select orders by num, so the returned rows follow num.
+            return $" select {x} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_HELP_FUNCTION}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
 
         }
 
