@@ -214,7 +214,7 @@ public static SecurityHelpFunctionFeatureEntity GetInstance(string providerName)
             // Offset for a 1-based page: limit 10 and start 2 give x = 10, returning rows 11 to
             // 20.
             int x = limit * (start - 1);
-            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_HELP_FUNCTION_FEATURE}   where 1=1 {sqlWhere} ) a where num> {x} LIMIT {limit} " ;
+            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_HELP_FUNCTION_FEATURE}   where 1=1 {sqlWhere} ) a where num> {x} order by num LIMIT {limit} " ;
         }
 
         public string GetSelectTopFromBySqlServer(int limit, int start, string orderby, string orderbytag, string sqlWhere)
@@ -223,9 +223,8 @@ public static SecurityHelpFunctionFeatureEntity GetInstance(string providerName)
             if (string.IsNullOrEmpty(orderby)||!IsFieldList(orderby)) orderby = DB_HELP_FUNCTION_FEATURE_ID;
             // limit of zero or less drops TOP, so every row after the offset is returned.
             string x= limit>0? $"top {limit}":"" ;
-            // No order by on the outer query, so returned row order is not guaranteed even though
-            // num is computed.
-            return $" select {x} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_HELP_FUNCTION_FEATURE}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)}";
+            // The outer query orders by num, so rows follow the computed row numbers.
+            return $" select {x} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_HELP_FUNCTION_FEATURE}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
 
         }
 
