@@ -111,7 +111,7 @@ namespace RalreVel.Security.Entity
         private string ProviderName { get; set; }
 /// <summary>
 /// Builds an instance bound to a provider name; the query builders read ProviderName, so instances
-/// created with the plain constructor or by Clone throw a NullReferenceException when any of the
+/// created with the plain constructor throw a NullReferenceException when any of the
 /// provider-dispatching query methods is called.
 /// </summary>
 public static SecurityHelpStepEntity GetInstance(string providerName)
@@ -242,7 +242,7 @@ public static SecurityHelpStepEntity GetInstance(string providerName)
             // Rows skipped for a 1-based page: limit 5 and start 4 give x = 15, returning rows 16
             // to 20. A negative start yields a negative offset and no rows are skipped.
             int x = limit * (start - 1);
-            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_HELP_STEP}   where 1=1 {sqlWhere} ) a where num> {x} LIMIT {limit} " ;
+            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_HELP_STEP}   where 1=1 {sqlWhere} ) a where num> {x} order by num LIMIT {limit} " ;
         }
 
         public string GetSelectTopFromBySqlServer(int limit, int start, string orderby, string orderbytag, string sqlWhere)
@@ -251,9 +251,8 @@ public static SecurityHelpStepEntity GetInstance(string providerName)
             if (string.IsNullOrEmpty(orderby)||!IsFieldList(orderby)) orderby = DB_HELP_STEP_ID;
             // A limit of zero or less leaves out TOP and returns all rows beyond the offset.
             string x= limit>0? $"top {limit}":"" ;
-            // The outer query has no order by, so returned order is not guaranteed to follow the
-            // row numbers.
-            return $" select {x} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_HELP_STEP}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)}";
+            // The outer query orders by the row numbers, so returned order follows them.
+            return $" select {x} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_HELP_STEP}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
 
         }
 
@@ -274,11 +273,11 @@ public static SecurityHelpStepEntity GetInstance(string providerName)
         }
 
         /// <summary>
-        /// The clone lacks ProviderName and cannot build queries.
+        /// The clone keeps ProviderName and can build queries.
         /// </summary>
         public SecurityHelpStepEntity Clone()
         {
-            SecurityHelpStepEntity x = new SecurityHelpStepEntity();
+            SecurityHelpStepEntity x = new SecurityHelpStepEntity() { ProviderName = this.ProviderName };
             x.CopyFrom(this);
             return x;
         }
