@@ -275,7 +275,8 @@ namespace RalreVel.Security.Entity
             if (string.IsNullOrEmpty(orderbytag) || orderbytag.Trim() != "desc") orderbytag = "asc";
             if (string.IsNullOrEmpty(orderby) || !DB_NAME_FIELDS.Contains(orderby)) orderby = DB_DESCRIPTION_ID;
             int startleap = limit * (start - 1);
-            string sqlSelect = $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_TABLE_DESCRIPTION}   where 1=1 {sqlWhere} ) a where num> {startleap} LIMIT {limit} ";
+            string limitString = limit > 0 ? $"LIMIT {limit}" : "";
+            string sqlSelect = $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_TABLE_DESCRIPTION}   where 1=1 {sqlWhere} ) a where num> {startleap} {limitString} ";
             return sqlSelect;
         }
 
