@@ -613,7 +613,7 @@ public class SecurityUserEntity : RalreVel.Core.DatabaseAccessor.Entity.ViewEnti
             // sqlWhere is appended after "where 1=1", so it must be empty or begin with a
             // connective such as " and ...". num stays inside the derived table "a" and is not in
             // the outer column list.
-            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_USER}   where 1=1 {sqlWhere} ) a where num> {x} LIMIT {limit} ";
+            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_USER}   where 1=1 {sqlWhere} ) a where num> {x} order by num LIMIT {limit} ";
         }
 
         /// <summary>
@@ -629,7 +629,7 @@ public class SecurityUserEntity : RalreVel.Core.DatabaseAccessor.Entity.ViewEnti
             string x = limit > 0 ? $"top {limit}" : "";
             // Example: limit 10, start 2 gives "top 10" and num > 10, which returns rows 11 to 20
             // in the chosen order.
-            return $" select {x} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_USER}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit*(start-1)}";
+            return $" select {x} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_USER}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit*(start-1)} order by num";
         }
         /// <summary>
         /// Copies every mapped field through CopyFrom. ProviderName is private and is not copied,
