@@ -331,7 +331,7 @@ namespace RalreVel.Security.Entity
 
         public SecurityUserWebPagePreferenceEntity Clone()
         {
-            SecurityUserWebPagePreferenceEntity x = new SecurityUserWebPagePreferenceEntity();
+            SecurityUserWebPagePreferenceEntity x = new SecurityUserWebPagePreferenceEntity() { ProviderName = ProviderName };
             x.CopyFrom(this);
             return x;
         }
