@@ -26,6 +26,11 @@ public class  LocaleEntityKey
             return true;
         }
 
+        public override int GetHashCode()
+        {
+            return System.HashCode.Combine(this.GroupName, this.Lang, this.Name);
+        }
+
         /// <summary>
         /// Prints one SQL variable declaration per key field, in field order, with a suffix from 0
         /// to 2.
