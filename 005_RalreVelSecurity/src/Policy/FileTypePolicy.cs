@@ -130,7 +130,7 @@ namespace RalreVel.Security.Policy
                 // tree.
                 if (transcodeIndc == "Y")
                 { 
-                  string subPath = (ServiceSettingsPolicy.GetDmsFileBackupDirectory(service) ?? "").Replace(physicalFileDirectory ?? "", "");
+                  string subPath = StripPhysicalRoot(ServiceSettingsPolicy.GetDmsFileBackupDirectory(service) ?? "", physicalFileDirectory);
                   // The empty last segment is dropped by Path.Combine, so the trailing "/" is
                   // added below.
                   string path    = Path.Combine(subPath, createdBy, (extension).Replace(".", ""), "");
@@ -141,7 +141,7 @@ namespace RalreVel.Security.Policy
                 }
                 else 
                 {
-                  string subPath = (ServiceSettingsPolicy.GetDmsFileScaleDirectory(service) ?? "").Replace(physicalFileDirectory ?? "", "");
+                  string subPath = StripPhysicalRoot(ServiceSettingsPolicy.GetDmsFileScaleDirectory(service) ?? "", physicalFileDirectory);
                   string path    = Path.Combine(subPath, createdBy, (extension).Replace(".", ""), "");
                   string url     = path.Replace(Path.DirectorySeparatorChar, '/') + "/";
 
@@ -150,7 +150,7 @@ namespace RalreVel.Security.Policy
             }
             else if (GetType(orderKey) == AUDIO)
             {
-              string subPath = (ServiceSettingsPolicy.GetDmsFileBackupDirectory(service) ?? "").Replace(physicalFileDirectory ?? "", "");
+              string subPath = StripPhysicalRoot(ServiceSettingsPolicy.GetDmsFileBackupDirectory(service) ?? "", physicalFileDirectory);
               string path    = Path.Combine(subPath, createdBy, (extension).Replace(".", ""), "");
               string url     = path.Replace(Path.DirectorySeparatorChar, '/') + "/";
 
@@ -165,7 +165,7 @@ namespace RalreVel.Security.Policy
                   // every call gives a new URL.
                   if (isPic)
                   {
-                      string subPath = (ServiceSettingsPolicy.GetDmsFileBackupDirectory(service) ?? "").Replace(physicalFileDirectory ?? "", "");
+                      string subPath = StripPhysicalRoot(ServiceSettingsPolicy.GetDmsFileBackupDirectory(service) ?? "", physicalFileDirectory);
                       string path    = Path.Combine(subPath, createdBy, (extension).Replace(".", ""), "");
                       string url     = path.Replace(Path.DirectorySeparatorChar, '/') + "/";
 
@@ -173,7 +173,7 @@ namespace RalreVel.Security.Policy
                   }
                   else 
                   {
-                      string subPath = (ServiceSettingsPolicy.GetDmsFileBackupDirectory(service) ?? "").Replace(physicalFileDirectory ?? "", "");
+                      string subPath = StripPhysicalRoot(ServiceSettingsPolicy.GetDmsFileBackupDirectory(service) ?? "", physicalFileDirectory);
                       // Transcoded video is linked as the HLS playlist in the "m3u8" folder, not
                       // as the uploaded file.
                       string path    = Path.Combine(subPath, createdBy, (M3U8).Replace(".", ""), "");
@@ -184,7 +184,7 @@ namespace RalreVel.Security.Policy
                 }
                 else
                 {
-                      string subPath = (ServiceSettingsPolicy.GetDmsFileBackupDirectory(service) ?? "").Replace(physicalFileDirectory ?? "", "");
+                      string subPath = StripPhysicalRoot(ServiceSettingsPolicy.GetDmsFileBackupDirectory(service) ?? "", physicalFileDirectory);
                       string path    = Path.Combine(subPath, createdBy, (extension).Replace(".", ""), "");
                       string url     = path.Replace(Path.DirectorySeparatorChar, '/') + "/";
 
@@ -194,7 +194,7 @@ namespace RalreVel.Security.Policy
             else if (GetType(orderKey) == LYRIC)
             {
               // Unlike the other branches, this one has no null fallbacks on the directories.
-              string subPath = ServiceSettingsPolicy.GetDmsFileBackupDirectory(service).Replace(physicalFileDirectory, "");
+              string subPath = StripPhysicalRoot(ServiceSettingsPolicy.GetDmsFileBackupDirectory(service), physicalFileDirectory);
               string path    = Path.Combine(subPath, createdBy, (extension).Replace(".", ""), "");
               string url     = path.Replace(Path.DirectorySeparatorChar, '/') + "/";
 
@@ -213,7 +213,7 @@ namespace RalreVel.Security.Policy
           string requestPath = service.Configuration["FileServiceSettings:RequestPath"] ?? "";
           string physicalFileDirectory = service.Configuration["FileServiceSettings:PhysicalFileDirectory"] ?? "";
 
-          string subPath = (ServiceSettingsPolicy.GetDmsFileBackupDirectory(service) ?? "").Replace(physicalFileDirectory ?? "", "");
+          string subPath = StripPhysicalRoot(ServiceSettingsPolicy.GetDmsFileBackupDirectory(service) ?? "", physicalFileDirectory);
           string extension = Path.GetExtension(orderKey);
           string videoPath = Path.Combine(subPath, createdBy, (extension).Replace(".", ""), "");
 
@@ -260,12 +260,17 @@ namespace RalreVel.Security.Policy
 
           if (string.IsNullOrEmpty(extension)) extension = "ext";
 
-          string subPath = (ServiceSettingsPolicy.GetBackupFileDirectory(service) ?? "").Replace(physicalFileDirectory ?? "", "");
+          string subPath = StripPhysicalRoot(ServiceSettingsPolicy.GetBackupFileDirectory(service) ?? "", physicalFileDirectory);
 
           string path    = Path.Combine(subPath, folderName ?? "", extension, "");
           string url     = path.Replace(Path.DirectorySeparatorChar, '/') + "/";
 
           return service.Configuration["ApplicationUrl"] + requestPath + url + fileName;
+        }
+
+        private static string StripPhysicalRoot(string directory, string physicalFileDirectory)
+        {
+            return string.IsNullOrEmpty(physicalFileDirectory) ? directory : directory.Replace(physicalFileDirectory, "");
         }
     }
 }
