@@ -567,6 +567,12 @@ namespace RalreVel.Master.Service
 				}
 			}
 		}
+		private bool IsFamilyManager(string familyName)
+		{
+			IRepository<FamilyGroupManagerEntity> managerRepository = repository.GetRepository<IRepository<FamilyGroupManagerEntity>>();
+			return managerRepository.DetachedEntities.Any(x => x.ManagerIndc == "Y" && x.UserName == service.UserId && x.FamilyName == familyName && x.ValidIndc == "Y");
+		}
+
 		[PermissionOperate("FamilyGroup", Operate.Update)]
         [UnitOfWork]
         public FamilyGroupData Update(FamilyGroupData data)
@@ -577,6 +583,11 @@ namespace RalreVel.Master.Service
             if (entity == null)
             {
                 throw new ValidatedException("记录不存在.");
+            }
+
+            if (IsFamilyManager(data.FamilyGroup.FamilyName) == false)
+            {
+                throw new ValidatedException("您不是管理员");
             }
 
             entity = repository.DetachedEntities.Where(x => x.FamilyName != data.FamilyGroup.FamilyName && x.FamilyLocalName == data.FamilyGroup.FamilyLocalName).FirstOrDefault();
@@ -675,6 +686,10 @@ namespace RalreVel.Master.Service
 
 			foreach (FamilyGroupPermissionEntity entity in managers)
 			{
+                if (IsFamilyManager(entity.FamilyName) == false)
+                {
+                    throw new ValidatedException("您不是管理员");
+                }
                 entity.DeleteIndc = "Y";
                 entity.CreateIndc = "Y";
 				repo.InsertNow(entity);
