@@ -130,6 +130,9 @@ namespace RalreVel.Master.Service
         {
             var entity  = repository.DetachedEntities.Where(x=>x.PersonId == key).FirstOrDefault();
             if (entity != null) {
+                if (!string.IsNullOrEmpty(entity.TreeId) && !new FamilyTreePermissionHelper(service).HasPermission(entity.TreeId, entity.PersonId)) {
+                    throw new ValidatedException("您没有修改权限.");
+                }
                 repository.DeleteNow(entity);
             }
         }
