@@ -195,6 +195,7 @@ namespace RalreVel.Master.Service
 
             photoPublish = new PublishVideoEntity();
             ObjectCopyHelper.Copy(data.PublishVideo, photoPublish);
+            photoPublish.OwnerName = service.UserId;
 
             repository.UpdateNow(photoPublish);
 
@@ -324,8 +325,9 @@ namespace RalreVel.Master.Service
         {
             //验证dmsFile
             var repositoryDmsFile = repository.GetRepository<IRepository<DmsFileUploadViewEntity>>();
-            var dmsFile= repositoryDmsFile.DetachedEntities.Where(x => x.FileId == publishData.FileId).FirstOrDefault();
+            var dmsFile= repositoryDmsFile.DetachedEntities.Where(x => x.FileId == publishData.FileId && x.OwerId == service.UserId).FirstOrDefault();
             if (dmsFile == null) return;
+            if (!repository.DetachedEntities.Any(x => x.OwnerName == service.UserId && x.PublishName == publishData.PublishName)) return;
             //暂时只显示视频类发布
             if (!FileTypePolicy.IsVideo(dmsFile.OrderKey)) return;
 
