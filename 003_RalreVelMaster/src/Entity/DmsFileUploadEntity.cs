@@ -231,7 +231,7 @@ namespace RalreVel.Master.Entity
             // start 1 gives 0. Values below 1 make this zero or negative, which filters nothing.
             int limitEnd = limit * (start - 1);
 			// LIMIT 0 returns no rows, unlike the SQL Server form.
-			return $@" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from dms_file_upload   where 1=1 {sqlWhere} ) a where num> {limitEnd} LIMIT {limit} ";
+			return $@" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from dms_file_upload   where 1=1 {sqlWhere} ) a where num> {limitEnd} order by num LIMIT {limit} ";
         }
         public string GetSelectTopFromBySqlServer(int limit, int start, string orderby, string orderbytag, string sqlWhere)
         {
@@ -241,8 +241,7 @@ namespace RalreVel.Master.Entity
             // With limit 0 or less, top is dropped and every row after limitEnd is returned.
             string limitTop = limit > 0 ? $"top {limit}" : "";
             int limitEnd = limit * (start - 1);
-            // No outer order by is applied, so row order within the page is not guaranteed.
-            return $@" select {limitTop} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from dms_file_upload  with(nolock) where 1=1 {sqlWhere} ) a where num> {limitEnd}";
+            return $@" select {limitTop} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from dms_file_upload  with(nolock) where 1=1 {sqlWhere} ) a where num> {limitEnd} order by num";
         }
 
         private static bool IsFieldName(string name)

@@ -305,7 +305,7 @@ namespace RalreVel.Master.Entity
 			 // give 25, so rows numbered 26 to 50 are returned. The multiplication happens in int.
 			 Int64 tempS = limit * (start - 1);
 			 // The row_number filter drops earlier pages, and LIMIT caps the result at limit rows.
-			 return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_DMS_FOLDER_DELETE_LOG}   where 1=1 {sqlWhere} ) a where num> {tempS} LIMIT {limit} ";
+			 return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_DMS_FOLDER_DELETE_LOG}   where 1=1 {sqlWhere} ) a where num> {tempS} order by num LIMIT {limit} ";
 		}
 		
 		/// <summary>
@@ -321,7 +321,7 @@ namespace RalreVel.Master.Entity
 			 // A limit of 0 or less leaves out "top" and returns every row past the offset.
 			 string StrTopN= limit >0 ? $"top {limit}" : "";
 			 // The offset limit*(start-1) is computed inline. The inner scan uses with(nolock).
-			 return $" select {StrTopN} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_DMS_FOLDER_DELETE_LOG}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit*(start-1) }";
+			 return $" select {StrTopN} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_DMS_FOLDER_DELETE_LOG}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit*(start-1) } order by num";
 		}		
 
 		#endregion

@@ -294,7 +294,7 @@ namespace RalreVel.Master.Entity
             var skip = limit * (start - 1);
             // row_number() numbers the filtered rows in the chosen order; the outer query keeps
             // rows past skip and LIMIT caps the page size.
-            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_DMS_FOLDER_MAP_DELETE_LOG}   where 1=1 {sqlWhere} ) a where num> {skip} LIMIT {limit} ";
+            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_DMS_FOLDER_MAP_DELETE_LOG}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";
         }
         /// <summary>
         /// TOP
@@ -318,7 +318,7 @@ namespace RalreVel.Master.Entity
             var selectTop = limit > 0 ? $"top {limit}" : "";
             // The skip is computed inline: limit 20 and start 3 keep rows with num above 40. With
             // limit 0 the skip is 0, so all matching rows come back.
-            return $" select {selectTop} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_DMS_FOLDER_MAP_DELETE_LOG}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)}"; 
+            return $" select {selectTop} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_DMS_FOLDER_MAP_DELETE_LOG}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num"; 
         }
 
         /// <summary>

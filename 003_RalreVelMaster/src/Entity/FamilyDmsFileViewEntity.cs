@@ -592,7 +592,7 @@ namespace RalreVel.Master.Entity
             var skip = limit * (start - 1);
             // row_number() is assigned after sqlWhere filters the view, so the page numbering
             // covers only matching rows.
-            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_DMS_FILE_VIEW}   where 1=1 {sqlWhere} ) a where num> {skip} LIMIT {limit} ";
+            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_DMS_FILE_VIEW}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";
         }
         /// <summary>
         /// TOP
@@ -616,7 +616,7 @@ namespace RalreVel.Master.Entity
             var selectTop = limit > 0 ? $"top {limit}" : "";
             // Skip is computed inline: limit 50 and start 2 keep num above 50. The outer select
             // caps the row count with top rather than LIMIT.
-            return $" select {selectTop} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_DMS_FILE_VIEW}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)}"; 
+            return $" select {selectTop} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_DMS_FILE_VIEW}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num"; 
         }
 
         /// <summary>

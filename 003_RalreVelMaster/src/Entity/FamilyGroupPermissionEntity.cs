@@ -186,7 +186,7 @@ namespace RalreVel.Master.Entity
 
             int page = limit * (start - 1);
 
-            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_GROUP_PERMISSION}   where 1=1 {sqlWhere} ) a where num> {page} LIMIT {limit} ";
+            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_GROUP_PERMISSION}   where 1=1 {sqlWhere} ) a where num> {page} order by num LIMIT {limit} ";
         }
 
         public string GetSelectTopFromBySqlServer(int limit, int start, string orderby, string orderbytag, string sqlWhere)
@@ -195,7 +195,7 @@ namespace RalreVel.Master.Entity
             if (string.IsNullOrEmpty(orderby) || !DB_NAME_FIELDS.Contains(orderby)) orderby = DB_FAMILY_NAME;
 
             string top = limit > 0 ? $"top {limit}" : "";
-            return $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_GROUP_PERMISSION}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)}";
+            return $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_GROUP_PERMISSION}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
         }
 
         /// <summary>

@@ -325,7 +325,7 @@ namespace RalreVel.Master.Entity
             // 100.
             int row = limit * (start - 1);
             // LIMIT caps the page after the row_number offset. A limit of 0 returns no rows.
-            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_PERSON_LOG}   where 1=1 {sqlWhere} ) a where num> {row} LIMIT {limit} ";
+            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_PERSON_LOG}   where 1=1 {sqlWhere} ) a where num> {row} order by num LIMIT {limit} ";
         }
         
         public string GetSelectTopFromBySqlServer(int limit, int start, string orderby, string orderbytag, string sqlWhere)
@@ -337,7 +337,7 @@ namespace RalreVel.Master.Entity
             string top = limit > 0 ? $"top {limit}" : "";
             // Same paging as the MySQL form. With limit 50 and start 2, num > 50, and top 50 keeps
             // num 51 to 100.
-            return $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_PERSON_LOG}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)}";
+            return $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_PERSON_LOG}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
         }
         #endregion
 

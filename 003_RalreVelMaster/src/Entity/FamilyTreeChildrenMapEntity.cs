@@ -259,7 +259,7 @@ namespace RalreVel.Master.Entity
             // are kept.
             int row = limit * (start - 1);
             // A limit of 0 gives LIMIT 0, which returns no rows.
-            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_TREE_CHILDREN_MAP}   where 1=1 {sqlWhere} ) a where num> {row} LIMIT {limit} ";
+            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_TREE_CHILDREN_MAP}   where 1=1 {sqlWhere} ) a where num> {row} order by num LIMIT {limit} ";
         }
         
         public string GetSelectTopFromBySqlServer(int limit, int start, string orderby, string orderbytag, string sqlWhere)
@@ -271,7 +271,7 @@ namespace RalreVel.Master.Entity
             string top = limit > 0 ? $"top {limit}" : "";
             // Same offset arithmetic as the MySQL builder. With limit 10 and start 3, num > 20,
             // and top 10 keeps num 21 to 30.
-            return $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_TREE_CHILDREN_MAP}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)}";
+            return $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_TREE_CHILDREN_MAP}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
         }
         #endregion
 

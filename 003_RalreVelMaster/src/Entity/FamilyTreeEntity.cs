@@ -302,7 +302,7 @@ namespace RalreVel.Master.Entity
 			var currentStart = limit * (start - 1);			
 			// Rows are numbered after filtering by sqlWhere. num > currentStart skips earlier
 			// pages, and LIMIT keeps one page.
-			return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_TREE}   where 1=1 {sqlWhere} ) a where num> {currentStart} LIMIT {limit} ";
+			return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_TREE}   where 1=1 {sqlWhere} ) a where num> {currentStart} order by num LIMIT {limit} ";
 		}
 
 		/// <summary>
@@ -322,7 +322,7 @@ namespace RalreVel.Master.Entity
 			// TOP is left out when limit is not positive. Then all rows past the offset come back.
 			var strLimit = limit > 0 ? $"top {limit}" : "";
 			// Example: limit 25, start 2 gives num > 25, so rows 26 to 50 in the chosen order.
-			return $" select {strLimit} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_TREE}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)}";
+			return $" select {strLimit} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_TREE}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
 		}
 		
 		/// <summary>

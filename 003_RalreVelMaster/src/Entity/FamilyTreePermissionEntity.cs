@@ -294,7 +294,7 @@ namespace RalreVel.Master.Entity
 			var currentStart = limit * (start - 1);			
 			// Numbering happens over the filtered rows. LIMIT then caps the page, and limit 0
 			// yields an empty result.
-			return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_TREE_PERMISSION}   where 1=1 {sqlWhere} ) a where num> {currentStart} LIMIT {limit} ";
+			return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_TREE_PERMISSION}   where 1=1 {sqlWhere} ) a where num> {currentStart} order by num LIMIT {limit} ";
 		}
 
 		/// <summary>

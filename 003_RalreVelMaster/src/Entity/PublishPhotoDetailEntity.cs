@@ -232,7 +232,7 @@ namespace RalreVel.Master.Entity
             int num = limit * (start - 1);
             // sqlWhere is appended after "where 1=1", so it must begin with " and ..." or be
             // empty.
-            return @" select " + DB_NAME_FIELDS + @" from (select " + DB_NAME_FIELDS + @"  ,row_number() over(order by " + orderby + " " + orderbytag + @") as num from " + DB_NAME_PUBLISH_PHOTO_DETAIL + @"   where 1=1 " + sqlWhere + @" ) a where num> " + num  + @" LIMIT " + limit + @" ";
+            return @" select " + DB_NAME_FIELDS + @" from (select " + DB_NAME_FIELDS + @"  ,row_number() over(order by " + orderby + " " + orderbytag + @") as num from " + DB_NAME_PUBLISH_PHOTO_DETAIL + @"   where 1=1 " + sqlWhere + @" ) a where num> " + num  + @" order by num LIMIT " + limit + @" ";
         }
 		
         public String GetSelectTopFromBySqlServer(int limit, int start, String orderby, String orderbytag, String sqlWhere)
@@ -243,7 +243,7 @@ namespace RalreVel.Master.Entity
             // returned; the offset itself is then zero or negative.
             String topCountString = limit > 0 ? $"top {limit}" : "";
             // Here the offset is computed inline; limit 10, start 3 keeps rows numbered above 20.
-            return @" select " + topCountString + " " + DB_NAME_FIELDS + @" from (select " + DB_NAME_FIELDS + @"  ,row_number() over(order by " + orderby + " " + orderbytag + @") as num from " + DB_NAME_PUBLISH_PHOTO_DETAIL + @"  with(nolock) where 1=1 " + sqlWhere + @" ) a where num> " + limit * (start - 1);
+            return @" select " + topCountString + " " + DB_NAME_FIELDS + @" from (select " + DB_NAME_FIELDS + @"  ,row_number() over(order by " + orderby + " " + orderbytag + @") as num from " + DB_NAME_PUBLISH_PHOTO_DETAIL + @"  with(nolock) where 1=1 " + sqlWhere + @" ) a where num> " + limit * (start - 1) + " order by num";
         }
 
         public PublishPhotoDetailEntity Clone()

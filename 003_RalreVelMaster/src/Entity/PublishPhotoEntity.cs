@@ -248,7 +248,7 @@ namespace RalreVel.Master.Entity
             int num = limit * (start - 1);
             // The row_number column num is computed in the inner query but left out of the outer
             // select list, so callers get only the entity columns.
-            return @" select " + DB_NAME_FIELDS + @" from (select " + DB_NAME_FIELDS + @"  ,row_number() over(order by " + orderby + " " + orderbytag + @") as num from " + DB_NAME_PUBLISH_PHOTO + @"   where 1=1 " + sqlWhere + @" ) a where num> " + num  + @" LIMIT " + limit + @" ";
+            return @" select " + DB_NAME_FIELDS + @" from (select " + DB_NAME_FIELDS + @"  ,row_number() over(order by " + orderby + " " + orderbytag + @") as num from " + DB_NAME_PUBLISH_PHOTO + @"   where 1=1 " + sqlWhere + @" ) a where num> " + num  + @" order by num LIMIT " + limit + @" ";
         }
 		
         public String GetSelectTopFromBySqlServer(int limit, int start, String orderby, String orderbytag, String sqlWhere)
@@ -257,7 +257,7 @@ namespace RalreVel.Master.Entity
             if (string.IsNullOrEmpty(orderby) || !DB_NAME_FIELDS.Contains(orderby)) orderby = DB_PUBLISH_NAME;
             // A limit of zero or below drops the top clause, returning all rows past the offset.
             String topCountString = limit > 0 ? $"top {limit}" : "";
-            return @" select " + topCountString + " " + DB_NAME_FIELDS + @" from (select " + DB_NAME_FIELDS + @"  ,row_number() over(order by " + orderby + " " + orderbytag + @") as num from " + DB_NAME_PUBLISH_PHOTO + @"  with(nolock) where 1=1 " + sqlWhere + @" ) a where num> " + limit * (start - 1);
+            return @" select " + topCountString + " " + DB_NAME_FIELDS + @" from (select " + DB_NAME_FIELDS + @"  ,row_number() over(order by " + orderby + " " + orderbytag + @") as num from " + DB_NAME_PUBLISH_PHOTO + @"  with(nolock) where 1=1 " + sqlWhere + @" ) a where num> " + limit * (start - 1) + " order by num";
         }
 
         public PublishPhotoEntity Clone()

@@ -294,7 +294,7 @@ namespace RalreVel.Master.Entity
             var start1 = limit * (start - 1);
 
             // LIMIT bounds the page, so limit 0 yields an empty result.
-            string top = $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_PUBLISH_VIDEO_FAMILY_GROUP}   where 1=1 {sqlWhere} ) a where num> {start1} LIMIT {limit} ";
+            string top = $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_PUBLISH_VIDEO_FAMILY_GROUP}   where 1=1 {sqlWhere} ) a where num> {start1} order by num LIMIT {limit} ";
             return top;
         }
 
@@ -310,8 +310,7 @@ namespace RalreVel.Master.Entity
             // With limit 10 and start 4, rows with num above 30 are kept.
             var start1 = limit * (start - 1);
 
-            // No outer ORDER BY, so row order in the result is not fixed by this SQL.
-            string topResult = $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_PUBLISH_VIDEO_FAMILY_GROUP}  with(nolock) where 1=1 {sqlWhere} ) a where num> {start1}";
+            string topResult = $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_PUBLISH_VIDEO_FAMILY_GROUP}  with(nolock) where 1=1 {sqlWhere} ) a where num> {start1} order by num";
             return topResult;
         }
 

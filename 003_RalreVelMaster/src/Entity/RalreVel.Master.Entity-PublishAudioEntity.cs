@@ -206,7 +206,7 @@ namespace RalreVel.Master.Entity
             // numbering deterministic.
             if (string.IsNullOrEmpty(orderby) || !IsFieldName(orderby)) orderby = PublishAudioEntity.DB_PUBLISH_NAME;
             int s1 = limit * (start - 1);
-            return $@" select {PublishAudioEntity.DB_NAME_FIELDS} from (select {PublishAudioEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {PublishAudioEntity.DB_NAME_PUBLISH_AUDIO}   where 1=1 {sqlWhere} ) a where num> {s1} LIMIT {limit} ";
+            return $@" select {PublishAudioEntity.DB_NAME_FIELDS} from (select {PublishAudioEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {PublishAudioEntity.DB_NAME_PUBLISH_AUDIO}   where 1=1 {sqlWhere} ) a where num> {s1} order by num LIMIT {limit} ";
         }
         public string GetSelectTopFromBySqlServer(int limit, int start, string orderby, string orderbytag, string sqlWhere) {
             if (string.IsNullOrEmpty(orderbytag) || orderbytag.Trim() != "desc") orderbytag = "asc";
@@ -214,7 +214,7 @@ namespace RalreVel.Master.Entity
             // A non-positive limit drops top here, so all rows past the offset are returned. On
             // MySQL the same limit yields LIMIT 0 and no rows.
             string s1 = limit > 0 ? $"top {limit}" : "";
-            return $@" select {s1} {PublishAudioEntity.DB_NAME_FIELDS} from (select {PublishAudioEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {PublishAudioEntity.DB_NAME_PUBLISH_AUDIO}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)}";
+            return $@" select {s1} {PublishAudioEntity.DB_NAME_FIELDS} from (select {PublishAudioEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {PublishAudioEntity.DB_NAME_PUBLISH_AUDIO}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
         }
         /// <summary>
         /// The new instance is built without ProviderName. Calling the query builders on it throws.

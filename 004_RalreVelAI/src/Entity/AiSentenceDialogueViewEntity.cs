@@ -388,7 +388,7 @@ namespace RalreVel.AI.Entity
             // With limit 0 the offset is 0, so all rows are returned. sqlWhere is appended after
             // "where 1=1", so it must begin with "and".
             return
-                $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_AI_SENTENCE_DIALOGUE_VIEW}  with(nolock) where 1=1 {sqlWhere} ) a where num> {(limit) * (start - 1)}";
+                $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_AI_SENTENCE_DIALOGUE_VIEW}  with(nolock) where 1=1 {sqlWhere} ) a where num> {(limit) * (start - 1)} order by num";
         }
         /// <summary>
         /// The clone takes every column, including sentence_id, through CopyFrom with system

@@ -262,7 +262,7 @@ namespace RalreVel.AI.Entity
             // The start argument is a 1-based page number, and the rows skipped are limit * (start
             // - 1). For example, limit 25 and start 2 give num > 25, which returns rows 26 to 50.
             return
-                $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_BOOK_DMS_FILE}  with(nolock) where 1=1 {sqlWhere} ) a where num> {(limit) * (start - 1)}";
+                $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_BOOK_DMS_FILE}  with(nolock) where 1=1 {sqlWhere} ) a where num> {(limit) * (start - 1)} order by num";
         }
         /// <summary>
         /// The clone takes every column, including the file_id key, through CopyFrom with system

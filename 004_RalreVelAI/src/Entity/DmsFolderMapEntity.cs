@@ -159,7 +159,7 @@ namespace RalreVel.AI.Entity
 			strSql = strSql + " with(nolock)";
 			strSql = strSql + " where 1=1 " + sqlWhere;
 			strSql = strSql + " ) a ";
-			strSql = strSql + $"where num> {limit * (start - 1)}";
+			strSql = strSql + $"where num> {limit * (start - 1)} order by num";
 			return strSql;
 		}
 		#endregion

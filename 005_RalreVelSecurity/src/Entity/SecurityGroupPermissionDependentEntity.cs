@@ -284,7 +284,7 @@ namespace RalreVel.Security.Entity
 
             // row_number() numbers the filtered rows in the requested order, and LIMIT cuts one
             // page after num. The window function needs MySQL 8 or later.
-            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_GROUP_PERMISSION_DEPENDENT}   where 1=1 {sqlWhere} ) a where num> {num} LIMIT {limit} ";
+            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_GROUP_PERMISSION_DEPENDENT}   where 1=1 {sqlWhere} ) a where num> {num} order by num LIMIT {limit} ";
         }
         public string GetSelectTopFromBySqlServer(int limit, int start, string orderby, string orderbytag, string sqlWhere)
         {

@@ -362,7 +362,7 @@ public class SecurityGroupPermissionEntity : EntityBase<SecurityGroupPermissionE
         int x = (limit * (start - 1));
         // Rows are numbered after filtering, so the offset applies within the sqlWhere result. A
         // limit of 0 yields "LIMIT 0" and returns no rows.
-        return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_GROUP_PERMISSION}   where 1=1 {sqlWhere} ) a where num> {x} LIMIT {limit} ";
+        return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_GROUP_PERMISSION}   where 1=1 {sqlWhere} ) a where num> {x} order by num LIMIT {limit} ";
     }
     /// <summary>
     /// 返回列表查询指定条数的select语句
@@ -376,7 +376,7 @@ public class SecurityGroupPermissionEntity : EntityBase<SecurityGroupPermissionE
         string x = (limit > 0 ? $"top {limit}" : "");
         // For example, limit 10 and start 2 give "top 10 ... where num> 10", which returns rows 11
         // to 20 in the chosen order.
-        return $" select {x} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_GROUP_PERMISSION}  with(nolock) where 1=1 {sqlWhere} ) a where num> {(limit * (start - 1))}";
+        return $" select {x} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_GROUP_PERMISSION}  with(nolock) where 1=1 {sqlWhere} ) a where num> {(limit * (start - 1))} order by num";
     }
 
     /// <summary>

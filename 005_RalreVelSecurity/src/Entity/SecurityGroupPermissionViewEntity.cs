@@ -304,7 +304,7 @@ public class SecurityGroupPermissionViewEntity : ViewEntityBase
         // rows 16 to 30. A start of 0 gives a negative offset, which returns from the first row.
         int x = (limit * (start - 1));
         // A limit of 0 produces "LIMIT 0", so the query returns an empty page.
-        return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_GROUP_PERMISSION_VIEW}   where 1=1 {sqlWhere} ) a where num> {x} LIMIT {limit} ";
+        return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_GROUP_PERMISSION_VIEW}   where 1=1 {sqlWhere} ) a where num> {x} order by num LIMIT {limit} ";
     }
     /// <summary>
     /// 返回列表查询指定条数的select语句
@@ -317,7 +317,7 @@ public class SecurityGroupPermissionViewEntity : ViewEntityBase
         // returned.
         string x = (limit > 0 ? $"top {limit}" : "");
         // The offset is computed inline the same way as for MySQL, as limit * (start - 1).
-        return $" select {x} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_GROUP_PERMISSION_VIEW}  with(nolock) where 1=1 {sqlWhere} ) a where num> {(limit * (start - 1))}";
+        return $" select {x} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_GROUP_PERMISSION_VIEW}  with(nolock) where 1=1 {sqlWhere} ) a where num> {(limit * (start - 1))} order by num";
     }
 
     /// <summary>

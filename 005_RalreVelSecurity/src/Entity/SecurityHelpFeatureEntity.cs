@@ -348,7 +348,7 @@ public class SecurityHelpFeatureEntity : ViewEntityBase
         // to 48.
         int x = (limit * (start - 1));
         // A limit of 0 produces "LIMIT 0", which returns no rows.
-        return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_HELP_FEATURE}   where 1=1 {sqlWhere} ) a where num> {x} LIMIT {limit} ";
+        return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_HELP_FEATURE}   where 1=1 {sqlWhere} ) a where num> {x} order by num LIMIT {limit} ";
     }
     /// <summary>
     /// 返回列表查询指定条数的select语句
@@ -362,7 +362,7 @@ public class SecurityHelpFeatureEntity : ViewEntityBase
         string x = (limit > 0 ? $"top {limit}" : "");
         // For example, limit 5 and start 1 produce "top 5 ... where num> 0", which is the first
         // five rows.
-        return $" select {x} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_HELP_FEATURE}  with(nolock) where 1=1 {sqlWhere} ) a where num> {(limit * (start - 1))}";
+        return $" select {x} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_HELP_FEATURE}  with(nolock) where 1=1 {sqlWhere} ) a where num> {(limit * (start - 1))} order by num";
     }
 
     /// <summary>

@@ -208,7 +208,7 @@ namespace RalreVel.Security.Entity
 			// value falls back to permission_name.
 			if (string.IsNullOrEmpty(orderby) || !DB_NAME_FIELDS.Contains(orderby)) orderby = DB_PERMISSION_NAME;
 			int const_start = limit * (start - 1);
-			return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_PERMISSION}   where 1=1 {sqlWhere} ) a where num> {const_start} LIMIT {limit} ";  
+			return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_PERMISSION}   where 1=1 {sqlWhere} ) a where num> {const_start} order by num LIMIT {limit} ";  
 		}
 
 		public string GetSelectTopFromBySqlServer(int limit, int start, string orderby, string orderbytag, string sqlWhere)
@@ -218,7 +218,7 @@ namespace RalreVel.Security.Entity
 			// A limit of 0 or less drops top, and the offset becomes 0, so all matching rows come
 			// back.
 			string const_limit = limit > 0 ? $"top {limit}" : "";
-			return $" select {const_limit} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_PERMISSION}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)}";  
+			return $" select {const_limit} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_PERMISSION}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";  
 		}
 		#endregion
 

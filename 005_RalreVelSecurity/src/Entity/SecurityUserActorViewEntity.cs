@@ -220,7 +220,7 @@ public string GetSelectFromByMySql()
 
             int startCount = limit * (start - 1);
 
-            return $@" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_USER_ACTOR_VIEW}  where 1=1 {sqlWhere} ) a where num> {startCount} LIMIT {limit} ";
+            return $@" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_USER_ACTOR_VIEW}  where 1=1 {sqlWhere} ) a where num> {startCount} order by num LIMIT {limit} ";
         }
 
         public string GetSelectTopFromBySqlServer(int limit,int start,string orderby,string orderbytag,string sqlWhere)
@@ -232,7 +232,7 @@ public string GetSelectFromByMySql()
 
             string top= (limit > 0) ? $"top {limit}" : "";
 
-            return $@" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_USER_ACTOR_VIEW}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)}";
+            return $@" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_USER_ACTOR_VIEW}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
         }
 		#endregion
 		#region 克隆

@@ -275,7 +275,7 @@ namespace RalreVel.Security.Entity
                 orderby = DB_USERNAME;
 
             int x = limit * (start - 1);
-            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_USER_PREFERENCE}   where 1=1 {sqlWhere} ) a where num> {x} LIMIT {limit} ";
+            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_USER_PREFERENCE}   where 1=1 {sqlWhere} ) a where num> {x} order by num LIMIT {limit} ";
         }
 
         public string GetSelectTopFromBySqlServer(int limit, int start, string orderby, string orderbytag, string sqlWhere)
@@ -286,7 +286,7 @@ namespace RalreVel.Security.Entity
                 orderby = DB_USERNAME;
 
             string x = limit > 0 ? $"top {limit}" : "";
-            return $" select {x} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_USER_PREFERENCE}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)}";
+            return $" select {x} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_USER_PREFERENCE}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
         }
 
         public SecurityUserPreferenceEntity Clone()
