@@ -233,7 +233,8 @@ namespace RalreVel.Security.Entity
             if (string.IsNullOrEmpty(orderbytag) || orderbytag.Trim() != "desc") orderbytag = "asc";
             if (string.IsNullOrEmpty(orderby) || !DB_NAME_FIELDS.Contains(orderby)) orderby = DB_PERMISSION_NAME;
             int startleap = limit * (start - 1);
-            string sqlSelect = $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_PERMISSION_VIEW}   where 1=1 {sqlWhere} ) a where num> {startleap} order by num LIMIT {limit} ";
+            string limitString = limit > 0 ? $"LIMIT {limit}" : "";
+            string sqlSelect = $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_PERMISSION_VIEW}   where 1=1 {sqlWhere} ) a where num> {startleap} order by num {limitString} ";
             return sqlSelect;
         }
 
