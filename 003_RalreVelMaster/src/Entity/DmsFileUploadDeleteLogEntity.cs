@@ -215,10 +215,6 @@ namespace RalreVel.Master.Entity
             {
                 throw new NullReferenceException("Source entity is null.");
             }
-            this.CreatedDatetime = source.CreatedDatetime;
-            this.CreatedBy = source.CreatedBy;
-            this.UpdatedDatetime = source.UpdatedDatetime;
-            this.UpdatedBy = source.UpdatedBy;
             this.FileId = source.FileId;
             this.UploadName = source.UploadName;
             this.FileCategory = source.FileCategory;

@@ -436,10 +436,8 @@ namespace RalreVel.Master.Entity
                 throw new NullReferenceException("Source entity is null.");
             }
 
-            // All columns, including created_datetime and created_by, are copied here
-            // unconditionally. ProviderName is private and not copied.
-            CreatedDatetime = source.CreatedDatetime;
-            CreatedBy = source.CreatedBy;
+            // All columns other than created_datetime and created_by are copied here. ProviderName is
+            // private and not copied.
             FileId = source.FileId;
             UploadName = source.UploadName;
             FileCategory = source.FileCategory;
@@ -461,8 +459,6 @@ namespace RalreVel.Master.Entity
             LandscapeIndc = source.LandscapeIndc;
             TranscodeIndc = source.TranscodeIndc;
             Url = source.Url;
-            // Both fields were already assigned above, so the resulting copy is the same whichever
-            // flag value is passed.
             if (includeSystemFields)
             {
                 CreatedDatetime = source.CreatedDatetime;

@@ -275,17 +275,11 @@ namespace RalreVel.Master.Entity
                 throw new NullReferenceException("Source entity is null.");
             }
 
-            // All eight columns are copied here regardless of includeSystemFields, and the key
-            // file_id is copied too, so the target takes the source's identity.
-            CreatedBy = source.CreatedBy;
-            CreatedDatetime = source.CreatedDatetime;
+            // The key file_id is copied too, so the target takes the source's identity.
             FileCategory = source.FileCategory;
             FileId = source.FileId;
             OrgFileName = source.OrgFileName;
-            UpdatedBy = source.UpdatedBy;
-            UpdatedDatetime = source.UpdatedDatetime;
             UploadName = source.UploadName;
-            // These four fields are already set above, so the flag does not change the result.
             if (includeSystemFields)
             {
                 CreatedBy = source.CreatedBy;

@@ -393,8 +393,6 @@ namespace RalreVel.Master.Entity
 			// Reference-typed values such as strings are shared with the source.
 			AllowDeleteIndc = source.AllowDeleteIndc;
 			AllowRenameIndc = source.AllowRenameIndc;
-			CreatedBy = source.CreatedBy;
-			CreatedDatetime = source.CreatedDatetime;
 			FileCategory = source.FileCategory;
 			FileId = source.FileId;
 			FileName = source.FileName;
@@ -415,8 +413,6 @@ namespace RalreVel.Master.Entity
 			UploadName = source.UploadName;
 			Url = source.Url;
 
-			// CreatedBy and CreatedDatetime were already assigned above, so this flag does not
-			// change the result for this type.
 			if(includeSystemFields)
 			{
 				CreatedBy = source.CreatedBy;

@@ -180,16 +180,10 @@ namespace RalreVel.Master.Entity
 
 			// All seven columns are copied here, the created and updated audit fields and the
 			// identity key FolderId included.
-			CreatedDatetime = source.CreatedDatetime;
-			CreatedBy = source.CreatedBy;
-			UpdatedDatetime = source.UpdatedDatetime;
-			UpdatedBy = source.UpdatedBy;
 			FolderId = source.FolderId;
 			FolderName = source.FolderName;
 			FolderLocalName = source.FolderLocalName;
 
-			// The four audit fields were already assigned above, so the flag has no visible effect
-			// for this type.
 			if(includeSystemFields)
 			{
 				CreatedDatetime = source.CreatedDatetime;

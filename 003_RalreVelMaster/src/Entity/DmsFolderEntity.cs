@@ -181,17 +181,11 @@ namespace RalreVel.Master.Entity
             // A null source throws first, so no field is overwritten.
             if (source == null) { throw new NullReferenceException("Source entity is null."); }
 
-			// All columns are copied unconditionally, including the identity key FolderId and the
-			// audit fields.
-			CreatedBy = source.CreatedBy;
-			CreatedDatetime = source.CreatedDatetime;
+			// All other columns are copied unconditionally, including the identity key FolderId.
 			FolderId = source.FolderId;
 			FolderLocalName = source.FolderLocalName;
 			FolderName = source.FolderName;
-			UpdatedBy = source.UpdatedBy;
-			UpdatedDatetime = source.UpdatedDatetime;
 
-			// These audit fields were already set above, so passing false still copies them.
 			if(includeSystemFields)
 			{
 				CreatedBy = source.CreatedBy;

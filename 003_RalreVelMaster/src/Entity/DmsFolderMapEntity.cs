@@ -153,7 +153,6 @@ namespace RalreVel.Master.Entity
                 throw new System.NullReferenceException("Source entity is null.");
             }
 
-            // Non-audit columns are assigned in this block whatever includeSystemFields says.
             FolderNameParent = source.FolderNameParent;
             FolderNameSon = source.FolderNameSon;
             Orderby = source.Orderby;

@@ -429,12 +429,9 @@ namespace RalreVel.Master.Entity
                 throw new System.NullReferenceException("Source entity is null.");
             }
 
-            // Every mapped column is assigned in this block, including the created audit pair,
-            // whatever includeSystemFields says.
+            // Every mapped column other than the created audit pair is assigned in this block.
             AllowDeleteIndc = source.AllowDeleteIndc;
             AllowRenameIndc = source.AllowRenameIndc;
-            CreatedBy = source.CreatedBy;
-            CreatedDatetime = source.CreatedDatetime;
             FamilyName = source.FamilyName;
             FavoriteIndc = source.FavoriteIndc;
             FileCategory = source.FileCategory;
@@ -460,8 +457,6 @@ namespace RalreVel.Master.Entity
             TopFolderName = source.TopFolderName;
             TranscodeIndc = source.TranscodeIndc;
             Url = source.Url;
-            // Assigns CreatedBy and CreatedDatetime again; the result is the same for true and
-            // false.
             if (includeSystemFields)
             {
                 CreatedBy = source.CreatedBy;

@@ -144,16 +144,8 @@ namespace RalreVel.Master.Entity
 			{
 				throw new NullReferenceException("Source entity is null.");
 			}
-			// The audit fields are assigned here whatever includeSystemFields is, so passing false
-			// still copies them.
-			CreatedBy = source.CreatedBy;
-			CreatedDatetime = source.CreatedDatetime;
 			FolderName = source.FolderName;
-			UpdatedBy = source.UpdatedBy;
-			UpdatedDatetime = source.UpdatedDatetime;
 			UserName = source.UserName;
-			// This block repeats assignments already made above, so the result is the same whether
-			// the flag is true or false.
 			if (includeSystemFields)
 			{
 				CreatedBy = source.CreatedBy;

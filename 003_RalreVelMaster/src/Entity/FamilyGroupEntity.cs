@@ -206,18 +206,13 @@ namespace RalreVel.Master.Entity
 			{
 				throw new NullReferenceException("Source entity is null.");
 			}
-			// All fields are copied here, including the nullable ExpireDatetime and the audit
-			// fields, so the includeSystemFields block below changes nothing.
+			// All other fields are copied here, including the nullable ExpireDatetime.
 			AddIndc = source.AddIndc;
-			CreatedBy = source.CreatedBy;
-			CreatedDatetime = source.CreatedDatetime;
 			ExpireDatetime = source.ExpireDatetime;
 			FamilyLocalName = source.FamilyLocalName;
 			FamilyName = source.FamilyName;
 			Notice = source.Notice;
 			OpenIndc = source.OpenIndc;
-			UpdatedBy = source.UpdatedBy;
-			UpdatedDatetime = source.UpdatedDatetime;
 			ValidIndc = source.ValidIndc;
 			if (includeSystemFields)
 			{

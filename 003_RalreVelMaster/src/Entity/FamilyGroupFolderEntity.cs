@@ -206,8 +206,6 @@ namespace RalreVel.Master.Entity
 			{
 				throw new NullReferenceException("Source entity is null.");
 			}
-			CreatedBy = source.CreatedBy;
-			CreatedDatetime = source.CreatedDatetime;
 			FamilyName = source.FamilyName;
 			FilePath = source.FilePath;
 			// FolderId is identity-generated, yet it is copied too, so a clone keeps the source's
@@ -217,9 +215,6 @@ namespace RalreVel.Master.Entity
 			FolderName = source.FolderName;
 			Notice = source.Notice;
 			TopFolderName = source.TopFolderName;
-			UpdatedBy = source.UpdatedBy;
-			UpdatedDatetime = source.UpdatedDatetime;
-			// Audit fields were already copied above, so this flag does not change the result.
 			if (includeSystemFields)
 			{
 				CreatedBy = source.CreatedBy;

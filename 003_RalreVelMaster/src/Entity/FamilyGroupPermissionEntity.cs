@@ -65,13 +65,9 @@ namespace RalreVel.Master.Entity
             }
 
             this.CreateIndc = source.CreateIndc;
-            this.CreatedBy = source.CreatedBy;
-            this.CreatedDatetime = source.CreatedDatetime;
             this.DeleteIndc = source.DeleteIndc;
             this.FamilyName = source.FamilyName;
             this.FolderName = source.FolderName;
-            this.UpdatedBy = source.UpdatedBy;
-            this.UpdatedDatetime = source.UpdatedDatetime;
             this.UserName = source.UserName;
 
             if (includeSystemFields)

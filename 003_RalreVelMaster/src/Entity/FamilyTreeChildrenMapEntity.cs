@@ -135,19 +135,13 @@ namespace RalreVel.Master.Entity
             }
             // Copies all eleven columns, so the two instances describe the same link row.
             this.ChildrenId = source.ChildrenId;
-            this.CreatedBy = source.CreatedBy;
-            this.CreatedDatetime = source.CreatedDatetime;
             this.Orderby = source.Orderby;
             this.PersonId = source.PersonId;
             this.RelationType = source.RelationType;
             this.Remark = source.Remark;
             this.SpouseId = source.SpouseId;
             this.TreeId = source.TreeId;
-            this.UpdatedBy = source.UpdatedBy;
-            this.UpdatedDatetime = source.UpdatedDatetime;
 
-            // The system fields were already copied above, so this flag does not change the
-            // result.
             if(includeSystemFields)
             {
                 this.CreatedBy = source.CreatedBy;

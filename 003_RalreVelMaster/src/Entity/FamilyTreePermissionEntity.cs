@@ -162,15 +162,9 @@ namespace RalreVel.Master.Entity
 			{
 				throw new System.NullReferenceException("Source entity is null.");
 			}
-						// All nine columns are copied, so the system fields are already set before
-						// the flag is checked.
-						this.CreatedBy = source.CreatedBy;
-			this.CreatedDatetime = source.CreatedDatetime;
 			this.ManagerIndc = source.ManagerIndc;
 			this.PersonId = source.PersonId;
 			this.TreeId = source.TreeId;
-			this.UpdatedBy = source.UpdatedBy;
-			this.UpdatedDatetime = source.UpdatedDatetime;
 			this.UserName = source.UserName;
 			this.ValidIndc = source.ValidIndc;
 						if (includeSystemFields)

@@ -121,7 +121,6 @@ namespace RalreVel.Master.Entity
             {
                 throw new System.NullReferenceException("Source entity is null.");
             }
-            CreatedDatetime = source.CreatedDatetime;
             ManagerIndc = source.ManagerIndc;
             PersonId = source.PersonId;
             PersonLocalName = source.PersonLocalName;

@@ -127,18 +127,12 @@ namespace RalreVel.Master.Entity
                 // so callers catching the latter will not see it.
                 throw new System.NullReferenceException("Source entity is null.");
             }
-            CreatedBy = source.CreatedBy;
-            CreatedDatetime = source.CreatedDatetime;
             DetailId = source.DetailId;
             FileName = source.FileName;
             Notice = source.Notice;
             OrderBy = source.OrderBy;
             OwnerName = source.OwnerName;
             PublishName = source.PublishName;
-            UpdatedBy = source.UpdatedBy;
-            UpdatedDatetime = source.UpdatedDatetime;
-            // The audit fields were already copied above, so this flag changes nothing: they are
-            // copied either way.
             if (includeSystemFields)
             {
                 CreatedBy = source.CreatedBy;

@@ -142,8 +142,6 @@ namespace RalreVel.Master.Entity
                 // source.
                 throw new System.NullReferenceException("Source entity is null.");
             }
-            CreatedBy = source.CreatedBy;
-            CreatedDatetime = source.CreatedDatetime;
             DefaultIndc = source.DefaultIndc;
             ExpireDatetime = source.ExpireDatetime;
             Notice = source.Notice;
@@ -152,9 +150,6 @@ namespace RalreVel.Master.Entity
             OwnerName = source.OwnerName;
             PublishLocalName = source.PublishLocalName;
             PublishName = source.PublishName;
-            UpdatedBy = source.UpdatedBy;
-            UpdatedDatetime = source.UpdatedDatetime;
-            // Repeats the audit assignments made just above, so passing false still copies them.
             if (includeSystemFields)
             {
                 CreatedBy = source.CreatedBy;

@@ -93,14 +93,8 @@ namespace RalreVel.Master.Entity
                 // Null source stops the copy before any field changes.
                 throw new System.NullReferenceException("Source entity is null.");
             }
-            CreatedBy = source.CreatedBy;
-            CreatedDatetime = source.CreatedDatetime;
             FamilyName = source.FamilyName;
             PublishName = source.PublishName;
-            UpdatedBy = source.UpdatedBy;
-            UpdatedDatetime = source.UpdatedDatetime;
-            // The audit fields are already copied unconditionally above, so this block has no
-            // effect on the result.
             if (includeSystemFields)
             {
                 CreatedBy = source.CreatedBy;

@@ -170,14 +170,8 @@ namespace RalreVel.Master.Entity
             }
 			// FamilyName and PublishName are copied too, so the copy has the same key values as
 			// the source.
-			this.CreatedBy = source.CreatedBy;
-			this.CreatedDatetime = source.CreatedDatetime;
 			this.FamilyName = source.FamilyName;
 			this.PublishName = source.PublishName;
-			this.UpdatedBy = source.UpdatedBy;
-			this.UpdatedDatetime = source.UpdatedDatetime;
-        	// Audit fields are already set above, so this block repeats them and false changes
-        	// nothing.
         	if (includeSystemFields)
 			{
 				this.CreatedBy = source.CreatedBy;

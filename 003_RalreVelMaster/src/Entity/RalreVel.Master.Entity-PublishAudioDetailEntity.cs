@@ -109,9 +109,7 @@ namespace RalreVel.Master.Entity
             CopyFrom(source, true);
         }
         /// <summary>
-        /// CopyFrom copies the key (DetailId) too, so the copy refers to the same database row. The
-        /// audit fields are assigned in the main list already, so the flagged block only reassigns
-        /// the same values.
+        /// CopyFrom copies the key (DetailId) too, so the copy refers to the same database row.
         /// </summary>
         public virtual void CopyFrom(PublishAudioDetailEntity source, bool includeSystemFields)
         {
@@ -122,8 +120,6 @@ namespace RalreVel.Master.Entity
                 throw new NullReferenceException("Source entity is null.");
             }
             Author = source.Author;
-            CreatedBy = source.CreatedBy;
-            CreatedDatetime = source.CreatedDatetime;
             DetailId = source.DetailId;
             Lrc = source.Lrc;
             Notice = source.Notice;
@@ -132,8 +128,6 @@ namespace RalreVel.Master.Entity
             Pic = source.Pic;
             PublishName = source.PublishName;
             Title = source.Title;
-            UpdatedBy = source.UpdatedBy;
-            UpdatedDatetime = source.UpdatedDatetime;
             Url = source.Url;
             if (includeSystemFields)
             {

@@ -99,8 +99,8 @@ namespace RalreVel.Master.Entity
             CopyFrom(source, true);
         }
         /// <summary>
-        /// The key PublishName is copied along with everything else. The includeSystemFields block
-        /// reassigns audit fields already copied above, so both overloads give the same result.
+        /// The key PublishName is copied along with everything else. The audit fields are copied
+        /// only when includeSystemFields is true.
         /// </summary>
         public virtual void CopyFrom(PublishAudioEntity source, bool includeSystemFields)
         {
@@ -108,8 +108,6 @@ namespace RalreVel.Master.Entity
             {
                 throw new NullReferenceException("Source entity is null.");
             }
-            CreatedBy = source.CreatedBy;
-            CreatedDatetime = source.CreatedDatetime;
             DefaultIndc = source.DefaultIndc;
             ExpireDatetime = source.ExpireDatetime;
             Notice = source.Notice;
@@ -118,8 +116,6 @@ namespace RalreVel.Master.Entity
             OwnerName = source.OwnerName;
             PublishLocalName = source.PublishLocalName;
             PublishName = source.PublishName;
-            UpdatedBy = source.UpdatedBy;
-            UpdatedDatetime = source.UpdatedDatetime;
             if (includeSystemFields)
             {
                 CreatedBy = source.CreatedBy;

@@ -76,9 +76,7 @@ namespace RalreVel.Master.Entity
             CopyFrom(source, true);
         }
         /// <summary>
-        /// Both link columns are copied, so the copy identifies the same album-family pair. The
-        /// audit fields are already set before the flag is checked, so the flag has no effect on
-        /// the result.
+        /// Both link columns are copied, so the copy identifies the same album-family pair.
         /// </summary>
         public virtual void CopyFrom(PublishAudioFamilyGroupEntity source, bool includeSystemFields)
         {
@@ -86,12 +84,8 @@ namespace RalreVel.Master.Entity
             {
                 throw new NullReferenceException("Source entity is null.");
             }
-            CreatedBy = source.CreatedBy;
-            CreatedDatetime = source.CreatedDatetime;
             FamilyName = source.FamilyName;
             PublishName = source.PublishName;
-            UpdatedBy = source.UpdatedBy;
-            UpdatedDatetime = source.UpdatedDatetime;
             if (includeSystemFields)
             {
                 CreatedBy = source.CreatedBy;

@@ -240,15 +240,11 @@ namespace RalreVel.AI.Entity
 
             this.FileId = source.FileId;
             this.Status = source.Status;
-            this.UpdatedBy = source.UpdatedBy;
             this.BookId = source.BookId;
             this.Title = source.Title;
             this.Author = source.Author;
             this.Description = source.Description;
             this.BookType = source.BookType;
-            this.CreatedDatetime = source.CreatedDatetime;
-            this.CreatedBy = source.CreatedBy;
-            this.UpdatedDatetime = source.UpdatedDatetime;
 
             if (includeSystemFields)
             {

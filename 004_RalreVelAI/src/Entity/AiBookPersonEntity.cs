@@ -255,10 +255,6 @@ namespace RalreVel.AI.Entity
                 throw new NullReferenceException("Source entity is null.");
             }
 
-            this.CreatedDatetime = source.CreatedDatetime;
-            this.CreatedBy = source.CreatedBy;
-            this.UpdatedDatetime = source.UpdatedDatetime;
-            this.UpdatedBy = source.UpdatedBy;
             this.PersonId = source.PersonId;
             this.BookId = source.BookId;
             this.PersonName = source.PersonName;

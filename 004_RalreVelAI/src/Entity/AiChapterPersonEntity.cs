@@ -275,15 +275,11 @@ namespace RalreVel.AI.Entity
             this.OrderIndex = source.OrderIndex;
             this.PersonName = source.PersonName;
             this.PersonMapping = source.PersonMapping;
-            this.UpdatedBy = source.UpdatedBy;
             this.PersonId = source.PersonId;
             this.BookId = source.BookId;
             this.ChapterId = source.ChapterId;
             this.ParagraphIndex = source.ParagraphIndex;
             this.SentenceIndex = source.SentenceIndex;
-            this.CreatedDatetime = source.CreatedDatetime;
-            this.CreatedBy = source.CreatedBy;
-            this.UpdatedDatetime = source.UpdatedDatetime;
 
             if (includeSystemFields)
             {

@@ -199,10 +199,6 @@ namespace RalreVel.AI.Entity
                 throw new NullReferenceException("Source entity is null.");
             }
 
-            CreatedDatetime = source.CreatedDatetime;
-            CreatedBy = source.CreatedBy;
-            UpdatedDatetime = source.UpdatedDatetime;
-            UpdatedBy = source.UpdatedBy;
             SentenceId = source.SentenceId;
             ChapterId = source.ChapterId;
             Content = source.Content;
@@ -214,8 +210,6 @@ namespace RalreVel.AI.Entity
             PersonName = source.PersonName;
             Gender = source.Gender;
             Sentiment = source.Sentiment;
-            // These system fields have already been assigned above, so this block leaves the
-            // result the same whichever way the flag is set.
             if (includeSystemFields)
             {
                 CreatedDatetime = source.CreatedDatetime;

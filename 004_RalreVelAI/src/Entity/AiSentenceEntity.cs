@@ -207,18 +207,12 @@ namespace RalreVel.AI.Entity
             Gender = source.Gender;
             Sentiment = source.Sentiment;
             Content = source.Content;
-            UpdatedDatetime = source.UpdatedDatetime;
-            UpdatedBy = source.UpdatedBy;
             BookId = source.BookId;
             // The identity key is copied too, so after the copy the target carries the same
             // sentence_id as the source.
             SentenceId = source.SentenceId;
             ChapterId = source.ChapterId;
             ParagraphId = source.ParagraphId;
-            CreatedDatetime = source.CreatedDatetime;
-            CreatedBy = source.CreatedBy;
-            // These system fields have already been assigned above, so this block leaves the
-            // result the same whichever way the flag is set.
             if (includeSystemFields)
             {
                 UpdatedDatetime = source.UpdatedDatetime;

@@ -199,10 +199,6 @@ namespace RalreVel.AI.Entity
                 throw new NullReferenceException("Source entity is null.");
             }
 
-            CreatedDatetime = source.CreatedDatetime;
-            CreatedBy = source.CreatedBy;
-            UpdatedDatetime = source.UpdatedDatetime;
-            UpdatedBy = source.UpdatedBy;
             BookId = source.BookId;
             SentenceId = source.SentenceId;
             Sentiment = source.Sentiment;
@@ -214,8 +210,6 @@ namespace RalreVel.AI.Entity
             DialogueIndc = source.DialogueIndc;
             PersonName = source.PersonName;
             Gender = source.Gender;
-            // These system fields have already been assigned above, so this block leaves the
-            // result the same whichever way the flag is set.
             if (includeSystemFields)
             {
                 CreatedDatetime = source.CreatedDatetime;

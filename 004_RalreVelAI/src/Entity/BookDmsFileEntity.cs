@@ -137,18 +137,12 @@ namespace RalreVel.AI.Entity
                 throw new NullReferenceException("Source entity is null.");
             }
 
-            CreatedDatetime = source.CreatedDatetime;
-            CreatedBy = source.CreatedBy;
-            UpdatedDatetime = source.UpdatedDatetime;
-            UpdatedBy = source.UpdatedBy;
             // file_id is the key and is not marked as database-generated, so a copied or cloned
             // entity keeps the source's key.
             FileId = source.FileId;
             UploadName = source.UploadName;
             FileCategory = source.FileCategory;
             OrgFileName = source.OrgFileName;
-            // These system fields have already been assigned above, so this block leaves the
-            // result the same whichever way the flag is set.
             if (includeSystemFields)
             {
                 CreatedDatetime = source.CreatedDatetime;

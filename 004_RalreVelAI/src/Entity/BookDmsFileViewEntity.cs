@@ -152,8 +152,6 @@ namespace RalreVel.AI.Entity
                 throw new System.NullReferenceException("Source entity is null.");
             }
 
-            CreatedDatetime = source.CreatedDatetime;
-            CreatedBy = source.CreatedBy;
             FileId = source.FileId;
             UploadName = source.UploadName;
             FileCategory = source.FileCategory;

@@ -89,10 +89,6 @@ namespace RalreVel.AI.Entity
                 throw new System.NullReferenceException("Source entity is null.");
             }
 
-            CreatedDatetime = source.CreatedDatetime;
-            CreatedBy = source.CreatedBy;
-            UpdatedDatetime = source.UpdatedDatetime;
-            UpdatedBy = source.UpdatedBy;
             FolderId = source.FolderId;
             FolderName = source.FolderName;
             FolderLocalName = source.FolderLocalName;

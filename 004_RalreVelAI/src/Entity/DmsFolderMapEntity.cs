@@ -83,8 +83,7 @@ namespace RalreVel.AI.Entity
 			this.CopyFrom(source, true);
 		}
 		/// <summary>
-		/// Both overloads copy every field, because the system fields are already assigned before
-		/// the flag is checked.
+		/// Copies every field; the system fields only when includeSystemFields is true.
 		/// </summary>
 		public virtual void CopyFrom(DmsFolderMapEntity source, bool includeSystemFields)
 		{
@@ -94,10 +93,6 @@ namespace RalreVel.AI.Entity
 				throw new NullReferenceException("Source entity is null.");
 			}
 
-			this.CreatedDatetime = source.CreatedDatetime;
-			this.CreatedBy = source.CreatedBy;
-			this.UpdatedDatetime = source.UpdatedDatetime;
-			this.UpdatedBy = source.UpdatedBy;
 			this.FolderNameParent = source.FolderNameParent;
 			this.FolderNameSon = source.FolderNameSon;
 			this.Orderby = source.Orderby;

@@ -158,10 +158,6 @@ namespace RalreVel.Security.Entity
             {
                 throw new System.NullReferenceException("Source entity is null.");
             }
-            this.CreatedDatetime = source.CreatedDatetime;
-            this.CreatedBy = source.CreatedBy;
-            this.UpdatedDatetime = source.UpdatedDatetime;
-            this.UpdatedBy = source.UpdatedBy;
             this.GeneratorId = source.GeneratorId;
             this.SystemId = source.SystemId;
             this.SubsystemId = source.SubsystemId;

@@ -136,16 +136,11 @@ namespace RalreVel.Security.Entity
 
             }
 
-            // All seven columns are copied here whatever includeSystemFields is.
-            this.CreatedDatetime = source.CreatedDatetime;
-            this.CreatedBy = source.CreatedBy;
-            this.UpdatedDatetime = source.UpdatedDatetime;
-            this.UpdatedBy = source.UpdatedBy;
+            // The other columns are copied here whatever includeSystemFields is.
             this.GroupName = source.GroupName;
             this.GroupLocalName = source.GroupLocalName;
             this.GroupEngName = source.GroupEngName;
 
-            // The audit fields have already been copied above.
             if (includeSystemFields)
             {
                 this.CreatedDatetime = source.CreatedDatetime;

@@ -169,12 +169,8 @@ namespace RalreVel.Security.Entity
 
             }
 
-            // All eleven columns, the four audit fields included, are copied here whatever
+            // The columns other than the four audit fields are copied here whatever
             // includeSystemFields is.
-            this.CreatedDatetime = source.CreatedDatetime;
-            this.CreatedBy = source.CreatedBy;
-            this.UpdatedDatetime = source.UpdatedDatetime;
-            this.UpdatedBy = source.UpdatedBy;
             this.GroupName = source.GroupName;
             this.PermissionName = source.PermissionName;
             this.DependentDetailName = source.DependentDetailName;
@@ -183,7 +179,6 @@ namespace RalreVel.Security.Entity
             this.AmendIndc = source.AmendIndc;
             this.DeleteIndc = source.DeleteIndc;
 
-            // The audit fields have already been copied above.
             if (includeSystemFields)
             {
                 this.CreatedDatetime = source.CreatedDatetime;

@@ -239,12 +239,8 @@ public class SecurityGroupPermissionEntity : EntityBase<SecurityGroupPermissionE
             throw new NullReferenceException("Source entity is null.");
         }
 
-        // Every mapped column is copied here, including the audit fields. The entity key lives in
-        // the base class and is not touched.
-        CreatedDatetime = source.CreatedDatetime;
-        CreatedBy = source.CreatedBy;
-        UpdatedDatetime = source.UpdatedDatetime;
-        UpdatedBy = source.UpdatedBy;
+        // Every other mapped column is copied here. The entity key lives in the base class and is
+        // not touched.
         GroupName = source.GroupName;
         PermissionName = source.PermissionName;
         ViewIndc = source.ViewIndc;

@@ -100,8 +100,7 @@ public static SecurityHelpFunctionEntity GetInstance(string providerName)
         }
 
         /// <summary>
-        /// Throws when source is null. The audit fields are assigned whatever the flag, so passing
-        /// false still copies created and updated values.
+        /// Throws when source is null. The audit fields are copied only when the flag is true.
         /// </summary>
         public virtual void CopyFrom(SecurityHelpFunctionEntity source, bool includeSystemFields)
         {
@@ -114,10 +113,6 @@ public static SecurityHelpFunctionEntity GetInstance(string providerName)
             this.FunctionName = source.FunctionName;
             this.Intro = source.Intro;
             this.EnabledIndc = source.EnabledIndc;
-            this.CreatedDatetime = source.CreatedDatetime;
-            this.CreatedBy = source.CreatedBy;
-            this.UpdatedDatetime = source.UpdatedDatetime;
-            this.UpdatedBy = source.UpdatedBy;
             if (includeSystemFields)
             {
                 this.CreatedDatetime = source.CreatedDatetime;

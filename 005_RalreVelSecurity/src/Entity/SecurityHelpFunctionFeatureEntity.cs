@@ -100,8 +100,7 @@ public static SecurityHelpFunctionFeatureEntity GetInstance(string providerName)
         }
 
         /// <summary>
-        /// Throws when source is null. The audit fields are assigned before the flag is tested, so
-        /// false still copies them.
+        /// Throws when source is null. The audit fields are copied only when the flag is true.
         /// </summary>
         public virtual void CopyFrom(SecurityHelpFunctionFeatureEntity source, bool includeSystemFields)
         {
@@ -114,10 +113,6 @@ public static SecurityHelpFunctionFeatureEntity GetInstance(string providerName)
             this.FunctionName = source.FunctionName;
             this.GroupCode = source.GroupCode;
             this.SortNo = source.SortNo;
-            this.CreatedDatetime = source.CreatedDatetime;
-            this.CreatedBy = source.CreatedBy;
-            this.UpdatedDatetime = source.UpdatedDatetime;
-            this.UpdatedBy = source.UpdatedBy;
             if (includeSystemFields)
             {
                 this.CreatedDatetime = source.CreatedDatetime;

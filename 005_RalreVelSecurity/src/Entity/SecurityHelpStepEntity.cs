@@ -124,8 +124,8 @@ public static SecurityHelpStepEntity GetInstance(string providerName)
         }
 
         /// <summary>
-        /// Throws when source is null. All four audit fields are copied before the flag is checked,
-        /// so includeSystemFields has no effect on the result.
+        /// Throws when source is null. The four audit fields are copied only when
+        /// includeSystemFields is true.
         /// </summary>
         public virtual void CopyFrom(SecurityHelpStepEntity source, bool includeSystemFields)
         {
@@ -141,10 +141,6 @@ public static SecurityHelpStepEntity GetInstance(string providerName)
             this.Description = source.Description;
             this.Tips = source.Tips;
             this.Icon = source.Icon;
-            this.CreatedDatetime = source.CreatedDatetime;
-            this.CreatedBy = source.CreatedBy;
-            this.UpdatedDatetime = source.UpdatedDatetime;
-            this.UpdatedBy = source.UpdatedBy;
             if (includeSystemFields)
             {
                 this.CreatedDatetime = source.CreatedDatetime;

@@ -92,10 +92,6 @@ namespace RalreVel.Security.Entity
                 throw new NullReferenceException("Source entity is null.");
             }
 
-            CreatedDatetime = source.CreatedDatetime;
-            CreatedBy = source.CreatedBy;
-            UpdatedDatetime = source.UpdatedDatetime;
-            UpdatedBy = source.UpdatedBy;
             EntityName = source.EntityName;
             PkeyId = source.PkeyId;
             LockedByActor = source.LockedByActor;

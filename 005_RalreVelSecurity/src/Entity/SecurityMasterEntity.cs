@@ -134,10 +134,6 @@ namespace RalreVel.Security.Entity
                 throw new NullReferenceException("Source entity is null.");
             }
 
-            CreatedDatetime = source.CreatedDatetime;
-            CreatedBy = source.CreatedBy;
-            UpdatedDatetime = source.UpdatedDatetime;
-            UpdatedBy = source.UpdatedBy;
             MasterCategory = source.MasterCategory;
             MasterSubcategory = source.MasterSubcategory;
             MasterCodeItem = source.MasterCodeItem;

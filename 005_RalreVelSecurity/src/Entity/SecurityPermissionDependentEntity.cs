@@ -101,12 +101,6 @@ namespace RalreVel.Security.Entity
 			{
 				throw new NullReferenceException("Source entity is null.");
 			}
-		        // The audit fields are already assigned here whether or not includeSystemFields is
-		        // set. Both overloads therefore end up copying every property.
-		        this.CreatedDatetime = source.CreatedDatetime;
-		        this.CreatedBy = source.CreatedBy;
-		        this.UpdatedDatetime = source.UpdatedDatetime;
-		        this.UpdatedBy = source.UpdatedBy;
 		        this.PermissionName = source.PermissionName;
 		        this.Dependent = source.Dependent;
 		        this.DependentDetailName = source.DependentDetailName;

@@ -102,12 +102,6 @@ namespace RalreVel.Security.Entity
 			{
 				throw new NullReferenceException("Source entity is null.");
 			}
-		        // The audit fields are copied here regardless of includeSystemFields, so the flag
-		        // does not change the result.
-		        this.CreatedDatetime = source.CreatedDatetime;
-		        this.CreatedBy = source.CreatedBy;
-		        this.UpdatedDatetime = source.UpdatedDatetime;
-		        this.UpdatedBy = source.UpdatedBy;
 		        this.PermissionName = source.PermissionName;
 		        this.Dependent = source.Dependent;
 		        this.Description = source.Description;

@@ -90,12 +90,6 @@ namespace RalreVel.Security.Entity
 			{
 				throw new NullReferenceException("Source entity is null.");
 			}
-		        // The audit fields are set here unconditionally, so includeSystemFields has no
-		        // effect on the outcome.
-		        this.CreatedDatetime = source.CreatedDatetime;
-		        this.CreatedBy = source.CreatedBy;
-		        this.UpdatedDatetime = source.UpdatedDatetime;
-		        this.UpdatedBy = source.UpdatedBy;
 		        this.PermissionName = source.PermissionName;
 		        this.FunctionName = source.FunctionName;
 			if (includeSystemFields)

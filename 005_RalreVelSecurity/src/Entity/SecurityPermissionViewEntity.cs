@@ -112,7 +112,6 @@ namespace RalreVel.Security.Entity
             this.PermissionName = source.PermissionName;
             this.FunctionName = source.FunctionName;
             this.Description = source.Description;
-            this.CreatedDatetime = source.CreatedDatetime;
             this.Dependent = source.Dependent;
             if (includeSystemFields)
             {

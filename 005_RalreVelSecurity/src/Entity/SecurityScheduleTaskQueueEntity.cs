@@ -145,14 +145,10 @@ namespace RalreVel.Security.Entity
             {
                 throw new NullReferenceException("Source entity is null.");
             }
-            this.CreatedBy = source.CreatedBy;
-            this.CreatedDatetime = source.CreatedDatetime;
             this.DocumentId = source.DocumentId;
             this.QueueId = source.QueueId;
             this.TaskId = source.TaskId;
             this.TaskParam = source.TaskParam;
-            this.UpdatedBy = source.UpdatedBy;
-            this.UpdatedDatetime = source.UpdatedDatetime;
             if (includeSystemFields)
             {
                 this.CreatedBy = source.CreatedBy;

@@ -145,10 +145,6 @@ namespace RalreVel.Security.Entity
             {
                 throw new NullReferenceException("Source entity is null.");
             }
-            this.CreatedDatetime = source.CreatedDatetime;
-            this.CreatedBy = source.CreatedBy;
-            this.UpdatedDatetime = source.UpdatedDatetime;
-            this.UpdatedBy = source.UpdatedBy;
             this.DescriptionId = source.DescriptionId;
             this.TableName = source.TableName;
             this.FieldName = source.FieldName;

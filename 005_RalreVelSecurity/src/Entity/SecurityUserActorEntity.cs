@@ -131,10 +131,6 @@ private string ProviderName { get; set; }
                 throw new System.NullReferenceException("Source entity is null.");
             }
 
-			this.CreatedDatetime=source.CreatedDatetime;
-			this.CreatedBy=source.CreatedBy;
-			this.UpdatedDatetime=source.UpdatedDatetime;
-			this.UpdatedBy=source.UpdatedBy;
 			this.UserName=source.UserName;
 			this.ActorName=source.ActorName;
 

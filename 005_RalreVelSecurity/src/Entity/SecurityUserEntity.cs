@@ -445,9 +445,8 @@ public class SecurityUserEntity : RalreVel.Core.DatabaseAccessor.Entity.ViewEnti
             CopyFrom(source, true);
         }
         /// <summary>
-        /// The copy order is fixed: every mapped column first, then the created and updated fields
-        /// when the flag is set. Because the first block already copies them, both flag values give
-        /// the same result.
+        /// The copy order is fixed: every other mapped column first, then the created and updated
+        /// fields when the flag is set.
         /// </summary>
         public virtual void CopyFrom(SecurityUserEntity source, bool includeSystemFields)
         {
@@ -458,10 +457,6 @@ public class SecurityUserEntity : RalreVel.Core.DatabaseAccessor.Entity.ViewEnti
                 throw new System.NullReferenceException("Source entity is null.");
             }
                 
-            CreatedDatetime = source.CreatedDatetime;
-            CreatedBy = source.CreatedBy;
-            UpdatedDatetime = source.UpdatedDatetime;
-            UpdatedBy = source.UpdatedBy;
             UserName = source.UserName;
             UserLocalName = source.UserLocalName;
             UserEngName = source.UserEngName;

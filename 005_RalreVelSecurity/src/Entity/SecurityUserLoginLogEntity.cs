@@ -136,8 +136,8 @@ public class SecurityUserLoginLogEntity : RalreVel.Core.DatabaseAccessor.Entity.
             CopyFrom(source, true);
         }
         /// <summary>
-        /// Copies every column, LoginLogId included, before the optional block. The flag does not
-        /// change the result.
+        /// Copies every other column, LoginLogId included, before the optional block of audit
+        /// fields.
         /// </summary>
         public virtual void CopyFrom(SecurityUserLoginLogEntity source, bool includeSystemFields)
         {
@@ -146,10 +146,6 @@ public class SecurityUserLoginLogEntity : RalreVel.Core.DatabaseAccessor.Entity.
                 throw new System.NullReferenceException("Source entity is null.");
             }
                 
-            CreatedDatetime = source.CreatedDatetime;
-            CreatedBy = source.CreatedBy;
-            UpdatedDatetime = source.UpdatedDatetime;
-            UpdatedBy = source.UpdatedBy;
             LoginLogId = source.LoginLogId;
             UserName = source.UserName;
             AgentUserName = source.AgentUserName;

@@ -220,10 +220,6 @@ namespace RalreVel.Security.Entity
                 throw new NullReferenceException("Source entity is null.");
             }
 
-            CreatedDatetime = source.CreatedDatetime;
-            CreatedBy = source.CreatedBy;
-            UpdatedDatetime = source.UpdatedDatetime;
-            UpdatedBy = source.UpdatedBy;
             Username = source.Username;
             PreferenceKey = source.PreferenceKey;
             ProfileName = source.ProfileName;
