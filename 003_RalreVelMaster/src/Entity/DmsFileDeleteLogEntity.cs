@@ -583,7 +583,7 @@ namespace RalreVel.Master.Entity
         /// </summary>
         public DmsFileDeleteLogEntity Clone()
         {
-            var newEnity = new DmsFileDeleteLogEntity();
+            var newEnity = GetInstance(ProviderName);
             newEnity.CopyFrom(this);
             return newEnity;
         }

@@ -583,7 +583,7 @@ namespace RalreVel.Master.Entity
         /// </summary>
         public DmsFileEntity Clone()
         {
-            var newEnity = new DmsFileEntity();
+            var newEnity = GetInstance(ProviderName);
             newEnity.CopyFrom(this);
             return newEnity;
         }

@@ -335,7 +335,7 @@ namespace RalreVel.Master.Entity
         /// </summary>
         public DmsFileUploadDeleteLogEntity Clone()
         {
-            var newEnity = new DmsFileUploadDeleteLogEntity();
+            var newEnity = GetInstance(ProviderName);
             newEnity.CopyFrom(this);
             return newEnity;
         }

@@ -473,10 +473,8 @@ namespace RalreVel.Master.Entity
         /// <returns></returns>
         public DmsFileUploadDeleteLogViewEntity Clone()
         {
-            // The parameterless constructor leaves ProviderName null, so the clone throws if it is
-            // asked to build SQL. Values are copied member by member, and string references are
-            // shared.
-            var target = new DmsFileUploadDeleteLogViewEntity();
+            // Values are copied member by member, and string references are shared.
+            var target = GetInstance(ProviderName);
             target.CopyFrom(this);
             return target;
         }

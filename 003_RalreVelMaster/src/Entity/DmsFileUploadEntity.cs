@@ -296,9 +296,7 @@ namespace RalreVel.Master.Entity
         /// <returns></returns>
         public DmsFileUploadEntity Clone()
         {
-            // ProviderName is not carried over, so the clone cannot build SQL until it is created
-            // through GetInstance instead.
-            var target = new DmsFileUploadEntity();
+            var target = GetInstance(ProviderName);
             target.CopyFrom(this);
             return target;
         }

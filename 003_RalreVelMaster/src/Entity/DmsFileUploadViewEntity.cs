@@ -566,8 +566,7 @@ namespace RalreVel.Master.Entity
 		/// <returns></returns>
 		public DmsFileUploadViewEntity Clone()
 		{
-		   // The plain constructor is used here, so the copy does not receive ProviderName.
-		   DmsFileUploadViewEntity newEntity = new DmsFileUploadViewEntity();
+		   DmsFileUploadViewEntity newEntity = GetInstance(ProviderName);
            // This copies all columns, system fields included.
            newEntity.CopyFrom(this);
 		   

@@ -325,8 +325,7 @@ namespace RalreVel.Master.Entity
 		/// <returns></returns>
 		public DmsFolderDeleteLogEntity Clone()
 		{
-		   // Built with the plain constructor, so ProviderName stays unset on the copy.
-		   DmsFolderDeleteLogEntity newEntity = new DmsFolderDeleteLogEntity();
+		   DmsFolderDeleteLogEntity newEntity = GetInstance(ProviderName);
            // Copies all fields, including FolderId and the audit columns.
            newEntity.CopyFrom(this);
 		   

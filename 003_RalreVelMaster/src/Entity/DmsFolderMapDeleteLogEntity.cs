@@ -322,12 +322,12 @@ namespace RalreVel.Master.Entity
         }
 
         /// <summary>
-        /// Builds a new instance with the parameterless constructor and copies all columns, audit
-        /// fields included; ProviderName is not carried over.
+        /// Builds a new instance with the same ProviderName and copies all columns, audit fields
+        /// included.
         /// </summary>
         public DmsFolderMapDeleteLogEntity Clone()
         {
-            var result = new DmsFolderMapDeleteLogEntity();
+            var result = GetInstance(ProviderName);
             result.CopyFrom(this);
             return result;
         }

@@ -311,11 +311,11 @@ namespace RalreVel.Master.Entity
         }
 
         /// <summary>
-        /// New instance with every column copied; ProviderName is left unset on the copy.
+        /// New instance with the same ProviderName and every column copied.
         /// </summary>
         public DmsFolderMapEntity Clone()
         {
-            var result = new DmsFolderMapEntity();
+            var result = GetInstance(ProviderName);
             result.CopyFrom(this);
             return result;
         }

@@ -615,11 +615,11 @@ namespace RalreVel.Master.Entity
         }
 
         /// <summary>
-        /// New instance with all view columns copied; ProviderName is left unset on the copy.
+        /// New instance with the same ProviderName and all view columns copied.
         /// </summary>
         public FamilyDmsFileViewEntity Clone()
         {
-            var result = new FamilyDmsFileViewEntity();
+            var result = GetInstance(ProviderName);
             result.CopyFrom(this);
             return result;
         }

@@ -319,9 +319,7 @@ namespace RalreVel.Master.Entity
 		/// </summary>
 		public FamilyFolderFavoriteEntity Clone()
 		{
-			// The clone is built with the parameterless constructor, so it has no ProviderName and
-			// cannot generate SQL.
-			var obj = new FamilyFolderFavoriteEntity();
+			var obj = GetInstance(ProviderName);
 			obj.CopyFrom(this);
 			return obj;
 		}
@@ -654,8 +652,7 @@ namespace RalreVel.Master.Entity
 		/// </summary>
 		public FamilyFolderFavoriteViewEntity Clone()
 		{
-			// The copy has a null ProviderName, so its SQL methods throw.
-			var obj = new FamilyFolderFavoriteViewEntity();
+			var obj = GetInstance(ProviderName);
 			obj.CopyFrom(this);
 			return obj;
 		}

@@ -372,8 +372,7 @@ namespace RalreVel.Master.Entity
 		/// </summary>
 		public FamilyGroupEntity Clone()
 		{
-			// The clone lacks a ProviderName and throws if asked for SQL.
-			var obj = new FamilyGroupEntity();
+			var obj = GetInstance(ProviderName);
 			obj.CopyFrom(this);
 			return obj;
 		}

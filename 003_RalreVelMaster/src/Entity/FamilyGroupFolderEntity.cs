@@ -370,8 +370,8 @@ namespace RalreVel.Master.Entity
 		/// </summary>
 		public FamilyGroupFolderEntity Clone()
 		{
-			// The clone copies FolderId but has no ProviderName.
-			var obj = new FamilyGroupFolderEntity();
+			// The clone copies FolderId too.
+			var obj = GetInstance(ProviderName);
 			obj.CopyFrom(this);
 			return obj;
 		}

@@ -180,7 +180,7 @@ namespace RalreVel.Master.Entity
         /// <returns></returns>
         public FamilyGroupManagerUserViewEntity Clone()
         {
-            var result = new FamilyGroupManagerUserViewEntity();
+            var result = GetInstance(ProviderName);
             result.CopyFrom(this);
             
             return result;

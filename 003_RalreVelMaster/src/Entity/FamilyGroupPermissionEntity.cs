@@ -200,7 +200,7 @@ namespace RalreVel.Master.Entity
         /// <returns></returns>
         public FamilyGroupPermissionEntity Clone()
         {
-            var result = new FamilyGroupPermissionEntity();
+            var result = GetInstance(ProviderName);
             result.CopyFrom(this);
             
             return result;

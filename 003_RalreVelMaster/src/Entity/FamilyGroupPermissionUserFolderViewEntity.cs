@@ -188,7 +188,7 @@ namespace RalreVel.Master.Entity
         /// <returns></returns>
         public FamilyGroupPermissionUserFolderViewEntity Clone()
         {
-            var result = new FamilyGroupPermissionUserFolderViewEntity();
+            var result = GetInstance(ProviderName);
             result.CopyFrom(this);
             
             return result;

@@ -690,8 +690,7 @@ namespace RalreVel.Master.Entity
         /// </summary>
         public FamilyPersonEntity Clone()
         {
-            // The copy is made with the public constructor, so its ProviderName is not set.
-            FamilyPersonEntity entity = new FamilyPersonEntity();
+            FamilyPersonEntity entity = GetInstance(ProviderName);
             // Goes through the one-argument overload, so the system fields and the key are copied
             // too.
             entity.CopyFrom(this);

@@ -347,8 +347,7 @@ namespace RalreVel.Master.Entity
         /// </summary>
         public FamilyPersonLogEntity Clone()
         {
-            // The copy is made with the public constructor, so its ProviderName is not set.
-            FamilyPersonLogEntity entity = new FamilyPersonLogEntity();
+            FamilyPersonLogEntity entity = GetInstance(ProviderName);
             // Copies every field, including LogId and the system fields.
             entity.CopyFrom(this);
             return entity;

@@ -275,8 +275,7 @@ namespace RalreVel.Master.Entity
         /// </summary>
         public FamilyTreeChildrenMapEntity Clone()
         {
-            // The copy is made with the public constructor, so its ProviderName is not set.
-            FamilyTreeChildrenMapEntity entity = new FamilyTreeChildrenMapEntity();
+            FamilyTreeChildrenMapEntity entity = GetInstance(ProviderName);
             // Copies every column, including the system fields.
             entity.CopyFrom(this);
             return entity;

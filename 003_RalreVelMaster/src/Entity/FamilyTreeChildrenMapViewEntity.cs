@@ -387,8 +387,7 @@ namespace RalreVel.Master.Entity
 		/// <returns>A FamilyTreeChildrenMapViewEntity object.</returns>
 		public FamilyTreeChildrenMapViewEntity Clone()
 		{
-			// Built with the parameterless constructor, so the copy's ProviderName is unset.
-			FamilyTreeChildrenMapViewEntity entity = new FamilyTreeChildrenMapViewEntity();
+			FamilyTreeChildrenMapViewEntity entity = GetInstance(ProviderName);
 			entity.CopyFrom(this);
 
 			return entity;

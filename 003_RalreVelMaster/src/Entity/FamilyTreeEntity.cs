@@ -331,8 +331,8 @@ namespace RalreVel.Master.Entity
 		/// <returns>A FamilyTreeEntity object.</returns>
 		public FamilyTreeEntity Clone()
 		{
-			// The new copy gets every column through CopyFrom(this), but not ProviderName.
-			FamilyTreeEntity entity = new FamilyTreeEntity();
+			// The new copy gets every column through CopyFrom(this).
+			FamilyTreeEntity entity = GetInstance(ProviderName);
 			entity.CopyFrom(this);
 
 			return entity;

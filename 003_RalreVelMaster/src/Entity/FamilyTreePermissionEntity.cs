@@ -319,9 +319,7 @@ namespace RalreVel.Master.Entity
 		/// <returns>A FamilyTreePermissionEntity object.</returns>
 		public FamilyTreePermissionEntity Clone()
 		{
-			// The copy is built with the parameterless constructor. Only the column values are
-			// carried over by CopyFrom.
-			FamilyTreePermissionEntity entity = new FamilyTreePermissionEntity();
+			FamilyTreePermissionEntity entity = GetInstance(ProviderName);
 			entity.CopyFrom(this);
 
 			return entity;

@@ -276,7 +276,7 @@ namespace RalreVel.Master.Entity
         /// </summary>
         public FamilyTreePermissionUserViewEntity Clone()
         {
-            FamilyTreePermissionUserViewEntity target = new FamilyTreePermissionUserViewEntity();
+            FamilyTreePermissionUserViewEntity target = GetInstance(ProviderName);
             target.CopyFrom(this);
             return target;
         }

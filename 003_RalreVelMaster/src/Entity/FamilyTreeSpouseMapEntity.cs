@@ -332,7 +332,7 @@ namespace RalreVel.Master.Entity
         /// </summary>
         public FamilyTreeSpouseMapEntity Clone()
         {
-            FamilyTreeSpouseMapEntity target = new FamilyTreeSpouseMapEntity();
+            FamilyTreeSpouseMapEntity target = GetInstance(ProviderName);
             target.CopyFrom(this);
             return target;
         }

@@ -356,7 +356,7 @@ namespace RalreVel.Master.Entity
         /// </summary>
         public FamilyTreeSpouseMapViewEntity Clone()
         {
-            FamilyTreeSpouseMapViewEntity target = new FamilyTreeSpouseMapViewEntity();
+            FamilyTreeSpouseMapViewEntity target = GetInstance(ProviderName);
             target.CopyFrom(this);
             return target;
         }

@@ -242,9 +242,7 @@ namespace RalreVel.Master.Entity
 
         public PublishPhotoDetailEntity Clone()
         {
-            // The clone is built with the public constructor, so it has no provider name and
-            // cannot build SQL until one is set through GetInstance.
-            PublishPhotoDetailEntity result = new PublishPhotoDetailEntity();
+            PublishPhotoDetailEntity result = GetInstance(ProviderName);
             result.CopyFrom(this);
             return result;
         }

@@ -257,9 +257,7 @@ namespace RalreVel.Master.Entity
 
         public PublishPhotoEntity Clone()
         {
-            // Built without a provider name; call GetInstance instead when the copy needs to build
-            // SQL.
-            PublishPhotoEntity result = new PublishPhotoEntity();
+            PublishPhotoEntity result = GetInstance(ProviderName);
             result.CopyFrom(this);
             return result;
         }

@@ -199,8 +199,7 @@ namespace RalreVel.Master.Entity
 
         public PublishPhotoFamilyGroupEntity Clone()
         {
-            // Copy has no provider name; SQL-building calls on it fail until one is set.
-            PublishPhotoFamilyGroupEntity result = new PublishPhotoFamilyGroupEntity();
+            PublishPhotoFamilyGroupEntity result = GetInstance(ProviderName);
             result.CopyFrom(this);
             return result;
         }

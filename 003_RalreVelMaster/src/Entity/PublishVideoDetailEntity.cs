@@ -265,7 +265,7 @@ namespace RalreVel.Master.Entity
 
 
         /// <summary>
-        /// Set only through GetInstance. An instance made with new, as Clone does, has a null
+        /// Set through GetInstance and kept by Clone. An instance made with new has a null
         /// ProviderName, so the Get...From methods throw NullReferenceException on it.
         /// </summary>
         private string ProviderName { get; set; }
@@ -466,9 +466,7 @@ namespace RalreVel.Master.Entity
         /// <returns></returns>
         public PublishVideoDetailEntity Clone()
         {
-            // Built with new, so ProviderName is not carried over. Query builders on the clone
-            // throw until a provider is set.
-            PublishVideoDetailEntity result = new PublishVideoDetailEntity();
+            PublishVideoDetailEntity result = GetInstance(ProviderName);
             result.CopyFrom(this);
             return result;
         } 

@@ -315,8 +315,7 @@ namespace RalreVel.Master.Entity
         /// <returns></returns>
         public PublishVideoFamilyGroupEntity Clone()
         {
-            // ProviderName stays null on the clone, so its query methods throw.
-            PublishVideoFamilyGroupEntity result = new PublishVideoFamilyGroupEntity();
+            PublishVideoFamilyGroupEntity result = GetInstance(ProviderName);
             result.CopyFrom(this);
             return result;
         } 

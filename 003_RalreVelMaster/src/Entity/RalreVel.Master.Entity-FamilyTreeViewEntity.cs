@@ -194,11 +194,10 @@ namespace RalreVel.Master.Entity
             return $@" select {s1} {FamilyTreeViewEntity.DB_NAME_FIELDS} from (select {FamilyTreeViewEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {FamilyTreeViewEntity.DB_NAME_FAMILY_TREE_VIEW}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
         }
         /// <summary>
-        /// The copy is made with the public constructor, so its ProviderName is not carried over
-        /// from this instance.
+        /// The copy keeps this instance's ProviderName.
         /// </summary>
         public FamilyTreeViewEntity Clone() {
-            FamilyTreeViewEntity newEntity = new FamilyTreeViewEntity();
+            FamilyTreeViewEntity newEntity = GetInstance(ProviderName);
             newEntity.CopyFrom(this);
             return newEntity;
         }

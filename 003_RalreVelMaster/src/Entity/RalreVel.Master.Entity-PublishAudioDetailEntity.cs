@@ -227,11 +227,10 @@ namespace RalreVel.Master.Entity
             return $@" select {s1} {PublishAudioDetailEntity.DB_NAME_FIELDS} from (select {PublishAudioDetailEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {PublishAudioDetailEntity.DB_NAME_PUBLISH_AUDIO_DETAIL}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
         }
         /// <summary>
-        /// The duplicate has its own ProviderName left unset, so it is meant for data copying
-        /// rather than for building queries.
+        /// The duplicate keeps this instance's ProviderName, so it can build queries too.
         /// </summary>
         public PublishAudioDetailEntity Clone() {
-            PublishAudioDetailEntity newEntity = new PublishAudioDetailEntity();
+            PublishAudioDetailEntity newEntity = GetInstance(ProviderName);
             newEntity.CopyFrom(this);
             return newEntity;
         }

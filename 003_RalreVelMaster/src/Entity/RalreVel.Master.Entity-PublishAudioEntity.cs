@@ -213,10 +213,10 @@ namespace RalreVel.Master.Entity
             return $@" select {s1} {PublishAudioEntity.DB_NAME_FIELDS} from (select {PublishAudioEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {PublishAudioEntity.DB_NAME_PUBLISH_AUDIO}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
         }
         /// <summary>
-        /// The new instance is built without ProviderName. Calling the query builders on it throws.
+        /// The new instance keeps this instance's ProviderName.
         /// </summary>
         public PublishAudioEntity Clone() {
-            PublishAudioEntity newEntity = new PublishAudioEntity();
+            PublishAudioEntity newEntity = GetInstance(ProviderName);
             newEntity.CopyFrom(this);
             return newEntity;
         }

@@ -183,10 +183,10 @@ namespace RalreVel.Master.Entity
             return $@" select {s1} {PublishAudioFamilyGroupEntity.DB_NAME_FIELDS} from (select {PublishAudioFamilyGroupEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}{GetTieBreak(orderby)}) as num from {PublishAudioFamilyGroupEntity.DB_NAME_PUBLISH_AUDIO_FAMILY_GROUP}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
         }
         /// <summary>
-        /// The clone's ProviderName is not copied, so it cannot build queries.
+        /// The clone keeps ProviderName, so it can build queries.
         /// </summary>
         public PublishAudioFamilyGroupEntity Clone() {
-            PublishAudioFamilyGroupEntity newEntity = new PublishAudioFamilyGroupEntity();
+            PublishAudioFamilyGroupEntity newEntity = GetInstance(ProviderName);
             newEntity.CopyFrom(this);
             return newEntity;
         }

@@ -248,7 +248,7 @@ namespace RalreVel.Security.Entity
 
         public LocaleEntity Clone()
         {
-            var tmp = new LocaleEntity();
+            var tmp = GetInstance(ProviderName);
             tmp.CopyFrom(this);
             return tmp;
         }

@@ -231,7 +231,7 @@ namespace RalreVel.Security.Entity
 
         public SecurityActorEntity Clone()
         {
-            var tmp = new SecurityActorEntity();
+            var tmp = GetInstance(ProviderName);
             tmp.CopyFrom(this);
             return tmp;
         }

@@ -221,7 +221,7 @@ namespace RalreVel.Security.Entity
 
         public SecurityActorGroupEntity Clone()
         {
-            var tmp = new SecurityActorGroupEntity();
+            var tmp = GetInstance(ProviderName);
             tmp.CopyFrom(this);
             return tmp;
         }

@@ -193,7 +193,7 @@ namespace RalreVel.Security.Entity
 
         public SecurityActorGroupViewEntity Clone()
         {
-            var tmp = new SecurityActorGroupViewEntity();
+            var tmp = GetInstance(ProviderName);
             tmp.CopyFrom(this);
             return tmp;
         }

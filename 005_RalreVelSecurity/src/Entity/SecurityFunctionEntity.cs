@@ -274,7 +274,7 @@ namespace RalreVel.Security.Entity
 		
         public SecurityFunctionEntity Clone()
         {
-            SecurityFunctionEntity dest = new SecurityFunctionEntity();
+            SecurityFunctionEntity dest = GetInstance(ProviderName);
             dest.CopyFrom(this);
             return dest;
         }

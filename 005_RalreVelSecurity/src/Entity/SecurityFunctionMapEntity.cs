@@ -219,7 +219,7 @@ namespace RalreVel.Security.Entity
 		
         public SecurityFunctionMapEntity Clone()
         {
-            SecurityFunctionMapEntity dest = new SecurityFunctionMapEntity();
+            SecurityFunctionMapEntity dest = GetInstance(ProviderName);
             dest.CopyFrom(this);
             return dest;
         }

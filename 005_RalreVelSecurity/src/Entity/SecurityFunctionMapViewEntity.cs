@@ -191,7 +191,7 @@ namespace RalreVel.Security.Entity
 		
         public SecurityFunctionMapViewEntity Clone()
         {
-            SecurityFunctionMapViewEntity dest = new SecurityFunctionMapViewEntity();
+            SecurityFunctionMapViewEntity dest = GetInstance(ProviderName);
             dest.CopyFrom(this);
             return dest;
         }

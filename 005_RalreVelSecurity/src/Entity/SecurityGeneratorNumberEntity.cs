@@ -266,7 +266,7 @@ namespace RalreVel.Security.Entity
 		
         public SecurityGeneratorNumberEntity Clone()
         {
-            SecurityGeneratorNumberEntity dest = new SecurityGeneratorNumberEntity();
+            SecurityGeneratorNumberEntity dest = GetInstance(ProviderName);
             dest.CopyFrom(this);
             return dest;
         }

@@ -257,12 +257,12 @@ namespace RalreVel.Security.Entity
         #endregion
 
         /// <summary>
-        /// Copies field values only. The clone comes from the parameterless constructor, not from
-        /// GetInstance.
+        /// Copies field values into an instance made by GetInstance with this entity's provider
+        /// name.
         /// </summary>
         public SecurityGroupEntity Clone()
         {
-            SecurityGroupEntity newClassInstance = new SecurityGroupEntity();
+            SecurityGroupEntity newClassInstance = GetInstance(ProviderName);
             newClassInstance.CopyFrom(this);
             return newClassInstance;
         }

@@ -296,8 +296,8 @@ namespace RalreVel.Security.Entity
         #endregion
 
         /// <summary>
-        /// Copies field values and the provider name, into an instance made by the parameterless constructor rather
-        /// than by GetInstance.
+        /// Copies field values and the provider name into an instance made by the parameterless
+        /// constructor.
         /// </summary>
         public SecurityGroupPermissionDependentEntity Clone()
         {

@@ -14,7 +14,7 @@ namespace RalreVel.Security.Entity;
 public class SecurityGroupPermissionEntity : EntityBase<SecurityGroupPermissionEntityKey>
 {
     /// <summary>
-    /// This constructor leaves ProviderName unset. Instances made this way, including clones, throw
+    /// This constructor leaves ProviderName unset. Instances made this way throw
     /// from the query builders until a provider is assigned.
     /// </summary>
     public SecurityGroupPermissionEntity() { }
@@ -380,9 +380,7 @@ public class SecurityGroupPermissionEntity : EntityBase<SecurityGroupPermissionE
     /// </summary>
     public SecurityGroupPermissionEntity Clone()
     {
-        // The copy is made with the plain constructor, so the clone has no provider name and
-        // cannot build SQL.
-        SecurityGroupPermissionEntity x = new SecurityGroupPermissionEntity();
+        SecurityGroupPermissionEntity x = GetInstance(ProviderName);
         x.CopyFrom(this);
         return x;
     }

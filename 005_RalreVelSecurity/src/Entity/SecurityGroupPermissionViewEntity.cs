@@ -325,9 +325,7 @@ public class SecurityGroupPermissionViewEntity : ViewEntityBase
     /// </summary>
     public SecurityGroupPermissionViewEntity Clone()
     {
-        // The clone comes from the plain constructor, so it lacks a provider name and its query
-        // methods throw.
-        SecurityGroupPermissionViewEntity x = new SecurityGroupPermissionViewEntity();
+        SecurityGroupPermissionViewEntity x = GetInstance(ProviderName);
         x.CopyFrom(this);
         return x;
     }

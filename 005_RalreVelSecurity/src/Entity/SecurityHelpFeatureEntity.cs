@@ -370,8 +370,7 @@ public class SecurityHelpFeatureEntity : ViewEntityBase
     /// </summary>
     public SecurityHelpFeatureEntity Clone()
     {
-        // The clone is built without a provider name, so it cannot produce SQL.
-        SecurityHelpFeatureEntity x = new SecurityHelpFeatureEntity();
+        SecurityHelpFeatureEntity x = GetInstance(ProviderName);
         x.CopyFrom(this);
         return x;
     }

@@ -304,8 +304,7 @@ public class SecurityHelpFeatureGroupEntity : ViewEntityBase
     /// </summary>
     public SecurityHelpFeatureGroupEntity Clone()
     {
-        // The plain constructor leaves the clone without a provider name.
-        SecurityHelpFeatureGroupEntity x = new SecurityHelpFeatureGroupEntity();
+        SecurityHelpFeatureGroupEntity x = GetInstance(ProviderName);
         x.CopyFrom(this);
         return x;
     }

@@ -87,7 +87,7 @@ namespace RalreVel.Security.Entity
         private string ProviderName { get; set; }
 /// <summary>
 /// Builds an instance bound to a provider name; the query builders below read ProviderName, so
-/// instances made with the plain constructor or by Clone throw a NullReferenceException when
+/// instances made with the plain constructor throw a NullReferenceException when
 /// GetSelectFrom, GetSelectCountFrom or GetSelectTopFrom is called.
 /// </summary>
 public static SecurityHelpFunctionEntity GetInstance(string providerName)
@@ -244,11 +244,11 @@ public static SecurityHelpFunctionEntity GetInstance(string providerName)
         }
 
         /// <summary>
-        /// The copy has no ProviderName, so it cannot build queries.
+        /// The copy keeps ProviderName, so it can build queries.
         /// </summary>
         public SecurityHelpFunctionEntity Clone()
         {
-            SecurityHelpFunctionEntity x = new SecurityHelpFunctionEntity();
+            SecurityHelpFunctionEntity x = GetInstance(ProviderName);
             x.CopyFrom(this);
             return x;
         }

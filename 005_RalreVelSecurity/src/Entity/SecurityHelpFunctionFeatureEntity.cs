@@ -87,7 +87,7 @@ namespace RalreVel.Security.Entity
         private string ProviderName { get; set; }
 /// <summary>
 /// Builds an instance bound to a provider name; the query builders read ProviderName, so instances
-/// from the plain constructor or from Clone throw a NullReferenceException when any of the
+/// from the plain constructor throw a NullReferenceException when any of the
 /// provider-dispatching query methods is called.
 /// </summary>
 public static SecurityHelpFunctionFeatureEntity GetInstance(string providerName)
@@ -240,11 +240,11 @@ public static SecurityHelpFunctionFeatureEntity GetInstance(string providerName)
         }
 
         /// <summary>
-        /// ProviderName is not copied, so the clone cannot build queries.
+        /// The clone keeps ProviderName, so it can build queries.
         /// </summary>
         public SecurityHelpFunctionFeatureEntity Clone()
         {
-            SecurityHelpFunctionFeatureEntity x = new SecurityHelpFunctionFeatureEntity();
+            SecurityHelpFunctionFeatureEntity x = GetInstance(ProviderName);
             x.CopyFrom(this);
             return x;
         }

@@ -243,7 +243,7 @@ namespace RalreVel.Security.Entity
 
         public SecurityInitializerTickViewEntity Clone()
         {
-            SecurityInitializerTickViewEntity retVal = new SecurityInitializerTickViewEntity();
+            SecurityInitializerTickViewEntity retVal = GetInstance(ProviderName);
             retVal.CopyFrom(this);
             return retVal;
         }

@@ -203,7 +203,7 @@ namespace RalreVel.Security.Entity
 
         public SecurityLockEntity Clone()
         {
-            SecurityLockEntity retVal = new SecurityLockEntity();
+            SecurityLockEntity retVal = GetInstance(ProviderName);
             retVal.CopyFrom(this);
             return retVal;
         }

@@ -251,7 +251,7 @@ namespace RalreVel.Security.Entity
 
         public SecurityMasterEntity Clone()
         {
-            SecurityMasterEntity retVal = new SecurityMasterEntity();
+            SecurityMasterEntity retVal = GetInstance(ProviderName);
             retVal.CopyFrom(this);
             return retVal;
         }

@@ -69,7 +69,7 @@ namespace RalreVel.Security.Entity
 		#endregion
 	
 		/// <summary>
-		/// Set only by GetInstance. Instances built with new or by Clone leave it null, and then
+		/// Set by GetInstance and kept by Clone. Instances built with new leave it null, and then
 		/// every provider switch below throws on the Contains call.
 		/// </summary>
 		private string ProviderName { get; set; }
@@ -225,8 +225,7 @@ namespace RalreVel.Security.Entity
         /// </summary>
 		public SecurityPermissionDependentEntity Clone()
 		{
-			// The copy gets no ProviderName, so it cannot build SQL.
-			SecurityPermissionDependentEntity _entity = new SecurityPermissionDependentEntity();
+			SecurityPermissionDependentEntity _entity = GetInstance(ProviderName);
 			_entity.CopyFrom(this);
 			return _entity;
 		}

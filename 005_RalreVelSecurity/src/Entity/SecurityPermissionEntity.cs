@@ -218,8 +218,7 @@ namespace RalreVel.Security.Entity
 
 		public SecurityPermissionEntity Clone()
 		{
-			// ProviderName is not carried over to the copy.
-			SecurityPermissionEntity _entity = new SecurityPermissionEntity();
+			SecurityPermissionEntity _entity = GetInstance(ProviderName);
 			_entity.CopyFrom(this);
 			return _entity;
 		}

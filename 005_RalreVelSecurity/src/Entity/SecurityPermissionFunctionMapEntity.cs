@@ -207,8 +207,7 @@ namespace RalreVel.Security.Entity
         /// </summary>
 		public SecurityPermissionFunctionMapEntity Clone()
 		{
-			// The clone has no ProviderName and cannot generate SQL.
-			SecurityPermissionFunctionMapEntity _entity = new SecurityPermissionFunctionMapEntity();
+			SecurityPermissionFunctionMapEntity _entity = GetInstance(ProviderName);
 			_entity.CopyFrom(this);
 			return _entity;
 		}

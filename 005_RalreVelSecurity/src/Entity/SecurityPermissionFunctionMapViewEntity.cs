@@ -44,7 +44,7 @@ namespace RalreVel.Security.Entity
 		#endregion
 	
 		/// <summary>
-		/// Set only through GetInstance. It is null on instances from new or Clone, and the SQL
+		/// Set through GetInstance and kept by Clone. It is null on instances from new, and the SQL
 		/// methods then throw.
 		/// </summary>
 		private string ProviderName { get; set; }
@@ -189,8 +189,7 @@ namespace RalreVel.Security.Entity
         /// </summary>
 		public SecurityPermissionFunctionMapViewEntity Clone()
 		{
-			// ProviderName is not copied, so the clone cannot build SQL.
-			SecurityPermissionFunctionMapViewEntity _entity = new SecurityPermissionFunctionMapViewEntity();
+			SecurityPermissionFunctionMapViewEntity _entity = GetInstance(ProviderName);
 			_entity.CopyFrom(this);
 			return _entity;
 		}

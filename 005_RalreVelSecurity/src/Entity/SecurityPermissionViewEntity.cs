@@ -261,7 +261,7 @@ namespace RalreVel.Security.Entity
         /// <returns>SecurityPermissionViewEntity。</returns>
         public SecurityPermissionViewEntity Clone()
         {
-            SecurityPermissionViewEntity x = new SecurityPermissionViewEntity();
+            SecurityPermissionViewEntity x = GetInstance(ProviderName);
             x.CopyFrom(this);
             return x;
         }

@@ -300,7 +300,7 @@ namespace RalreVel.Security.Entity
         /// <returns>SecurityScheduleTaskQueueEntity。</returns>
         public SecurityScheduleTaskQueueEntity Clone()
         {
-            SecurityScheduleTaskQueueEntity x = new SecurityScheduleTaskQueueEntity();
+            SecurityScheduleTaskQueueEntity x = GetInstance(ProviderName);
             x.CopyFrom(this);
             return x;
         }

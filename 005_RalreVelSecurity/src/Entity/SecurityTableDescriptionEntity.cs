@@ -300,7 +300,7 @@ namespace RalreVel.Security.Entity
         /// <returns>SecurityTableDescriptionEntity。</returns>
         public SecurityTableDescriptionEntity Clone()
         {
-            SecurityTableDescriptionEntity x = new SecurityTableDescriptionEntity();
+            SecurityTableDescriptionEntity x = GetInstance(ProviderName);
             x.CopyFrom(this);
             return x;
         }

@@ -250,7 +250,7 @@ public string GetSelectFromByMySql()
 
 		public SecurityUserActorEntity Clone()
 		{
-			var x=new SecurityUserActorEntity();
+			var x=GetInstance(ProviderName);
 			x.CopyFrom(this);
 			return x;
 		}

@@ -239,7 +239,7 @@ public string GetSelectFromByMySql()
 
 		public SecurityUserActorViewEntity Clone()
 		{
-			var x=new SecurityUserActorViewEntity();
+			var x=GetInstance(ProviderName);
 			x.CopyFrom(this);
 			return x;
 		}

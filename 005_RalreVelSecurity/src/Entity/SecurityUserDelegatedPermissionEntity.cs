@@ -283,7 +283,7 @@ public string GetSelectFromByMySql()
 
 		public SecurityUserDelegatedPermissionEntity Clone()
 		{
-			var x=new SecurityUserDelegatedPermissionEntity();
+			var x=GetInstance(ProviderName);
 			x.CopyFrom(this);
 			return x;
 		}

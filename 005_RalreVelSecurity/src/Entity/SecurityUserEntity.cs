@@ -627,12 +627,11 @@ public class SecurityUserEntity : RalreVel.Core.DatabaseAccessor.Entity.ViewEnti
             return $" select {x} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_USER}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit*(start-1)} order by num";
         }
         /// <summary>
-        /// Copies every mapped field through CopyFrom. ProviderName is private and is not copied,
-        /// so the clone has no provider name for the dispatch methods.
+        /// Copies every mapped field through CopyFrom into an instance with the same provider name.
         /// </summary>
         public SecurityUserEntity Clone()
         {
-            SecurityUserEntity x = new SecurityUserEntity();
+            SecurityUserEntity x = GetInstance(ProviderName);
             x.CopyFrom(this);
             return x;
         }

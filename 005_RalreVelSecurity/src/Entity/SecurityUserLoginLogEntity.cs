@@ -259,11 +259,11 @@ public class SecurityUserLoginLogEntity : RalreVel.Core.DatabaseAccessor.Entity.
             return $" select {x} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_USER_LOGIN_LOG}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit*(start-1)} order by num";
         }
         /// <summary>
-        /// ProviderName is not copied, so the clone cannot dispatch the Get* select builders.
+        /// The clone keeps ProviderName, so it can dispatch the Get* select builders.
         /// </summary>
         public SecurityUserLoginLogEntity Clone()
         {
-            SecurityUserLoginLogEntity x = new SecurityUserLoginLogEntity();
+            SecurityUserLoginLogEntity x = GetInstance(ProviderName);
             x.CopyFrom(this);
             return x;
         }

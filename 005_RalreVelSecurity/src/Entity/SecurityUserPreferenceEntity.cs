@@ -291,7 +291,7 @@ namespace RalreVel.Security.Entity
 
         public SecurityUserPreferenceEntity Clone()
         {
-            SecurityUserPreferenceEntity x = new SecurityUserPreferenceEntity();
+            SecurityUserPreferenceEntity x = GetInstance(ProviderName);
             x.CopyFrom(this);
             return x;
         }

@@ -273,7 +273,7 @@ namespace RalreVel.Security.Entity
 
         public SecurityUserViewEntity Clone()
         {
-            SecurityUserViewEntity x = new SecurityUserViewEntity();
+            SecurityUserViewEntity x = GetInstance(ProviderName);
             x.CopyFrom(this);
             return x;
         }

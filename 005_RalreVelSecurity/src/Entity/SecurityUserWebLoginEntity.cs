@@ -309,7 +309,7 @@ namespace RalreVel.Security.Entity
 
         public SecurityUserWebLoginEntity Clone()
         {
-            SecurityUserWebLoginEntity x = new SecurityUserWebLoginEntity();
+            SecurityUserWebLoginEntity x = GetInstance(ProviderName);
             x.CopyFrom(this);
             return x;
         }

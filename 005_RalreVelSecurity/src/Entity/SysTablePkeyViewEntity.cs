@@ -250,7 +250,7 @@ namespace RalreVel.Security.Entity
 
         public SysTablePkeyViewEntity Clone()
         {
-            SysTablePkeyViewEntity x = new SysTablePkeyViewEntity();
+            SysTablePkeyViewEntity x = GetInstance(ProviderName);
             x.CopyFrom(this);
             return x;
         }

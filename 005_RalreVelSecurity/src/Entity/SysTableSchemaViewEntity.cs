@@ -301,7 +301,7 @@ namespace RalreVel.Security.Entity
 
         public SysTableSchemaViewEntity Clone()
         {
-            SysTableSchemaViewEntity x = new SysTableSchemaViewEntity();
+            SysTableSchemaViewEntity x = GetInstance(ProviderName);
             x.CopyFrom(this);
             return x;
         }
