@@ -33,6 +33,11 @@ public class DmsFolderMapDeleteLogEntityKey
         return true;
     }
 
+    public override int GetHashCode()
+    {
+        return System.HashCode.Combine(this.FolderNameParent, this.FolderNameSon);
+    }
+
     /// <summary>
     /// Emits T-SQL variable declarations, one per key part, in key order. Single quotes are doubled
     /// so a name like O'Neil stays inside the literal. A null part becomes ''.

@@ -33,6 +33,11 @@ public class DmsFolderMapEntityKey
         return true;
     }
 
+    public override int GetHashCode()
+    {
+        return System.HashCode.Combine(this.FolderNameParent, this.FolderNameSon);
+    }
+
     /// <summary>
     /// Builds declare/select lines for each key part. Quotes are doubled, and a null part yields an
     /// empty literal.

@@ -32,6 +32,11 @@ public class FamilyFolderFavoriteEntityKey
         return true;
     }
 
+    public override int GetHashCode()
+    {
+        return System.HashCode.Combine(this.FolderName, this.UserName);
+    }
+
     /// <summary>
     /// Emits one T-SQL declaration per key part, with quotes doubled. A null part emits ''.
     /// </summary>

@@ -31,6 +31,11 @@ public class FamilyGroupManagerEntityKey
         return true;
     }
 
+    public override int GetHashCode()
+    {
+        return System.HashCode.Combine(this.FamilyName, this.UserName);
+    }
+
     /// <summary>
     /// Renders the key as T-SQL declarations in key order. A quote in a name is doubled, so ab'c
     /// becomes 'ab''c'.

@@ -37,6 +37,11 @@ public class FamilyGroupPermissionEntityKey
         return true;
     }
 
+    public override int GetHashCode()
+    {
+        return System.HashCode.Combine(this.FamilyName, this.FolderName, this.UserName);
+    }
+
     /// <summary>
     /// Declares one variable per key part, suffixed _0.._2 in key order. Quotes are doubled, and
     /// nulls become ''.

@@ -37,6 +37,11 @@ public class FamilyTreeChildrenMapEntityKey
         return true;
     }
 
+    public override int GetHashCode()
+    {
+        return System.HashCode.Combine(this.ChildrenId, this.PersonId, this.TreeId);
+    }
+
     /// <summary>
     /// Variables are numbered in this class's property order, which differs from the registered
     /// column order. Quotes are doubled.

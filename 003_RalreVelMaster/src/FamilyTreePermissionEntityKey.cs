@@ -37,6 +37,11 @@ public class FamilyTreePermissionEntityKey
         return true;
     }
 
+    public override int GetHashCode()
+    {
+        return System.HashCode.Combine(this.PersonId, this.TreeId, this.UserName);
+    }
+
     /// <summary>
     /// Emits T-SQL declarations in key order. Single quotes are doubled, and a null part yields ''.
     /// </summary>

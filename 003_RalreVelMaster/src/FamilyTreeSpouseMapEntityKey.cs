@@ -38,6 +38,11 @@ public class FamilyTreeSpouseMapEntityKey
         return true;
     }
 
+    public override int GetHashCode()
+    {
+        return System.HashCode.Combine(this.PersonId, this.SpouseId, this.TreeId);
+    }
+
     /// <summary>
     /// Numbers the variables in property order, not column order. Quotes inside the values are
     /// doubled.

@@ -31,6 +31,11 @@ public class PublishAudioFamilyGroupEntityKey
         return true;
     }
 
+    public override int GetHashCode()
+    {
+        return System.HashCode.Combine(this.FamilyName, this.PublishName);
+    }
+
     /// <summary>
     /// Renders each key part as a T-SQL variable, with quotes doubled. A null part produces an
     /// empty literal.

@@ -31,6 +31,11 @@ public class PublishPhotoFamilyGroupEntityKey
         return true;
     }
 
+    public override int GetHashCode()
+    {
+        return System.HashCode.Combine(this.FamilyName, this.PublishName);
+    }
+
     /// <summary>
     /// Emits declarations in key order, doubling single quotes. A null value becomes ''.
     /// </summary>

@@ -31,6 +31,11 @@ public class PublishVideoFamilyGroupEntityKey
         return true;
     }
 
+    public override int GetHashCode()
+    {
+        return System.HashCode.Combine(this.FamilyName, this.PublishName);
+    }
+
     /// <summary>
     /// Produces T-SQL declarations for the key parts, with quotes doubled. A null part yields ''.
     /// </summary>

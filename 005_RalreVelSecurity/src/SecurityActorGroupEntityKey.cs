@@ -24,6 +24,11 @@ public class  SecurityActorGroupEntityKey
             return true;
         }
 
+        public override int GetHashCode()
+        {
+            return System.HashCode.Combine(this.ActorName, this.GroupName);
+        }
+
         /// <summary>
         /// The numbered suffix follows field order: ActorName_0, then GroupName_1. Quotes inside
         /// values are doubled, and null prints as ''.

@@ -23,6 +23,11 @@ public class  SecurityFunctionMapEntityKey
             return true;
         }
 
+        public override int GetHashCode()
+        {
+            return System.HashCode.Combine(this.FunctionNameParent, this.FunctionNameSon);
+        }
+
         /// <summary>
         /// Prints a declaration for the parent, then the son. Single quotes are doubled, and a null
         /// name prints as an empty literal.

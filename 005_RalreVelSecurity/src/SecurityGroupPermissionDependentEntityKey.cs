@@ -26,6 +26,11 @@ public class  SecurityGroupPermissionDependentEntityKey
             return true;
         }
 
+        public override int GetHashCode()
+        {
+            return System.HashCode.Combine(this.GroupName, this.PermissionName, this.DependentDetailName);
+        }
+
         /// <summary>
         /// Prints three declarations in key order: GroupName_0, PermissionName_1,
         /// DependentDetailName_2. Each value has its single quotes doubled, and null prints as ''.

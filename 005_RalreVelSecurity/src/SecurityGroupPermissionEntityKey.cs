@@ -24,6 +24,11 @@ public class  SecurityGroupPermissionEntityKey
             return true;
         }
 
+        public override int GetHashCode()
+        {
+            return System.HashCode.Combine(this.GroupName, this.PermissionName);
+        }
+
         /// <summary>
         /// Prints GroupName_0 and then PermissionName_1 as SQL declarations. Quotes in values are
         /// doubled, and null prints as ''.

@@ -26,6 +26,11 @@ public class  SecurityLockEntityKey
             return true;
         }
 
+        public override int GetHashCode()
+        {
+            return System.HashCode.Combine(this.EntityName, this.PkeyId, this.LockedByActor);
+        }
+
         /// <summary>
         /// Declarations follow field order. PkeyId is printed as a quoted string, and a null field
         /// prints as ''.

@@ -26,6 +26,11 @@ public class  SecurityMasterEntityKey
             return true;
         }
 
+        public override int GetHashCode()
+        {
+            return System.HashCode.Combine(this.MasterCategory, this.MasterSubcategory, this.MasterCodeItem);
+        }
+
         /// <summary>
         /// Prints three declarations, numbered 0 to 2 in field order. Embedded single quotes are
         /// doubled, so a'b prints as 'a''b', and a null field prints as ''.

@@ -24,6 +24,11 @@ public class  SecurityPermissionDependentEntityKey
             return true;
         }
 
+        public override int GetHashCode()
+        {
+            return System.HashCode.Combine(this.PermissionName, this.DependentDetailName);
+        }
+
         /// <summary>
         /// Prints PermissionName_0, then DependentDetailName_1. Single quotes are doubled, and a
         /// null value prints as an empty literal.

@@ -24,6 +24,11 @@ public class  SecurityPermissionFunctionMapEntityKey
             return true;
         }
 
+        public override int GetHashCode()
+        {
+            return System.HashCode.Combine(this.PermissionName, this.FunctionName);
+        }
+
         /// <summary>
         /// Declarations are numbered in field order. Values have their single quotes doubled, and
         /// null prints as ''.

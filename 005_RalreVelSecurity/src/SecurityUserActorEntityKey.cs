@@ -24,6 +24,11 @@ public class  SecurityUserActorEntityKey
             return true;
         }
 
+        public override int GetHashCode()
+        {
+            return System.HashCode.Combine(this.UserName, this.ActorName);
+        }
+
         /// <summary>
         /// Prints UserName_0 and then ActorName_1. Quotes are doubled, and a null name prints as
         /// ''.

@@ -26,6 +26,11 @@ public class  SecurityUserDelegatedPermissionEntityKey
             return true;
         }
 
+        public override int GetHashCode()
+        {
+            return System.HashCode.Combine(this.UserName, this.DelegatedByUser, this.PermissionName);
+        }
+
         /// <summary>
         /// Prints three declarations in field order, numbered 0 to 2. Single quotes are doubled,
         /// and a null field prints as ''.

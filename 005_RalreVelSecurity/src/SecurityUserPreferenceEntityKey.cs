@@ -24,6 +24,11 @@ public class  SecurityUserPreferenceEntityKey
             return true;
         }
 
+        public override int GetHashCode()
+        {
+            return System.HashCode.Combine(this.Username, this.PreferenceKey);
+        }
+
         /// <summary>
         /// Prints Username_0, then PreferenceKey_1. Quotes are doubled, and null prints as ''.
         /// </summary>

@@ -24,6 +24,11 @@ public class  SecurityUserWebLoginEntityKey
             return true;
         }
 
+        public override int GetHashCode()
+        {
+            return System.HashCode.Combine(this.SessionId, this.Username);
+        }
+
         /// <summary>
         /// Prints SessionId_0, then Username_1. Single quotes are doubled, and a null value prints
         /// as ''.

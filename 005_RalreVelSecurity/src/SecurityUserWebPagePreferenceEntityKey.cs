@@ -26,6 +26,11 @@ public class  SecurityUserWebPagePreferenceEntityKey
             return true;
         }
 
+        public override int GetHashCode()
+        {
+            return System.HashCode.Combine(this.Username, this.PreferenceKey, this.ProfileName);
+        }
+
         /// <summary>
         /// Prints three declarations numbered in field order. Quotes are doubled, and a null field
         /// prints as ''.
