@@ -154,7 +154,7 @@ namespace RalreVel.Request.Master
         public object DownloadFileCombine(string fileName)
         {
             // Identified by file name rather than id, unlike DownloadFile.
-            return Task.Run(() => serviceRequest.PostAsJsonAsync<object>("/DmsFile/DownloadFileCombine" + "?fileName=" + fileName)).GetAwaiter().GetResult();
+            return Task.Run(() => serviceRequest.PostAsJsonAsync<object>("/DmsFile/DownloadFileCombine" + "?fileName=" + Uri.EscapeDataString(fileName))).GetAwaiter().GetResult();
         }
         public SelectOption[] FindFamilyDmsFolders()
         {
@@ -162,17 +162,17 @@ namespace RalreVel.Request.Master
         }
         public SelectOption[] FindFamilyDmsFoldersByFamilyName(string familyName)
         {
-            return Task.Run(() => serviceRequest.PostAsJsonAsync<SelectOption[]>("/DmsFile/FindFamilyDmsFoldersByFamilyName" + "?familyName=" + familyName)).GetAwaiter().GetResult();
+            return Task.Run(() => serviceRequest.PostAsJsonAsync<SelectOption[]>("/DmsFile/FindFamilyDmsFoldersByFamilyName" + "?familyName=" + Uri.EscapeDataString(familyName))).GetAwaiter().GetResult();
         }
         public int FindDmsFolderMapByFolderName(string folderName)
         {
             // The int is whatever the service reports for the folder name. This method does no
             // mapping of its own.
-            return Task.Run(() => serviceRequest.PostAsJsonAsync<int>("/DmsFile/FindDmsFolderMapByFolderName" + "?folderName=" + folderName)).GetAwaiter().GetResult();
+            return Task.Run(() => serviceRequest.PostAsJsonAsync<int>("/DmsFile/FindDmsFolderMapByFolderName" + "?folderName=" + Uri.EscapeDataString(folderName))).GetAwaiter().GetResult();
         }
         public string FindFolderNameParentByFolderName(string folderName)
         {
-            return Task.Run(() => serviceRequest.PostAsJsonAsync<string>("/DmsFile/FindFolderNameParentByFolderName" + "?folderName=" + folderName)).GetAwaiter().GetResult();
+            return Task.Run(() => serviceRequest.PostAsJsonAsync<string>("/DmsFile/FindFolderNameParentByFolderName" + "?folderName=" + Uri.EscapeDataString(folderName))).GetAwaiter().GetResult();
         }
         public void CreateFamilyGroupFolder(FamilyGroupFolderEntity[] familyGroupFolder)
         {

@@ -19,7 +19,7 @@ namespace RalreVel.Request.Master
         public FamilyGroupData FindByKey(string key)
         {
             // Group keys are strings, unlike the long keys used by the document store.
-            return Task.Run(() => serviceRequest.PostAsJsonAsync<FamilyGroupData>("/FamilyGroup/FindByKey" + "?key=" + key)).GetAwaiter().GetResult();
+            return Task.Run(() => serviceRequest.PostAsJsonAsync<FamilyGroupData>("/FamilyGroup/FindByKey" + "?key=" + Uri.EscapeDataString(key))).GetAwaiter().GetResult();
         }
         public FamilyGroupResultData FindBySearchCriteria(FamilyGroupSearchCriteria criteria)
         {
@@ -53,7 +53,7 @@ namespace RalreVel.Request.Master
         }
         public void Delete(string key)
         {
-            Task.Run(() => serviceRequest.PostAsync("/FamilyGroup/Delete" + "?key=" + key)).GetAwaiter().GetResult();
+            Task.Run(() => serviceRequest.PostAsync("/FamilyGroup/Delete" + "?key=" + Uri.EscapeDataString(key))).GetAwaiter().GetResult();
         }
         public void InsertFamilyGroupManager(FamilyGroupManagerEntity manager)
         {
@@ -80,11 +80,11 @@ namespace RalreVel.Request.Master
         {
             // Only the folder name is sent; the service decides which user or group owns the
             // favourite.
-            Task.Run(() => serviceRequest.PostAsync("/FamilyGroup/InsertFamilyFolderFavorite" + "?folderName=" + folderName)).GetAwaiter().GetResult();
+            Task.Run(() => serviceRequest.PostAsync("/FamilyGroup/InsertFamilyFolderFavorite" + "?folderName=" + Uri.EscapeDataString(folderName))).GetAwaiter().GetResult();
         }
         public void DeleteFamilyFolderFavorite(string folderName)
         {
-            Task.Run(() => serviceRequest.PostAsync("/FamilyGroup/DeleteFamilyFolderFavorite" + "?folderName=" + folderName)).GetAwaiter().GetResult();
+            Task.Run(() => serviceRequest.PostAsync("/FamilyGroup/DeleteFamilyFolderFavorite" + "?folderName=" + Uri.EscapeDataString(folderName))).GetAwaiter().GetResult();
         }
         public void DeleteFamilyFolderFavorites(FamilyFolderFavoriteEntity[] familyFolderFavorites)
         {

@@ -38,7 +38,7 @@ namespace RalreVel.Request.Master
         {
             return Task.Run(() =>
                 serviceRequest.PostAsJsonAsync<FamilyPersonData>(
-                    "/FamilyPerson/FindByKey?key=" + key)).GetAwaiter().GetResult();
+                    "/FamilyPerson/FindByKey?key=" + Uri.EscapeDataString(key))).GetAwaiter().GetResult();
         }
 
         public FamilyPersonResultData FindBySearchCriteria(FamilyPersonSearchCriteria criteria)
@@ -81,7 +81,7 @@ namespace RalreVel.Request.Master
         {
             Task.Run(() =>
                 serviceRequest.PostAsync(
-                    "/FamilyPerson/Delete?key=" + key)).GetAwaiter().GetResult();
+                    "/FamilyPerson/Delete?key=" + Uri.EscapeDataString(key))).GetAwaiter().GetResult();
         }
 
         /// <summary>

@@ -24,14 +24,14 @@ namespace RalreVel.Request.Master
         {
             return Task.Run(() =>
                 serviceRequest.PostAsJsonAsync<FamilyTreeData>(
-                    "/FamilyTree/FindAllByTreeId?treeId=" + treeId)).GetAwaiter().GetResult();
+                    "/FamilyTree/FindAllByTreeId?treeId=" + Uri.EscapeDataString(treeId))).GetAwaiter().GetResult();
         }
 
         public FamilyTreeData FindByKey(string key)
         {
             return Task.Run(() =>
                 serviceRequest.PostAsJsonAsync<FamilyTreeData>(
-                    "/FamilyTree/FindByKey?key=" + key)).GetAwaiter().GetResult();
+                    "/FamilyTree/FindByKey?key=" + Uri.EscapeDataString(key))).GetAwaiter().GetResult();
         }
 
         /// <summary>
@@ -133,7 +133,7 @@ namespace RalreVel.Request.Master
         {
               Task.Run(() =>
                 serviceRequest.PostAsync(
-                    "/FamilyTree/Delete?key=" + key)).GetAwaiter().GetResult();
+                    "/FamilyTree/Delete?key=" + Uri.EscapeDataString(key))).GetAwaiter().GetResult();
         }
 
         /// <summary>

@@ -24,7 +24,7 @@ namespace RalreVel.Request.Master
         {
             return Task.Run(() =>
                 serviceRequest.PostAsJsonAsync<PublishAudioData>(
-                    "/PublishAudio/FindByKey?key=" + key)).GetAwaiter().GetResult();
+                    "/PublishAudio/FindByKey?key=" + Uri.EscapeDataString(key))).GetAwaiter().GetResult();
         }
 
         public PublishAudioResultData FindBySearchCriteria(PublishAudioSearchCriteria criteria)
@@ -76,7 +76,7 @@ namespace RalreVel.Request.Master
         {
             Task.Run(() =>
                 serviceRequest.PostAsync(
-                    "/PublishAudio/Delete?key=" + key)).GetAwaiter().GetResult();
+                    "/PublishAudio/Delete?key=" + Uri.EscapeDataString(key))).GetAwaiter().GetResult();
         }
 
         /// <summary>

@@ -25,7 +25,7 @@ namespace RalreVel.Request.Master
         {
             return Task.Run(() =>
                 serviceRequest.PostAsJsonAsync<PublishPhotoData>(
-                    "/PublishPhoto/FindByKey?key=" + key)).GetAwaiter().GetResult();
+                    "/PublishPhoto/FindByKey?key=" + Uri.EscapeDataString(key))).GetAwaiter().GetResult();
         }
 
         public PublishPhotoResultData FindBySearchCriteria(PublishPhotoSearchCriteria criteria)
@@ -66,7 +66,7 @@ namespace RalreVel.Request.Master
         {
             Task.Run(() =>
                 serviceRequest.PostAsync(
-                    "/PublishPhoto/Delete?key=" + key)).GetAwaiter().GetResult();
+                    "/PublishPhoto/Delete?key=" + Uri.EscapeDataString(key))).GetAwaiter().GetResult();
         }
 
         /// <summary>
@@ -77,7 +77,7 @@ namespace RalreVel.Request.Master
         {
             return Task.Run(() =>
                 serviceRequest.PostAsJsonAsync<PublishPhotoDetailEntity[]>(
-                    "/PublishPhoto/FindPublishPhotoDetailByPublishName?publishName=" + publishName)).GetAwaiter().GetResult();
+                    "/PublishPhoto/FindPublishPhotoDetailByPublishName?publishName=" + Uri.EscapeDataString(publishName))).GetAwaiter().GetResult();
         }
 
         /// <summary>

@@ -24,7 +24,7 @@ namespace RalreVel.Request.Master
         {
             return Task.Run(() =>
                 serviceRequest.PostAsJsonAsync<PublishVideoData>(
-                    "/PublishVideo/FindByKey?key=" + key)).GetAwaiter().GetResult();
+                    "/PublishVideo/FindByKey?key=" + Uri.EscapeDataString(key))).GetAwaiter().GetResult();
         }
 
         public PublishVideoResultData FindBySearchCriteria(PublishVideoSearchCriteria criteria)
@@ -75,7 +75,7 @@ namespace RalreVel.Request.Master
         {
             Task.Run(() =>
                 serviceRequest.PostAsync(
-                    "/PublishVideo/Delete?key=" + key)).GetAwaiter().GetResult();
+                    "/PublishVideo/Delete?key=" + Uri.EscapeDataString(key))).GetAwaiter().GetResult();
         }
 
         /// <summary>

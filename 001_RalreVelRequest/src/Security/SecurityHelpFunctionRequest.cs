@@ -21,7 +21,7 @@ namespace RalreVel.Request.Security
 		{
 			// Task.Run moves the await onto a pool thread so blocking with GetResult does not
 			// deadlock a caller that has a synchronization context.
-			return Task.Run(async () => await serviceRequest.PostAsJsonAsync<SecurityHelpFunctionData>("/SecurityHelpFunction/FindByKey?key=" + key.ToString())).GetAwaiter().GetResult();
+			return Task.Run(async () => await serviceRequest.PostAsJsonAsync<SecurityHelpFunctionData>("/SecurityHelpFunction/FindByKey?key=" + Uri.EscapeDataString(key.ToString()))).GetAwaiter().GetResult();
 		}
 		public SecurityHelpFunctionData FindAll()
 		{
@@ -55,9 +55,7 @@ namespace RalreVel.Request.Security
 		}
 		public SecurityHelpFunctionData FindByFunctionName(string functionName)
 		{
-			// The function name goes into the query unencoded, so a name containing '&' or '#'
-			// changes the query the server sees.
-			return Task.Run(async () => await serviceRequest.PostAsJsonAsync<SecurityHelpFunctionData>("/SecurityHelpFunction/FindByFunctionName?functionName=" + functionName.ToString())).GetAwaiter().GetResult();
+			return Task.Run(async () => await serviceRequest.PostAsJsonAsync<SecurityHelpFunctionData>("/SecurityHelpFunction/FindByFunctionName?functionName=" + Uri.EscapeDataString(functionName.ToString()))).GetAwaiter().GetResult();
 		}
 		public SecurityHelpFunctionData SaveFunction(SecurityHelpFunctionData data)
 		{
@@ -73,7 +71,7 @@ namespace RalreVel.Request.Security
 		/// </summary>
 		public SecurityHelpFeatureData FindByGroupCode(string groupCode)
 		{
-			return Task.Run(async () => await serviceRequest.PostAsJsonAsync<SecurityHelpFeatureData>("/SecurityHelpFunction/FindByGroupCode?groupCode=" + groupCode.ToString())).GetAwaiter().GetResult();
+			return Task.Run(async () => await serviceRequest.PostAsJsonAsync<SecurityHelpFeatureData>("/SecurityHelpFunction/FindByGroupCode?groupCode=" + Uri.EscapeDataString(groupCode.ToString()))).GetAwaiter().GetResult();
 		}
 		public SecurityHelpFeatureData SaveFeatureGroup(SecurityHelpFeatureData data)
 		{

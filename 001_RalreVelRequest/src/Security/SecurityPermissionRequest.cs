@@ -19,9 +19,8 @@ namespace RalreVel.Request.Security
 
 		public SecurityPermissionData FindByKey(string key)
 		{
-			// The key is concatenated into the URL without encoding; a null key throws
-			// NullReferenceException from ToString.
-			return Task.Run(async () => await serviceRequest.PostAsJsonAsync<SecurityPermissionData>("/SecurityPermission/FindByKey?key=" + key.ToString())).GetAwaiter().GetResult();
+			// A null key throws NullReferenceException from ToString.
+			return Task.Run(async () => await serviceRequest.PostAsJsonAsync<SecurityPermissionData>("/SecurityPermission/FindByKey?key=" + Uri.EscapeDataString(key.ToString()))).GetAwaiter().GetResult();
 		}
 		public SecurityPermissionResultData FindBySearchCriteria(SecurityPermissionSearchCriteria criteria)
 		{
@@ -53,7 +52,7 @@ namespace RalreVel.Request.Security
 		{
 			// Delete puts the key in the query string with an empty body, while Deletes sends the
 			// keys as a JSON array.
-			Task.Run(async () => await serviceRequest.PostAsync("/SecurityPermission/Delete?key=" + key.ToString())).GetAwaiter().GetResult();
+			Task.Run(async () => await serviceRequest.PostAsync("/SecurityPermission/Delete?key=" + Uri.EscapeDataString(key.ToString()))).GetAwaiter().GetResult();
 		}
 		public void Deletes(string[] keys)
 		{

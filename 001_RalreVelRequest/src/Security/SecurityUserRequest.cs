@@ -24,13 +24,13 @@ namespace RalreVel.Request.Security
             // resume on the caller's synchronization context while that thread is blocked here.
             // GetAwaiter().GetResult() rethrows the original exception instead of wrapping it in
             // an AggregateException.
-            return Task.Run(() => serviceRequest.PostAsJsonAsync<SecurityUserEntity>("/SecurityUser/FindByStaffId" + "?staffid=" + staffid)).GetAwaiter().GetResult();
+            return Task.Run(() => serviceRequest.PostAsJsonAsync<SecurityUserEntity>("/SecurityUser/FindByStaffId" + "?staffid=" + Uri.EscapeDataString(staffid))).GetAwaiter().GetResult();
         }
         public SecurityUserData FindByKey(string key)
         {
             // The key travels in the query string, so the value is appended to the path exactly as
             // given.
-            return Task.Run(() => serviceRequest.PostAsJsonAsync<SecurityUserData>("/SecurityUser/FindByKey" + "?key=" + key)).GetAwaiter().GetResult();
+            return Task.Run(() => serviceRequest.PostAsJsonAsync<SecurityUserData>("/SecurityUser/FindByKey" + "?key=" + Uri.EscapeDataString(key))).GetAwaiter().GetResult();
         }
         public SecurityUserEntity[] FindAll()
         {
@@ -59,7 +59,7 @@ namespace RalreVel.Request.Security
         {
             // Only the request is awaited. Nothing is read back, so the caller learns of a failure
             // only through an exception.
-            Task.Run(() => serviceRequest.PostAsync("/SecurityUser/Delete" + "?key=" + key)).GetAwaiter().GetResult();
+            Task.Run(() => serviceRequest.PostAsync("/SecurityUser/Delete" + "?key=" + Uri.EscapeDataString(key))).GetAwaiter().GetResult();
         }
         public void Deletes(string[] keys)
         {
@@ -79,7 +79,7 @@ namespace RalreVel.Request.Security
         /// </summary>
         public void UpdateLocalName(string localName)
         {
-            Task.Run(() => serviceRequest.PostAsync("/SecurityUser/UpdateLocalName" + "?localName=" + localName)).GetAwaiter().GetResult();
+            Task.Run(() => serviceRequest.PostAsync("/SecurityUser/UpdateLocalName" + "?localName=" + Uri.EscapeDataString(localName))).GetAwaiter().GetResult();
         }
     }
 }
