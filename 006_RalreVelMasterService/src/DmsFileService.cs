@@ -99,7 +99,7 @@ namespace RalreVel.Master.Service
 				//格式化返回值
 				string requestPath = service.Configuration["FileServiceSettings:RequestPath"];
 				string physicalPath = service.Configuration["FileServiceSettings:PhysicalFileDirectory"];
-				string rootPath = ServiceSettingsPolicy.GetDmsFileScaleDirectory(service).Replace(physicalPath, "");
+				string rootPath = FileTypePolicy.StripPhysicalRoot(ServiceSettingsPolicy.GetDmsFileScaleDirectory(service), physicalPath);
 				List<string> movePaths = new List<string>();
 				foreach (var data in datas)
 				{
@@ -149,7 +149,7 @@ namespace RalreVel.Master.Service
 				//格式化返回值
 				string requestPath = service.Configuration["FileServiceSettings:RequestPath"];
 				string physicalPath = service.Configuration["FileServiceSettings:PhysicalFileDirectory"];
-				string rootPath = ServiceSettingsPolicy.GetDmsFileScaleDirectory(service).Replace(physicalPath, "");
+				string rootPath = FileTypePolicy.StripPhysicalRoot(ServiceSettingsPolicy.GetDmsFileScaleDirectory(service), physicalPath);
 				List<string> movePaths = new List<string>();
 				foreach (var data in datas)
 				{
@@ -197,7 +197,7 @@ namespace RalreVel.Master.Service
 				//格式化返回值
 				string requestPath = service.Configuration["FileServiceSettings:RequestPath"];
 				string physicalPath = service.Configuration["FileServiceSettings:PhysicalFileDirectory"];
-				string rootPath = ServiceSettingsPolicy.GetDmsFileScaleDirectory(service).Replace(physicalPath, "");
+				string rootPath = FileTypePolicy.StripPhysicalRoot(ServiceSettingsPolicy.GetDmsFileScaleDirectory(service), physicalPath);
 				foreach (var data in datas)
 				{
 					data.Url = FileTypePolicy.PackUrl(service, data.CreatedBy, data.OrderKey, data.TranscodeIndc);
@@ -279,7 +279,7 @@ namespace RalreVel.Master.Service
 				//格式化返回值
 				string requestPath = service.Configuration["FileServiceSettings:RequestPath"];
 				string physicalPath = service.Configuration["FileServiceSettings:PhysicalFileDirectory"];
-				string rootPath = ServiceSettingsPolicy.GetDmsFileScaleDirectory(service).Replace(physicalPath, "");
+				string rootPath = FileTypePolicy.StripPhysicalRoot(ServiceSettingsPolicy.GetDmsFileScaleDirectory(service), physicalPath);
 				foreach (var data in datas)
 				{
 					data.Url = FileTypePolicy.PackUrl(service, data.CreatedBy, data.OrderKey, data.TranscodeIndc);

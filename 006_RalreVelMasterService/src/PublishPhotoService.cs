@@ -385,7 +385,7 @@ namespace RalreVel.Master.Service
             var dmsPhysicalFileDirectory = service.Configuration["FileServiceSettings:PhysicalFileDirectory"];
 
 
-            var dmsBackupDirectory = ServiceSettingsPolicy.GetDmsFileBackupDirectory(service).Replace(dmsPhysicalFileDirectory, "").Substring(1);
+            var dmsBackupDirectory = FileTypePolicy.StripPhysicalRoot(ServiceSettingsPolicy.GetDmsFileBackupDirectory(service), dmsPhysicalFileDirectory).Substring(1);
 
             var extensionName = Path.GetExtension(dmsFile.OrderKey);
 

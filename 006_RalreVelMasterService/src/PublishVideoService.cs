@@ -70,14 +70,14 @@ namespace RalreVel.Master.Service
             {
                 var requestPath = service.Configuration["FileServiceSettings:RequestPath"];
                 var physicalPath= service.Configuration["FileServiceSettings:PhysicalFileDirectory"];
-                var requestDms = ServiceSettingsPolicy.GetDmsFileScaleDirectory(service).Replace(physicalPath, "");
+                var requestDms = FileTypePolicy.StripPhysicalRoot(ServiceSettingsPolicy.GetDmsFileScaleDirectory(service), physicalPath);
                 var dmsRepository = repository.GetRepository<IRepository<DmsFileEntity>>();
                 foreach (var item in data.Details) 
                 {
                     if (string.IsNullOrEmpty(item.Url))  continue;
                     if (FileTypePolicy.GetType(item.Url) != "V") continue;
 
-                    var requestDmsTemporary = ServiceSettingsPolicy.GetDmsFileUploadDirectory(service).Replace(physicalPath, "");
+                    var requestDmsTemporary = FileTypePolicy.StripPhysicalRoot(ServiceSettingsPolicy.GetDmsFileUploadDirectory(service), physicalPath);
                      
                     item.FormattedPic = FileTypePolicy.PackPicUrl(service, item.CreatedBy, item.Url);
                     item.FormattedUrl = FileTypePolicy.PackUrl(service, item.CreatedBy, item.Url, "N");

@@ -268,7 +268,7 @@ namespace RalreVel.Security.Policy
           return service.Configuration["ApplicationUrl"] + requestPath + url + fileName;
         }
 
-        private static string StripPhysicalRoot(string directory, string physicalFileDirectory)
+        public static string StripPhysicalRoot(string directory, string physicalFileDirectory)
         {
             return string.IsNullOrEmpty(physicalFileDirectory) ? directory : directory.Replace(physicalFileDirectory, "");
         }
