@@ -216,7 +216,7 @@ public class PublishAudioService : IPublishAudioService
 
     entity = new PublishAudioEntity();
     ObjectCopyHelper.Copy(data.PublishAudio, entity);
-
+    entity.OwnerName = service.UserId;
 
     repository.UpdateNow(entity);
 
@@ -353,8 +353,9 @@ public class PublishAudioService : IPublishAudioService
   {
     IRepository<DmsFileUploadViewEntity> dmsFileRepository = repository.GetRepository<IRepository<DmsFileUploadViewEntity>>();
 
-    DmsFileUploadViewEntity dmsFile = dmsFileRepository.DetachedEntities.Where(x => x.FileId == publishData.FileId).FirstOrDefault();
+    DmsFileUploadViewEntity dmsFile = dmsFileRepository.DetachedEntities.Where(x => x.FileId == publishData.FileId && x.OwerId == service.UserId).FirstOrDefault();
     if (dmsFile == null) return;
+    if (!repository.DetachedEntities.Any(x => x.OwnerName == service.UserId && x.PublishName == publishData.PublishName)) return;
 
     if (!FileTypePolicy.IsAudio(dmsFile.OrderKey)) return;
 

@@ -201,6 +201,7 @@ namespace RalreVel.Master.Service
 
             entity = new PublishPhotoEntity();
             data.PublishPhoto.Copy(entity);
+            entity.OwnerName = service.UserId;
             repository.UpdateNow(entity);
 
             SavePublishPhotoDetails(entity.PublishName, data.Details);
@@ -352,8 +353,9 @@ namespace RalreVel.Master.Service
         public void InsertPublishPhotoDetail(PublishData publishData)
         {
             var dmsFileRepository = repository.GetRepository<IRepository<DmsFileEntity>>();
-            var dmsFile = dmsFileRepository.DetachedEntities.Where(x => x.FileId == publishData.FileId).FirstOrDefault();
+            var dmsFile = dmsFileRepository.DetachedEntities.Where(x => x.FileId == publishData.FileId && x.OwerId == service.UserId).FirstOrDefault();
             if (dmsFile == null) return;
+            if (!repository.DetachedEntities.Any(x => x.OwnerName == service.UserId && x.PublishName == publishData.PublishName)) return;
 
             if (!FileTypePolicy.IsPhoto(dmsFile.OrderKey)) return;
 
@@ -366,6 +368,7 @@ namespace RalreVel.Master.Service
             var dmsFileRepository = repository.GetRepository<IRepository<FamilyDmsFileViewEntity>>();
             var dmsFile = dmsFileRepository.DetachedEntities.Where(x => x.FileId == publishData.FileId).FirstOrDefault();
             if (dmsFile == null) return;
+            if (!repository.DetachedEntities.Any(x => x.OwnerName == service.UserId && x.PublishName == publishData.PublishName)) return;
 
             if (!dmsFile.OrderKey.ToLower().Contains(".jpg") &&
                 !dmsFile.OrderKey.ToLower().Contains(".png") &&
