@@ -76,6 +76,12 @@ namespace RalreVel.Master.Entity
             set;
         }
 			
+        private static string GetTieBreak(string orderby)
+        {
+            if (orderby == DB_FAMILY_NAME) return ", " + DB_PUBLISH_NAME;
+            if (orderby == DB_PUBLISH_NAME) return ", " + DB_FAMILY_NAME;
+            return ", " + DB_FAMILY_NAME + ", " + DB_PUBLISH_NAME;
+        }
         public static PublishPhotoFamilyGroupEntity GetInstance(String providerName)
         {
             return new PublishPhotoFamilyGroupEntity() { ProviderName = providerName };
@@ -183,7 +189,7 @@ namespace RalreVel.Master.Entity
             if (string.IsNullOrEmpty(orderby) || !DB_NAME_FIELDS.Contains(orderby)) orderby = DB_FAMILY_NAME;
             // Limit 5, start 4 gives 15, so the page returns rows 16 to 20.
             int num = limit * (start - 1);
-            return @" select " + DB_NAME_FIELDS + @" from (select " + DB_NAME_FIELDS + @"  ,row_number() over(order by " + orderby + " " + orderbytag + @") as num from " + DB_NAME_PUBLISH_PHOTO_FAMILY_GROUP + @"   where 1=1 " + sqlWhere + @" ) a where num> " + num  + @" order by num LIMIT " + limit + @" ";
+            return @" select " + DB_NAME_FIELDS + @" from (select " + DB_NAME_FIELDS + @"  ,row_number() over(order by " + orderby + " " + orderbytag + GetTieBreak(orderby) + @") as num from " + DB_NAME_PUBLISH_PHOTO_FAMILY_GROUP + @"   where 1=1 " + sqlWhere + @" ) a where num> " + num  + @" order by num LIMIT " + limit + @" ";
         }
 		
         public String GetSelectTopFromBySqlServer(int limit, int start, String orderby, String orderbytag, String sqlWhere)
@@ -194,7 +200,7 @@ namespace RalreVel.Master.Entity
             String topCountString = limit > 0 ? $"top {limit}" : "";
             // sqlWhere is inserted inside the numbered subquery, so paging counts only rows that
             // match it.
-            return @" select " + topCountString + " " + DB_NAME_FIELDS + @" from (select " + DB_NAME_FIELDS + @"  ,row_number() over(order by " + orderby + " " + orderbytag + @") as num from " + DB_NAME_PUBLISH_PHOTO_FAMILY_GROUP + @"  with(nolock) where 1=1 " + sqlWhere + @" ) a where num> " + limit * (start - 1) + " order by num";
+            return @" select " + topCountString + " " + DB_NAME_FIELDS + @" from (select " + DB_NAME_FIELDS + @"  ,row_number() over(order by " + orderby + " " + orderbytag + GetTieBreak(orderby) + @") as num from " + DB_NAME_PUBLISH_PHOTO_FAMILY_GROUP + @"  with(nolock) where 1=1 " + sqlWhere + @" ) a where num> " + limit * (start - 1) + " order by num";
         }
 
         public PublishPhotoFamilyGroupEntity Clone()

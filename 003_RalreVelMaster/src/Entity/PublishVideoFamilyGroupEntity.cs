@@ -138,6 +138,12 @@ namespace RalreVel.Master.Entity
         /// </summary>
         private string ProviderName { get; set; }
 
+        private static string GetTieBreak(string orderby)
+        {
+            if (orderby == DB_FAMILY_NAME) return ", " + DB_PUBLISH_NAME;
+            if (orderby == DB_PUBLISH_NAME) return ", " + DB_FAMILY_NAME;
+            return ", " + DB_FAMILY_NAME + ", " + DB_PUBLISH_NAME;
+        }
         /// <summary>
         /// 创建对象实例
         /// </summary>
@@ -288,7 +294,7 @@ namespace RalreVel.Master.Entity
             var start1 = limit * (start - 1);
 
             // LIMIT bounds the page, so limit 0 yields an empty result.
-            string top = $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_PUBLISH_VIDEO_FAMILY_GROUP}   where 1=1 {sqlWhere} ) a where num> {start1} order by num LIMIT {limit} ";
+            string top = $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}{GetTieBreak(orderby)}) as num from {DB_NAME_PUBLISH_VIDEO_FAMILY_GROUP}   where 1=1 {sqlWhere} ) a where num> {start1} order by num LIMIT {limit} ";
             return top;
         }
 
@@ -304,7 +310,7 @@ namespace RalreVel.Master.Entity
             // With limit 10 and start 4, rows with num above 30 are kept.
             var start1 = limit * (start - 1);
 
-            string topResult = $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_PUBLISH_VIDEO_FAMILY_GROUP}  with(nolock) where 1=1 {sqlWhere} ) a where num> {start1} order by num";
+            string topResult = $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}{GetTieBreak(orderby)}) as num from {DB_NAME_PUBLISH_VIDEO_FAMILY_GROUP}  with(nolock) where 1=1 {sqlWhere} ) a where num> {start1} order by num";
             return topResult;
         }
 
