@@ -75,8 +75,10 @@ public class FamilyGroupTests(ProgramFixture program)
         Assert.All(seen.FamilyGroupFolders, x => Assert.False(x.IsSharePermission));
         Assert.Equal([key], Found(member, local));
         Assert.Contains(new DmsFileRequest(program.Request(name)).FindFamilyDmsFolders(), x => x.BindValue == key);
+        Assert.Equal("您不是管理员", Assert.Throws<ValidatedException>(() => member.Update(seen)).Message);
 
         var photos = group.FamilyGroupFolders.Single(x => x.FolderLocalName == "Photos").FolderName;
+        Assert.Equal("您不是管理员", Assert.Throws<ValidatedException>(() => member.InsertFamilyGroupPermission([new FamilyGroupPermissionEntity { FamilyName = key, FolderName = photos, UserName = name }])).Message);
         var ungranted = owner.FindFamilyUserBySearchCriteria(new FamilyGroupManagerUserSearchCriteria { FamilyName = key, FolderName = photos });
         Assert.Equal([name], ungranted.Users.Select(x => x.UserName));
         owner.InsertFamilyGroupPermission([new FamilyGroupPermissionEntity { FamilyName = key, FolderName = photos, UserName = name }]);

@@ -108,6 +108,7 @@ public class FamilyPersonAndTreeTests(ProgramFixture program)
         Assert.False(son.FamilyPerson.IsCanAmend);
         son.FamilyPerson.Alias = "Xiao";
         Assert.Equal("您没有修改权限.", Assert.Throws<ValidatedException>(() => strangerPersons.Update(son)).Message);
+        Assert.Equal("您没有修改权限.", Assert.Throws<ValidatedException>(() => strangerPersons.Delete(child)).Message);
 
         strangerTrees.RequestFamilyTreePermission(treeId, child);
         new FamilyTreeRequest(program.Request(rejected)).RequestFamilyTreePermission(treeId, child);

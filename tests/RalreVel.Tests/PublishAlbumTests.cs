@@ -85,6 +85,7 @@ public class PublishAlbumTests(ProgramFixture program)
 
         videos.InsertPublishVideoDetail(new PublishData { FileId = File(owner, ProgramFixture.Name("DR"), "Trip - Ann.mp4"), PublishName = name });
         videos.InsertPublishVideoDetail(new PublishData { FileId = File(owner, ProgramFixture.Name("DR"), "sea.jpg"), PublishName = name });
+        new PublishVideoRequest(User(out _)).InsertPublishVideoDetail(new PublishData { FileId = File(owner, ProgramFixture.Name("DR"), "Other - Bob.mp4"), PublishName = name });
 
         var found = videos.FindPublishVideoDefault();
         Assert.Equal(name, found.PublishVideo.PublishName);

@@ -78,6 +78,7 @@ public class SecurityRuleTests(ProgramFixture program)
         Forbidden(() => new SecurityPermissionRequest(stranger).FindByKey("SecurityUser"));
         Forbidden(() => new SecurityUserRequest(stranger).FindAll());
         Forbidden(() => new LocaleRequest(stranger).Delete(new LocaleEntityKey { GroupName = "YesNoPolicy", Lang = "en", Name = "Y" }));
+        Forbidden(() => new LocaleRequest(stranger).Copy());
 
         Assert.Contains(new SecurityActorRequest(stranger).FindAllByNoPermission(), x => x.ActorName == "AdministratorActor");
         Assert.NotNull(new SecurityFunctionRequest(stranger).FindMenus());
@@ -104,6 +105,7 @@ public class SecurityRuleTests(ProgramFixture program)
 
         Assert.Equal("amy", users.FindByKey(user).SecurityUser.UserLocalName);
         Assert.Null(users.FindByKey("admin").SecurityUser);
+        Assert.Equal([user], users.FindAll().Select(x => x.UserName));
         program.Insert(new SecurityGroupPermissionEntity { GroupName = group, PermissionName = "CanSeeAllUser", ViewIndc = "Y" });
         Assert.Equal("管理员", users.FindByKey("admin").SecurityUser.UserLocalName);
     }
