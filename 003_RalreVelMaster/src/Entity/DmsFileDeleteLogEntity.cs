@@ -563,16 +563,16 @@ namespace RalreVel.Master.Entity
         {
             if (string.IsNullOrEmpty(orderbytag) || orderbytag.Trim() != "desc") orderbytag = "asc";
             if (string.IsNullOrEmpty(orderby) || !DB_NAME_FIELDS.Contains(orderby)) orderby = DmsFileDeleteLogEntity.DB_FILE_ID;
-            int s = limit * (start - 1);
-            return $" select {DmsFileDeleteLogEntity.DB_NAME_FIELDS} from (select {DmsFileDeleteLogEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DmsFileDeleteLogEntity.DB_NAME_DMS_FILE_DELETE_LOG}   where 1=1 {sqlWhere} ) a where num> {s} order by num LIMIT {limit} ";
+            int skip = limit * (start - 1);
+            return $" select {DmsFileDeleteLogEntity.DB_NAME_FIELDS} from (select {DmsFileDeleteLogEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DmsFileDeleteLogEntity.DB_NAME_DMS_FILE_DELETE_LOG}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";
         }
 
         public string GetSelectTopFromBySqlServer(int limit, int start, string orderby, string orderbytag, string sqlWhere)
         {
             if (string.IsNullOrEmpty(orderbytag) || orderbytag.Trim() != "desc") orderbytag = "asc";
             if (string.IsNullOrEmpty(orderby) || !DB_NAME_FIELDS.Contains(orderby)) orderby = DmsFileDeleteLogEntity.DB_FILE_ID;
-            string topT = limit > 0 ? $"top {limit}" : "";
-            return $" select {topT} {DmsFileDeleteLogEntity.DB_NAME_FIELDS} from (select {DmsFileDeleteLogEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DmsFileDeleteLogEntity.DB_NAME_DMS_FILE_DELETE_LOG}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
+            string top = limit > 0 ? $"top {limit}" : "";
+            return $" select {top} {DmsFileDeleteLogEntity.DB_NAME_FIELDS} from (select {DmsFileDeleteLogEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DmsFileDeleteLogEntity.DB_NAME_DMS_FILE_DELETE_LOG}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
         }
 
 

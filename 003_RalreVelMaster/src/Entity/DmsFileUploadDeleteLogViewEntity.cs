@@ -384,22 +384,22 @@ namespace RalreVel.Master.Entity
             // This is the row count skipped before the page. start 1 gives 0, and start 0 gives a
             // negative value, which skips nothing. The product is int arithmetic and can overflow
             // for very large inputs.
-            int limitEnd = limit * (start - 1);
-			// row_number() numbers the filtered rows in the requested order, num > limitEnd drops
+            int skip = limit * (start - 1);
+			// row_number() numbers the filtered rows in the requested order, num > skip drops
 			// earlier pages, and LIMIT caps the page. With limit 0, LIMIT 0 returns no rows.
-			return $@" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from dms_file_upload_delete_log_view   where 1=1 {sqlWhere} ) a where num> {limitEnd} order by num LIMIT {limit} ";
+			return $@" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from dms_file_upload_delete_log_view   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";
         }
         public string GetSelectTopFromBySqlServer(int limit, int start, string orderby, string orderbytag, string sqlWhere)
         {
             if (string.IsNullOrEmpty(orderbytag) || orderbytag.Trim() != "desc") orderbytag = "asc";
             if (string.IsNullOrEmpty(orderby) || !IsFieldName(orderby)) orderby = DB_CREATED_DATETIME;
 
-            // With limit 0 or less, no top clause is emitted, so every row after limitEnd is
+            // With limit 0 or less, no top clause is emitted, so every row after skip is
             // returned. This differs from MySQL, where LIMIT 0 returns nothing.
-            string limitTop = limit > 0 ? $"top {limit}" : "";
-            int limitEnd = limit * (start - 1);
+            string top = limit > 0 ? $"top {limit}" : "";
+            int skip = limit * (start - 1);
             // The outer query orders by num, so the returned rows follow the requested order.
-            return $@" select {limitTop} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from dms_file_upload_delete_log_view  with(nolock) where 1=1 {sqlWhere} ) a where num> {limitEnd} order by num";
+            return $@" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from dms_file_upload_delete_log_view  with(nolock) where 1=1 {sqlWhere} ) a where num> {skip} order by num";
         }
 
         private static bool IsFieldName(string name)

@@ -229,19 +229,19 @@ namespace RalreVel.Master.Entity
             if (string.IsNullOrEmpty(orderby) || !IsFieldName(orderby)) orderby = DB_FILE_ID;
 
             // start 1 gives 0. Values below 1 make this zero or negative, which filters nothing.
-            int limitEnd = limit * (start - 1);
+            int skip = limit * (start - 1);
 			// LIMIT 0 returns no rows, unlike the SQL Server form.
-			return $@" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from dms_file_upload   where 1=1 {sqlWhere} ) a where num> {limitEnd} order by num LIMIT {limit} ";
+			return $@" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from dms_file_upload   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";
         }
         public string GetSelectTopFromBySqlServer(int limit, int start, string orderby, string orderbytag, string sqlWhere)
         {
             if (string.IsNullOrEmpty(orderbytag) || orderbytag.Trim() != "desc") orderbytag = "asc";
             if (string.IsNullOrEmpty(orderby) || !IsFieldName(orderby)) orderby = DB_FILE_ID;
 
-            // With limit 0 or less, top is dropped and every row after limitEnd is returned.
-            string limitTop = limit > 0 ? $"top {limit}" : "";
-            int limitEnd = limit * (start - 1);
-            return $@" select {limitTop} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from dms_file_upload  with(nolock) where 1=1 {sqlWhere} ) a where num> {limitEnd} order by num";
+            // With limit 0 or less, top is dropped and every row after skip is returned.
+            string top = limit > 0 ? $"top {limit}" : "";
+            int skip = limit * (start - 1);
+            return $@" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from dms_file_upload  with(nolock) where 1=1 {sqlWhere} ) a where num> {skip} order by num";
         }
 
         private static bool IsFieldName(string name)

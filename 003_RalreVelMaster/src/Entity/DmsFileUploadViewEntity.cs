@@ -552,11 +552,11 @@ namespace RalreVel.Master.Entity
 			 if(string.IsNullOrEmpty(orderby) || !DB_NAME_FIELDS.Contains(orderby)) orderby = DB_ALLOW_DELETE_INDC;
 			 // When limit is 0 or negative, no "top" is added, and every row after the offset is
 			 // returned. With limit 0 the offset is also 0, so that means all matching rows.
-			 string StrTopN= limit >0 ? $"top {limit}" : "";
+			 string top= limit >0 ? $"top {limit}" : "";
 			 // The offset is computed inline as limit*(start-1). For example, limit 10 and start 1
 			 // give 0, which is the first ten rows. Unlike the count query, the inner select
 			 // carries with(nolock).
-			 return $" select {StrTopN} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_DMS_FILE_UPLOAD_VIEW}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit*(start-1) } order by num";
+			 return $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_DMS_FILE_UPLOAD_VIEW}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit*(start-1) } order by num";
 		}		
 
 		#endregion

@@ -313,9 +313,9 @@ namespace RalreVel.Master.Entity
 			 // The same fallback to folder_id applies.
 			 if(string.IsNullOrEmpty(orderby) || !DB_NAME_FIELDS.Contains(orderby)) orderby = DB_FOLDER_ID;
 			 // A limit of 0 or less leaves out "top" and returns every row past the offset.
-			 string StrTopN= limit >0 ? $"top {limit}" : "";
+			 string top= limit >0 ? $"top {limit}" : "";
 			 // The offset limit*(start-1) is computed inline. The inner scan uses with(nolock).
-			 return $" select {StrTopN} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_DMS_FOLDER_DELETE_LOG}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit*(start-1) } order by num";
+			 return $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_DMS_FOLDER_DELETE_LOG}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit*(start-1) } order by num";
 		}		
 
 		#endregion

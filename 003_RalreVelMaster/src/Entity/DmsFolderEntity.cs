@@ -316,10 +316,10 @@ namespace RalreVel.Master.Entity
 			 if(string.IsNullOrEmpty(orderby) || !DB_NAME_FIELDS.Contains(orderby)) orderby = DB_FOLDER_ID;
 			 // Without a positive limit, no "top" is emitted, and all rows after the offset come
 			 // back.
-			 string StrTopN= limit >0 ? $"top {limit}" : "";
+			 string top= limit >0 ? $"top {limit}" : "";
 			 // The offset limit*(start-1) is computed inline. With start 1, every row with num
 			 // above 0 qualifies.
-			 return $" select {StrTopN} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_DMS_FOLDER}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit*(start-1) } order by num";
+			 return $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_DMS_FOLDER}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit*(start-1) } order by num";
 		}		
 
 		#endregion

@@ -315,10 +315,10 @@ namespace RalreVel.Master.Entity
                 orderby = DB_FOLDER_NAME_PARENT;
             // A limit of 0 or below emits no top clause, so the query returns every row after the
             // skipped ones instead of a fixed page.
-            var selectTop = limit > 0 ? $"top {limit}" : "";
+            var top = limit > 0 ? $"top {limit}" : "";
             // The skip is computed inline: limit 20 and start 3 keep rows with num above 40. With
             // limit 0 the skip is 0, so all matching rows come back.
-            return $" select {selectTop} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_DMS_FOLDER_MAP_DELETE_LOG}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num"; 
+            return $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_DMS_FOLDER_MAP_DELETE_LOG}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num"; 
         }
 
         /// <summary>

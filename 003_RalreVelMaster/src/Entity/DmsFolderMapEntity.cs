@@ -305,9 +305,9 @@ namespace RalreVel.Master.Entity
                 orderby = DB_FOLDER_NAME_PARENT;
             // For limit 0 or below, no top clause is emitted and every row after the skip is
             // returned.
-            var selectTop = limit > 0 ? $"top {limit}" : "";
+            var top = limit > 0 ? $"top {limit}" : "";
             // Skip is limit * (start - 1): limit 10 and start 4 keep num above 30.
-            return $" select {selectTop} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_DMS_FOLDER_MAP}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num"; 
+            return $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_DMS_FOLDER_MAP}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num"; 
         }
 
         /// <summary>

@@ -608,10 +608,10 @@ namespace RalreVel.Master.Entity
                 orderby = DB_ALLOW_DELETE_INDC;
             // When limit is 0 or negative, no top clause is emitted and the query returns every
             // row past the skip.
-            var selectTop = limit > 0 ? $"top {limit}" : "";
+            var top = limit > 0 ? $"top {limit}" : "";
             // Skip is computed inline: limit 50 and start 2 keep num above 50. The outer select
             // caps the row count with top rather than LIMIT.
-            return $" select {selectTop} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_DMS_FILE_VIEW}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num"; 
+            return $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_DMS_FILE_VIEW}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num"; 
         }
 
         /// <summary>

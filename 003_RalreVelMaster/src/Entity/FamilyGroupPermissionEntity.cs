@@ -180,9 +180,9 @@ namespace RalreVel.Master.Entity
             if (string.IsNullOrEmpty(orderbytag) || orderbytag.Trim() != "desc") orderbytag = "asc";
             if (string.IsNullOrEmpty(orderby) || !DB_NAME_FIELDS.Contains(orderby)) orderby = DB_FAMILY_NAME;
 
-            int page = limit * (start - 1);
+            int skip = limit * (start - 1);
 
-            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_GROUP_PERMISSION}   where 1=1 {sqlWhere} ) a where num> {page} order by num LIMIT {limit} ";
+            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_GROUP_PERMISSION}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";
         }
 
         public string GetSelectTopFromBySqlServer(int limit, int start, string orderby, string orderbytag, string sqlWhere)

@@ -660,13 +660,13 @@ namespace RalreVel.Master.Entity
             // DB_NAME_FIELDS, such as "birth_order". A property name like "BirthOrder" is not in
             // the list and falls back to person_id, the key.
             if(string.IsNullOrEmpty(orderby) || Array.IndexOf(DB_NAME_FIELDS.Split(','), orderby) < 0) orderby = DB_PERSON_ID;
-            // start is 1-based. With limit 20 and start 3, row is 40, and the page holds row
-            // numbers 41 to 60. With start 1, row is 0.
-            int row = limit * (start - 1);
-            // row_number() numbers the filtered rows in the chosen order, then num > row skips the
+            // start is 1-based. With limit 20 and start 3, skip is 40, and the page holds row
+            // numbers 41 to 60. With start 1, skip is 0.
+            int skip = limit * (start - 1);
+            // row_number() numbers the filtered rows in the chosen order, then num > skip skips the
             // earlier pages and LIMIT keeps one page. A limit of 0 gives LIMIT 0, which returns no
             // rows.
-            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_PERSON}   where 1=1 {sqlWhere} ) a where num> {row} order by num LIMIT {limit} ";
+            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_PERSON}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";
         }
         
         public string GetSelectTopFromBySqlServer(int limit, int start, string orderby, string orderbytag, string sqlWhere)

@@ -321,11 +321,11 @@ namespace RalreVel.Master.Entity
             // An unknown or empty sort column falls back to log_id, the identity key, so pages of
             // history default to the log_id order.
             if(string.IsNullOrEmpty(orderby) || Array.IndexOf(DB_NAME_FIELDS.Split(','), orderby) < 0) orderby = DB_LOG_ID;
-            // 1-based page. With limit 50 and start 2, row is 50, and the page covers num 51 to
+            // 1-based page. With limit 50 and start 2, skip is 50, and the page covers num 51 to
             // 100.
-            int row = limit * (start - 1);
+            int skip = limit * (start - 1);
             // LIMIT caps the page after the row_number offset. A limit of 0 returns no rows.
-            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_PERSON_LOG}   where 1=1 {sqlWhere} ) a where num> {row} order by num LIMIT {limit} ";
+            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_PERSON_LOG}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";
         }
         
         public string GetSelectTopFromBySqlServer(int limit, int start, string orderby, string orderbytag, string sqlWhere)

@@ -249,11 +249,11 @@ namespace RalreVel.Master.Entity
             // An unknown sort column falls back to children_id. Pass "orderby" itself to sort by
             // the stored sibling order.
             if(string.IsNullOrEmpty(orderby) || Array.IndexOf(DB_NAME_FIELDS.Split(','), orderby) < 0) orderby = DB_CHILDREN_ID;
-            // 1-based page. With limit 10 and start 1, row is 0, and the first ten numbered rows
+            // 1-based page. With limit 10 and start 1, skip is 0, and the first ten numbered rows
             // are kept.
-            int row = limit * (start - 1);
+            int skip = limit * (start - 1);
             // A limit of 0 gives LIMIT 0, which returns no rows.
-            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_TREE_CHILDREN_MAP}   where 1=1 {sqlWhere} ) a where num> {row} order by num LIMIT {limit} ";
+            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_TREE_CHILDREN_MAP}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";
         }
         
         public string GetSelectTopFromBySqlServer(int limit, int start, string orderby, string orderbytag, string sqlWhere)

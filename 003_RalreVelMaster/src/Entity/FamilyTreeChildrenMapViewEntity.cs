@@ -352,11 +352,11 @@ namespace RalreVel.Master.Entity
 
 			// start is a 1-based page number. With limit 20 and start 3 this is 40, so rows
 			// numbered 41 to 60 are returned. With start 1 it is 0.
-			var currentStart = limit * (start - 1);			
+			var skip = limit * (start - 1);			
 			// row_number() numbers the filtered rows in the requested order. The outer query skips
-			// the first currentStart of them, and LIMIT caps the page. With limit 0 MySQL returns
+			// the first skip of them, and LIMIT caps the page. With limit 0 MySQL returns
 			// no rows.
-			return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_TREE_CHILDREN_MAP_VIEW}   where 1=1 {sqlWhere} ) a where num> {currentStart} order by num LIMIT {limit} ";
+			return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_TREE_CHILDREN_MAP_VIEW}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";
 		}
 
 		/// <summary>
@@ -375,10 +375,10 @@ namespace RalreVel.Master.Entity
 
 			// When limit is 0 or negative, no TOP is emitted and every row after the offset is
 			// returned. With limit 0 the offset is also 0, so that means all matching rows.
-			var strLimit = limit > 0 ? $"top {limit}" : "";
+			var top = limit > 0 ? $"top {limit}" : "";
 			// Same paging as the MySQL form, with TOP in place of LIMIT. The offset is computed
 			// inline: limit 10 and start 2 gives num > 10, so rows 11 to 20.
-			return $" select {strLimit} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_TREE_CHILDREN_MAP_VIEW}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
+			return $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_TREE_CHILDREN_MAP_VIEW}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
 		}
 		
 		/// <summary>

@@ -299,10 +299,10 @@ namespace RalreVel.Master.Entity
 			if (string.IsNullOrEmpty(orderby) || Array.IndexOf(DB_NAME_FIELDS.Split(','), orderby) < 0) orderby = DB_TREE_ID ;
 
 			// start counts pages from 1. Example: limit 15, start 4 gives 45, so rows 46 to 60.
-			var currentStart = limit * (start - 1);			
-			// Rows are numbered after filtering by sqlWhere. num > currentStart skips earlier
+			var skip = limit * (start - 1);			
+			// Rows are numbered after filtering by sqlWhere. num > skip skips earlier
 			// pages, and LIMIT keeps one page.
-			return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_TREE}   where 1=1 {sqlWhere} ) a where num> {currentStart} order by num LIMIT {limit} ";
+			return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_TREE}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";
 		}
 
 		/// <summary>
@@ -320,9 +320,9 @@ namespace RalreVel.Master.Entity
 			if (string.IsNullOrEmpty(orderby) || Array.IndexOf(DB_NAME_FIELDS.Split(','), orderby) < 0) orderby = DB_TREE_ID ;
 
 			// TOP is left out when limit is not positive. Then all rows past the offset come back.
-			var strLimit = limit > 0 ? $"top {limit}" : "";
+			var top = limit > 0 ? $"top {limit}" : "";
 			// Example: limit 25, start 2 gives num > 25, so rows 26 to 50 in the chosen order.
-			return $" select {strLimit} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_TREE}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
+			return $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_TREE}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
 		}
 		
 		/// <summary>

@@ -285,10 +285,10 @@ namespace RalreVel.Master.Entity
 			if (string.IsNullOrEmpty(orderby) || Array.IndexOf(DB_NAME_FIELDS.Split(','), orderby) < 0) orderby = DB_PERSON_ID ;
 
 			// Example: limit 50, start 2 gives 50, so this page holds rows 51 to 100.
-			var currentStart = limit * (start - 1);			
+			var skip = limit * (start - 1);			
 			// Numbering happens over the filtered rows. LIMIT then caps the page, and limit 0
 			// yields an empty result.
-			return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_TREE_PERMISSION}   where 1=1 {sqlWhere} ) a where num> {currentStart} order by num LIMIT {limit} ";
+			return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_TREE_PERMISSION}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";
 		}
 
 		/// <summary>
@@ -307,10 +307,10 @@ namespace RalreVel.Master.Entity
 
 			// With a non-positive limit there is no TOP, so all rows after the offset are
 			// returned.
-			var strLimit = limit > 0 ? $"top {limit}" : "";
+			var top = limit > 0 ? $"top {limit}" : "";
 			// Offset is limit * (start - 1). For limit 50 and start 1 it is 0, so paging starts at
 			// row 1.
-			return $" select {strLimit} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_TREE_PERMISSION}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
+			return $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_FAMILY_TREE_PERMISSION}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
 		}
 		
 		/// <summary>

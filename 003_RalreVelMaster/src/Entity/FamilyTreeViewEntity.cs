@@ -182,16 +182,16 @@ namespace RalreVel.Master.Entity
             // A sort column that is not in DB_NAME_FIELDS falls back to ancestor_person_id. This
             // keeps the order by clause limited to known column names.
             if (string.IsNullOrEmpty(orderby) || !IsFieldName(orderby)) orderby = FamilyTreeViewEntity.DB_ANCESTOR_PERSON_ID;
-            int s1 = limit * (start - 1);
-            return $@" select {FamilyTreeViewEntity.DB_NAME_FIELDS} from (select {FamilyTreeViewEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {FamilyTreeViewEntity.DB_NAME_FAMILY_TREE_VIEW}   where 1=1 {sqlWhere} ) a where num> {s1} order by num LIMIT {limit} ";
+            int skip = limit * (start - 1);
+            return $@" select {FamilyTreeViewEntity.DB_NAME_FIELDS} from (select {FamilyTreeViewEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {FamilyTreeViewEntity.DB_NAME_FAMILY_TREE_VIEW}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";
         }
         public string GetSelectTopFromBySqlServer(int limit, int start, string orderby, string orderbytag, string sqlWhere) {
             if (string.IsNullOrEmpty(orderbytag) || orderbytag.Trim() != "desc") orderbytag = "asc";
             if (string.IsNullOrEmpty(orderby) || !IsFieldName(orderby)) orderby = FamilyTreeViewEntity.DB_ANCESTOR_PERSON_ID;
             // With limit 0 or less, no top clause is emitted and num > 0 or a negative bound keeps
             // every row. By contrast, MySQL's LIMIT 0 returns none.
-            string s1 = limit > 0 ? $"top {limit}" : "";
-            return $@" select {s1} {FamilyTreeViewEntity.DB_NAME_FIELDS} from (select {FamilyTreeViewEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {FamilyTreeViewEntity.DB_NAME_FAMILY_TREE_VIEW}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
+            string top = limit > 0 ? $"top {limit}" : "";
+            return $@" select {top} {FamilyTreeViewEntity.DB_NAME_FIELDS} from (select {FamilyTreeViewEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {FamilyTreeViewEntity.DB_NAME_FAMILY_TREE_VIEW}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
         }
         /// <summary>
         /// The copy keeps this instance's ProviderName.

@@ -215,16 +215,16 @@ namespace RalreVel.Master.Entity
             // An unknown or empty sort column defaults to detail_id, the identity key. This gives
             // a stable order for paging when the caller supplies none.
             if (string.IsNullOrEmpty(orderby) || !IsFieldName(orderby)) orderby = PublishAudioDetailEntity.DB_DETAIL_ID;
-            int s1 = limit * (start - 1);
-            return $@" select {PublishAudioDetailEntity.DB_NAME_FIELDS} from (select {PublishAudioDetailEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {PublishAudioDetailEntity.DB_NAME_PUBLISH_AUDIO_DETAIL}   where 1=1 {sqlWhere} ) a where num> {s1} order by num LIMIT {limit} ";
+            int skip = limit * (start - 1);
+            return $@" select {PublishAudioDetailEntity.DB_NAME_FIELDS} from (select {PublishAudioDetailEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {PublishAudioDetailEntity.DB_NAME_PUBLISH_AUDIO_DETAIL}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";
         }
         public string GetSelectTopFromBySqlServer(int limit, int start, string orderby, string orderbytag, string sqlWhere) {
             if (string.IsNullOrEmpty(orderbytag) || orderbytag.Trim() != "desc") orderbytag = "asc";
             if (string.IsNullOrEmpty(orderby) || !IsFieldName(orderby)) orderby = PublishAudioDetailEntity.DB_DETAIL_ID;
             // SQL Server omits top when limit is not positive and returns every row past the
             // bound. The MySQL variant with LIMIT 0 returns no rows for the same input.
-            string s1 = limit > 0 ? $"top {limit}" : "";
-            return $@" select {s1} {PublishAudioDetailEntity.DB_NAME_FIELDS} from (select {PublishAudioDetailEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {PublishAudioDetailEntity.DB_NAME_PUBLISH_AUDIO_DETAIL}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
+            string top = limit > 0 ? $"top {limit}" : "";
+            return $@" select {top} {PublishAudioDetailEntity.DB_NAME_FIELDS} from (select {PublishAudioDetailEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {PublishAudioDetailEntity.DB_NAME_PUBLISH_AUDIO_DETAIL}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
         }
         /// <summary>
         /// The duplicate keeps this instance's ProviderName, so it can build queries too.

@@ -201,16 +201,16 @@ namespace RalreVel.Master.Entity
             // An unrecognised sort column becomes publish_name, the table key. This keeps the row
             // numbering deterministic.
             if (string.IsNullOrEmpty(orderby) || !IsFieldName(orderby)) orderby = PublishAudioEntity.DB_PUBLISH_NAME;
-            int s1 = limit * (start - 1);
-            return $@" select {PublishAudioEntity.DB_NAME_FIELDS} from (select {PublishAudioEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {PublishAudioEntity.DB_NAME_PUBLISH_AUDIO}   where 1=1 {sqlWhere} ) a where num> {s1} order by num LIMIT {limit} ";
+            int skip = limit * (start - 1);
+            return $@" select {PublishAudioEntity.DB_NAME_FIELDS} from (select {PublishAudioEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {PublishAudioEntity.DB_NAME_PUBLISH_AUDIO}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";
         }
         public string GetSelectTopFromBySqlServer(int limit, int start, string orderby, string orderbytag, string sqlWhere) {
             if (string.IsNullOrEmpty(orderbytag) || orderbytag.Trim() != "desc") orderbytag = "asc";
             if (string.IsNullOrEmpty(orderby) || !IsFieldName(orderby)) orderby = PublishAudioEntity.DB_PUBLISH_NAME;
             // A non-positive limit drops top here, so all rows past the offset are returned. On
             // MySQL the same limit yields LIMIT 0 and no rows.
-            string s1 = limit > 0 ? $"top {limit}" : "";
-            return $@" select {s1} {PublishAudioEntity.DB_NAME_FIELDS} from (select {PublishAudioEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {PublishAudioEntity.DB_NAME_PUBLISH_AUDIO}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
+            string top = limit > 0 ? $"top {limit}" : "";
+            return $@" select {top} {PublishAudioEntity.DB_NAME_FIELDS} from (select {PublishAudioEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {PublishAudioEntity.DB_NAME_PUBLISH_AUDIO}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
         }
         /// <summary>
         /// The new instance keeps this instance's ProviderName.

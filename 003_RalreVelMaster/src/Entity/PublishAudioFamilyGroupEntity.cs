@@ -171,16 +171,16 @@ namespace RalreVel.Master.Entity
             // The default sort is family_name. Many rows can share a family, so ties are ordered
             // by the remaining link columns to keep paging stable.
             if (string.IsNullOrEmpty(orderby) || !IsFieldName(orderby)) orderby = PublishAudioFamilyGroupEntity.DB_FAMILY_NAME;
-            int s1 = limit * (start - 1);
-            return $@" select {PublishAudioFamilyGroupEntity.DB_NAME_FIELDS} from (select {PublishAudioFamilyGroupEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}{GetTieBreak(orderby)}) as num from {PublishAudioFamilyGroupEntity.DB_NAME_PUBLISH_AUDIO_FAMILY_GROUP}   where 1=1 {sqlWhere} ) a where num> {s1} order by num LIMIT {limit} ";
+            int skip = limit * (start - 1);
+            return $@" select {PublishAudioFamilyGroupEntity.DB_NAME_FIELDS} from (select {PublishAudioFamilyGroupEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}{GetTieBreak(orderby)}) as num from {PublishAudioFamilyGroupEntity.DB_NAME_PUBLISH_AUDIO_FAMILY_GROUP}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";
         }
         public string GetSelectTopFromBySqlServer(int limit, int start, string orderby, string orderbytag, string sqlWhere) {
             if (string.IsNullOrEmpty(orderbytag) || orderbytag.Trim() != "desc") orderbytag = "asc";
             if (string.IsNullOrEmpty(orderby) || !IsFieldName(orderby)) orderby = PublishAudioFamilyGroupEntity.DB_FAMILY_NAME;
             // Without a positive limit, SQL Server returns all rows after the offset, whereas
             // MySQL's LIMIT 0 returns none.
-            string s1 = limit > 0 ? $"top {limit}" : "";
-            return $@" select {s1} {PublishAudioFamilyGroupEntity.DB_NAME_FIELDS} from (select {PublishAudioFamilyGroupEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}{GetTieBreak(orderby)}) as num from {PublishAudioFamilyGroupEntity.DB_NAME_PUBLISH_AUDIO_FAMILY_GROUP}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
+            string top = limit > 0 ? $"top {limit}" : "";
+            return $@" select {top} {PublishAudioFamilyGroupEntity.DB_NAME_FIELDS} from (select {PublishAudioFamilyGroupEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}{GetTieBreak(orderby)}) as num from {PublishAudioFamilyGroupEntity.DB_NAME_PUBLISH_AUDIO_FAMILY_GROUP}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
         }
         /// <summary>
         /// The clone keeps ProviderName, so it can build queries.

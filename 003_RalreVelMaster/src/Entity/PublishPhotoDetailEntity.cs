@@ -223,10 +223,10 @@ namespace RalreVel.Master.Entity
             if (string.IsNullOrEmpty(orderby) || !DB_NAME_FIELDS.Contains(orderby)) orderby = DB_DETAIL_ID;
             // Rows to skip before the page: limit 10, start 3 gives 20, so rows 21 to 30 come
             // back. Start is 1-based; start 1 skips nothing.
-            int num = limit * (start - 1);
+            int skip = limit * (start - 1);
             // sqlWhere is appended after "where 1=1", so it must begin with " and ..." or be
             // empty.
-            return @" select " + DB_NAME_FIELDS + @" from (select " + DB_NAME_FIELDS + @"  ,row_number() over(order by " + orderby + " " + orderbytag + @") as num from " + DB_NAME_PUBLISH_PHOTO_DETAIL + @"   where 1=1 " + sqlWhere + @" ) a where num> " + num  + @" order by num LIMIT " + limit + @" ";
+            return @" select " + DB_NAME_FIELDS + @" from (select " + DB_NAME_FIELDS + @"  ,row_number() over(order by " + orderby + " " + orderbytag + @") as num from " + DB_NAME_PUBLISH_PHOTO_DETAIL + @"   where 1=1 " + sqlWhere + @" ) a where num> " + skip  + @" order by num LIMIT " + limit + @" ";
         }
 		
         public String GetSelectTopFromBySqlServer(int limit, int start, String orderby, String orderbytag, String sqlWhere)
@@ -235,9 +235,9 @@ namespace RalreVel.Master.Entity
             if (string.IsNullOrEmpty(orderby) || !DB_NAME_FIELDS.Contains(orderby)) orderby = DB_DETAIL_ID;
             // With limit 0 or less no top clause is added and every row past the offset is
             // returned; the offset itself is then zero or negative.
-            String topCountString = limit > 0 ? $"top {limit}" : "";
+            String top = limit > 0 ? $"top {limit}" : "";
             // Here the offset is computed inline; limit 10, start 3 keeps rows numbered above 20.
-            return @" select " + topCountString + " " + DB_NAME_FIELDS + @" from (select " + DB_NAME_FIELDS + @"  ,row_number() over(order by " + orderby + " " + orderbytag + @") as num from " + DB_NAME_PUBLISH_PHOTO_DETAIL + @"  with(nolock) where 1=1 " + sqlWhere + @" ) a where num> " + limit * (start - 1) + " order by num";
+            return @" select " + top + " " + DB_NAME_FIELDS + @" from (select " + DB_NAME_FIELDS + @"  ,row_number() over(order by " + orderby + " " + orderbytag + @") as num from " + DB_NAME_PUBLISH_PHOTO_DETAIL + @"  with(nolock) where 1=1 " + sqlWhere + @" ) a where num> " + limit * (start - 1) + " order by num";
         }
 
         public PublishPhotoDetailEntity Clone()

@@ -240,10 +240,10 @@ namespace RalreVel.Master.Entity
             if (string.IsNullOrEmpty(orderby) || !DB_NAME_FIELDS.Contains(orderby)) orderby = DB_PUBLISH_NAME;
             // Rows to skip: limit 20, start 2 gives 20, so the page holds rows 21 to 40; start 0
             // gives a negative offset and starts from the first row.
-            int num = limit * (start - 1);
+            int skip = limit * (start - 1);
             // The row_number column num is computed in the inner query but left out of the outer
             // select list, so callers get only the entity columns.
-            return @" select " + DB_NAME_FIELDS + @" from (select " + DB_NAME_FIELDS + @"  ,row_number() over(order by " + orderby + " " + orderbytag + @") as num from " + DB_NAME_PUBLISH_PHOTO + @"   where 1=1 " + sqlWhere + @" ) a where num> " + num  + @" order by num LIMIT " + limit + @" ";
+            return @" select " + DB_NAME_FIELDS + @" from (select " + DB_NAME_FIELDS + @"  ,row_number() over(order by " + orderby + " " + orderbytag + @") as num from " + DB_NAME_PUBLISH_PHOTO + @"   where 1=1 " + sqlWhere + @" ) a where num> " + skip  + @" order by num LIMIT " + limit + @" ";
         }
 		
         public String GetSelectTopFromBySqlServer(int limit, int start, String orderby, String orderbytag, String sqlWhere)
@@ -251,8 +251,8 @@ namespace RalreVel.Master.Entity
             if (string.IsNullOrEmpty(orderbytag) || orderbytag.Trim() != "desc") orderbytag = "asc";
             if (string.IsNullOrEmpty(orderby) || !DB_NAME_FIELDS.Contains(orderby)) orderby = DB_PUBLISH_NAME;
             // A limit of zero or below drops the top clause, returning all rows past the offset.
-            String topCountString = limit > 0 ? $"top {limit}" : "";
-            return @" select " + topCountString + " " + DB_NAME_FIELDS + @" from (select " + DB_NAME_FIELDS + @"  ,row_number() over(order by " + orderby + " " + orderbytag + @") as num from " + DB_NAME_PUBLISH_PHOTO + @"  with(nolock) where 1=1 " + sqlWhere + @" ) a where num> " + limit * (start - 1) + " order by num";
+            String top = limit > 0 ? $"top {limit}" : "";
+            return @" select " + top + " " + DB_NAME_FIELDS + @" from (select " + DB_NAME_FIELDS + @"  ,row_number() over(order by " + orderby + " " + orderbytag + @") as num from " + DB_NAME_PUBLISH_PHOTO + @"  with(nolock) where 1=1 " + sqlWhere + @" ) a where num> " + limit * (start - 1) + " order by num";
         }
 
         public PublishPhotoEntity Clone()

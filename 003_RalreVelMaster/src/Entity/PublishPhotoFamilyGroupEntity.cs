@@ -188,8 +188,8 @@ namespace RalreVel.Master.Entity
             // in DB_NAME_FIELDS.
             if (string.IsNullOrEmpty(orderby) || !DB_NAME_FIELDS.Contains(orderby)) orderby = DB_FAMILY_NAME;
             // Limit 5, start 4 gives 15, so the page returns rows 16 to 20.
-            int num = limit * (start - 1);
-            return @" select " + DB_NAME_FIELDS + @" from (select " + DB_NAME_FIELDS + @"  ,row_number() over(order by " + orderby + " " + orderbytag + GetTieBreak(orderby) + @") as num from " + DB_NAME_PUBLISH_PHOTO_FAMILY_GROUP + @"   where 1=1 " + sqlWhere + @" ) a where num> " + num  + @" order by num LIMIT " + limit + @" ";
+            int skip = limit * (start - 1);
+            return @" select " + DB_NAME_FIELDS + @" from (select " + DB_NAME_FIELDS + @"  ,row_number() over(order by " + orderby + " " + orderbytag + GetTieBreak(orderby) + @") as num from " + DB_NAME_PUBLISH_PHOTO_FAMILY_GROUP + @"   where 1=1 " + sqlWhere + @" ) a where num> " + skip  + @" order by num LIMIT " + limit + @" ";
         }
 		
         public String GetSelectTopFromBySqlServer(int limit, int start, String orderby, String orderbytag, String sqlWhere)
@@ -197,10 +197,10 @@ namespace RalreVel.Master.Entity
             if (string.IsNullOrEmpty(orderbytag) || orderbytag.Trim() != "desc") orderbytag = "asc";
             if (string.IsNullOrEmpty(orderby) || !DB_NAME_FIELDS.Contains(orderby)) orderby = DB_FAMILY_NAME;
             // Non-positive limit leaves out top, so all rows past the offset are returned.
-            String topCountString = limit > 0 ? $"top {limit}" : "";
+            String top = limit > 0 ? $"top {limit}" : "";
             // sqlWhere is inserted inside the numbered subquery, so paging counts only rows that
             // match it.
-            return @" select " + topCountString + " " + DB_NAME_FIELDS + @" from (select " + DB_NAME_FIELDS + @"  ,row_number() over(order by " + orderby + " " + orderbytag + GetTieBreak(orderby) + @") as num from " + DB_NAME_PUBLISH_PHOTO_FAMILY_GROUP + @"  with(nolock) where 1=1 " + sqlWhere + @" ) a where num> " + limit * (start - 1) + " order by num";
+            return @" select " + top + " " + DB_NAME_FIELDS + @" from (select " + DB_NAME_FIELDS + @"  ,row_number() over(order by " + orderby + " " + orderbytag + GetTieBreak(orderby) + @") as num from " + DB_NAME_PUBLISH_PHOTO_FAMILY_GROUP + @"  with(nolock) where 1=1 " + sqlWhere + @" ) a where num> " + limit * (start - 1) + " order by num";
         }
 
         public PublishPhotoFamilyGroupEntity Clone()

@@ -429,13 +429,13 @@ namespace RalreVel.Master.Entity
 				        // such as "title" or "by" pass, and the value goes into the SQL as is. An
 				        // empty or null value falls back to the key column detail_id.
 				        if (string.IsNullOrEmpty(orderby) || !DB_NAME_FIELDS.Contains(orderby)) orderby = DB_DETAIL_ID;
-            // start is a 1-based page number. With limit 20 and start 3, start1 = 40, which skips
-            // rows 1–40. If start is 0, start1 is negative and the page begins at row 1.
-            var start1 = limit * (start - 1);
+            // start is a 1-based page number. With limit 20 and start 3, skip = 40, which skips
+            // rows 1–40. If start is 0, skip is negative and the page begins at row 1.
+            var skip = limit * (start - 1);
 
             // The row_number window needs MySQL 8 or later. The outer LIMIT caps the page size,
             // and limit 0 returns no rows.
-            string top = $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_PUBLISH_VIDEO_DETAIL}   where 1=1 {sqlWhere} ) a where num> {start1} order by num LIMIT {limit} ";
+            string top = $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_PUBLISH_VIDEO_DETAIL}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";
             return top;
         }
 
@@ -445,17 +445,17 @@ namespace RalreVel.Master.Entity
             if (string.IsNullOrEmpty(orderbytag) || orderbytag.Trim() != "desc") orderbytag = "asc";
             if (string.IsNullOrEmpty(orderby) || !DB_NAME_FIELDS.Contains(orderby)) orderby = DB_DETAIL_ID;
 
-            // A limit of 0 or less omits TOP, so every row after start1 is returned. Unlike the
+            // A limit of 0 or less omits TOP, so every row after skip is returned. Unlike the
             // MySQL version, there is no row cap.
             string top = (limit > 0) ? $"top {limit}" : "";
 
             // Same offset rule as MySQL. With limit 10 and start 2, rows with num 11 and up are
-            // kept. If limit is 0, start1 is 0.
-            var start1 = limit * (start - 1);
+            // kept. If limit is 0, skip is 0.
+            var skip = limit * (start - 1);
 
             // The outer query filters and orders by num, so the returned page keeps the
             // row_number order.
-            string topResult = $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_PUBLISH_VIDEO_DETAIL}  with(nolock) where 1=1 {sqlWhere} ) a where num> {start1} order by num";
+            string topResult = $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_PUBLISH_VIDEO_DETAIL}  with(nolock) where 1=1 {sqlWhere} ) a where num> {skip} order by num";
             return topResult;
         }
 

@@ -389,12 +389,12 @@ namespace RalreVel.Master.Entity
 				        // Substring check against the joined column list, which also accepts
 				        // partial names. The default sort is the key publish_name.
 				        if (string.IsNullOrEmpty(orderby) || !DB_NAME_FIELDS.Contains(orderby)) orderby = DB_PUBLISH_NAME;
-            // start is a 1-based page number. With limit 15 and start 2, start1 = 15, so the page
+            // start is a 1-based page number. With limit 15 and start 2, skip = 15, so the page
             // starts at row 16.
-            var start1 = limit * (start - 1);
+            var skip = limit * (start - 1);
 
             // LIMIT caps the page. With limit 0 the query returns nothing.
-            string top = $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_PUBLISH_VIDEO}   where 1=1 {sqlWhere} ) a where num> {start1} order by num LIMIT {limit} ";
+            string top = $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_PUBLISH_VIDEO}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";
             return top;
         }
 
@@ -404,14 +404,14 @@ namespace RalreVel.Master.Entity
             if (string.IsNullOrEmpty(orderbytag) || orderbytag.Trim() != "desc") orderbytag = "asc";
             if (string.IsNullOrEmpty(orderby) || !DB_NAME_FIELDS.Contains(orderby)) orderby = DB_PUBLISH_NAME;
 
-            // When limit is 0 or less, no TOP is emitted and all rows after start1 are returned.
+            // When limit is 0 or less, no TOP is emitted and all rows after skip are returned.
             string top = (limit > 0) ? $"top {limit}" : "";
 
-            // If start is 0 or negative, start1 is 0 or below, which returns from the first row.
-            var start1 = limit * (start - 1);
+            // If start is 0 or negative, skip is 0 or below, which returns from the first row.
+            var skip = limit * (start - 1);
 
             // The outer select orders by num, so the page follows the row_number order.
-            string topResult = $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_PUBLISH_VIDEO}  with(nolock) where 1=1 {sqlWhere} ) a where num> {start1} order by num";
+            string topResult = $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_PUBLISH_VIDEO}  with(nolock) where 1=1 {sqlWhere} ) a where num> {skip} order by num";
             return topResult;
         }
 

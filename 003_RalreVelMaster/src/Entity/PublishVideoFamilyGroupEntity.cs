@@ -289,12 +289,12 @@ namespace RalreVel.Master.Entity
 				        // The orderby is substring-checked against the column list and inserted
 				        // verbatim. Empty or unknown values sort by family_name.
 				        if (string.IsNullOrEmpty(orderby) || !DB_NAME_FIELDS.Contains(orderby)) orderby = DB_FAMILY_NAME;
-            // start is 1-based. With limit 50 and start 1, start1 = 0 and the first 50 rows are
+            // start is 1-based. With limit 50 and start 1, skip = 0 and the first 50 rows are
             // returned.
-            var start1 = limit * (start - 1);
+            var skip = limit * (start - 1);
 
             // LIMIT bounds the page, so limit 0 yields an empty result.
-            string top = $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}{GetTieBreak(orderby)}) as num from {DB_NAME_PUBLISH_VIDEO_FAMILY_GROUP}   where 1=1 {sqlWhere} ) a where num> {start1} order by num LIMIT {limit} ";
+            string top = $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}{GetTieBreak(orderby)}) as num from {DB_NAME_PUBLISH_VIDEO_FAMILY_GROUP}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";
             return top;
         }
 
@@ -308,9 +308,9 @@ namespace RalreVel.Master.Entity
             string top = (limit > 0) ? $"top {limit}" : "";
 
             // With limit 10 and start 4, rows with num above 30 are kept.
-            var start1 = limit * (start - 1);
+            var skip = limit * (start - 1);
 
-            string topResult = $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}{GetTieBreak(orderby)}) as num from {DB_NAME_PUBLISH_VIDEO_FAMILY_GROUP}  with(nolock) where 1=1 {sqlWhere} ) a where num> {start1} order by num";
+            string topResult = $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}{GetTieBreak(orderby)}) as num from {DB_NAME_PUBLISH_VIDEO_FAMILY_GROUP}  with(nolock) where 1=1 {sqlWhere} ) a where num> {skip} order by num";
             return topResult;
         }
 

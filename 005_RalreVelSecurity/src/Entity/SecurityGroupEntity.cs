@@ -234,25 +234,25 @@ namespace RalreVel.Security.Entity
             // Anything else falls back to group_name, so no other text reaches the order by
             // clause.
             if(string.IsNullOrEmpty(orderby) || Array.IndexOf(DB_NAME_FIELDS.Split(','), orderby) < 0)orderby=DB_GROUP_NAME;
-            // start is 1-based. For limit 20 and start 3, num = 40, so rows 41 to 60 are returned.
-            // start 1 gives num = 0, the first page.
-            var num= limit * (start - 1);
+            // start is 1-based. For limit 20 and start 3, skip = 40, so rows 41 to 60 are returned.
+            // start 1 gives skip = 0, the first page.
+            var skip= limit * (start - 1);
 
             // row_number() numbers the filtered rows in the requested order, and LIMIT takes one
-            // page after num. The window function needs MySQL 8 or later.
-            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_GROUP}   where 1=1 {sqlWhere} ) a where num> {num} order by num LIMIT {limit} ";
+            // page after skip. The window function needs MySQL 8 or later.
+            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_GROUP}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";
         }
         public string GetSelectTopFromBySqlServer(int limit, int start, string orderby, string orderbytag, string sqlWhere)
         {
             if(string.IsNullOrEmpty(orderbytag) || orderbytag.Trim() != "desc" )orderbytag="asc";
             if(string.IsNullOrEmpty(orderby) || Array.IndexOf(DB_NAME_FIELDS.Split(','), orderby) < 0)orderby=DB_GROUP_NAME;
 
-            // A limit of 0 or less adds no top clause, so every row after num is returned.
-            string topstr= (limit>0?$"top {limit}":"");
+            // A limit of 0 or less adds no top clause, so every row after skip is returned.
+            string top= (limit>0?$"top {limit}":"");
 
             // Here the offset is computed inline. It matches the MySQL version, for example limit
             // 10 and start 2 gives num > 10.
-            return $" select {topstr} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_GROUP}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
+            return $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_GROUP}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
         }
         #endregion
 

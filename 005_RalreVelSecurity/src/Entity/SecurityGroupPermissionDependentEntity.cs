@@ -274,12 +274,12 @@ namespace RalreVel.Security.Entity
             // clause.
             if(string.IsNullOrEmpty(orderby) || Array.IndexOf(DB_NAME_FIELDS.Split(','), orderby) < 0)orderby=DB_GROUP_NAME;
             // Rows to skip. For limit 25 and start 2 this is 25, so rows 26 to 50 come back. start
-            // 0 gives a negative num, and rows are returned from the first one.
-            var num= limit * (start - 1);
+            // 0 gives a negative skip, and rows are returned from the first one.
+            var skip= limit * (start - 1);
 
             // row_number() numbers the filtered rows in the requested order, and LIMIT cuts one
-            // page after num. The window function needs MySQL 8 or later.
-            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_GROUP_PERMISSION_DEPENDENT}   where 1=1 {sqlWhere} ) a where num> {num} order by num LIMIT {limit} ";
+            // page after skip. The window function needs MySQL 8 or later.
+            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_GROUP_PERMISSION_DEPENDENT}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";
         }
         public string GetSelectTopFromBySqlServer(int limit, int start, string orderby, string orderbytag, string sqlWhere)
         {
@@ -287,11 +287,11 @@ namespace RalreVel.Security.Entity
             if(string.IsNullOrEmpty(orderby) || Array.IndexOf(DB_NAME_FIELDS.Split(','), orderby) < 0)orderby=DB_GROUP_NAME;
 
             // A limit of 0 or less drops the top clause, so every row past the offset is returned.
-            string topstr= (limit>0?$"top {limit}":"");
+            string top= (limit>0?$"top {limit}":"");
 
             // Same offset as the MySQL version, computed inline. For example, limit 10 and start 4
             // gives num > 30, rows 31 to 40.
-            return $" select {topstr} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_GROUP_PERMISSION_DEPENDENT}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
+            return $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_GROUP_PERMISSION_DEPENDENT}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
         }
         #endregion
 

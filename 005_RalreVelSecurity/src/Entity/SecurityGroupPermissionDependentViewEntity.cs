@@ -266,11 +266,11 @@ namespace RalreVel.Security.Entity
             if(string.IsNullOrEmpty(orderby) || Array.IndexOf(DB_NAME_FIELDS.Split(','), orderby) < 0)orderby=DB_GROUP_NAME;
             // Rows to skip. For limit 50 and start 1 this is 0, the first page. For start 3 it is
             // 100, rows 101 to 150.
-            var num= limit * (start - 1);
+            var skip= limit * (start - 1);
 
             // row_number() numbers the filtered view rows in the requested order, and LIMIT takes
-            // one page after num. The window function needs MySQL 8 or later.
-            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_GROUP_PERMISSION_DEPENDENT_VIEW}   where 1=1 {sqlWhere} ) a where num> {num} order by num LIMIT {limit} ";
+            // one page after skip. The window function needs MySQL 8 or later.
+            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_GROUP_PERMISSION_DEPENDENT_VIEW}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";
         }
         public string GetSelectTopFromBySqlServer(int limit, int start, string orderby, string orderbytag, string sqlWhere)
         {
@@ -279,11 +279,11 @@ namespace RalreVel.Security.Entity
 
             // A limit of 0 or less drops the top clause, so every row after the offset is
             // returned.
-            string topstr= (limit>0?$"top {limit}":"");
+            string top= (limit>0?$"top {limit}":"");
 
             // Same offset as the MySQL version, computed inline. For example, limit 20 and start 2
             // gives num > 20, rows 21 to 40.
-            return $" select {topstr} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_GROUP_PERMISSION_DEPENDENT_VIEW}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
+            return $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_GROUP_PERMISSION_DEPENDENT_VIEW}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
         }
         #endregion
 

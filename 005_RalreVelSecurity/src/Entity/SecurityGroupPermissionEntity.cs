@@ -352,13 +352,13 @@ public class SecurityGroupPermissionEntity : EntityBase<SecurityGroupPermissionE
         // An empty or unknown column name falls back to group_name. This keeps caller text out of
         // the ORDER BY clause.
         if (string.IsNullOrEmpty(orderby) || Array.IndexOf(DB_NAME_FIELDS.Split(','), orderby) < 0) orderby = DB_GROUP_NAME;
-        // start is a 1-based page number, and x counts the rows to skip. For example, limit 20 and
-        // start 3 gives x = 40, so rows 41 to 60 are returned. A start of 1 gives 0, which means
+        // start is a 1-based page number, and skip counts the rows to skip. For example, limit 20 and
+        // start 3 gives skip = 40, so rows 41 to 60 are returned. A start of 1 gives 0, which means
         // no rows are skipped.
-        int x = (limit * (start - 1));
+        int skip = (limit * (start - 1));
         // Rows are numbered after filtering, so the offset applies within the sqlWhere result. A
         // limit of 0 yields "LIMIT 0" and returns no rows.
-        return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_GROUP_PERMISSION}   where 1=1 {sqlWhere} ) a where num> {x} order by num LIMIT {limit} ";
+        return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_GROUP_PERMISSION}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";
     }
     /// <summary>
     /// 返回列表查询指定条数的select语句
@@ -369,10 +369,10 @@ public class SecurityGroupPermissionEntity : EntityBase<SecurityGroupPermissionE
         if (string.IsNullOrEmpty(orderby) || Array.IndexOf(DB_NAME_FIELDS.Split(','), orderby) < 0) orderby = DB_GROUP_NAME;
         // When limit is 0 or negative, the top clause is left out. Every row past the offset is
         // then returned, which differs from MySQL, where LIMIT 0 returns nothing.
-        string x = (limit > 0 ? $"top {limit}" : "");
+        string top = (limit > 0 ? $"top {limit}" : "");
         // For example, limit 10 and start 2 give "top 10 ... where num> 10", which returns rows 11
         // to 20 in the chosen order.
-        return $" select {x} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_GROUP_PERMISSION}  with(nolock) where 1=1 {sqlWhere} ) a where num> {(limit * (start - 1))} order by num";
+        return $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_GROUP_PERMISSION}  with(nolock) where 1=1 {sqlWhere} ) a where num> {(limit * (start - 1))} order by num";
     }
 
     /// <summary>

@@ -302,9 +302,9 @@ public class SecurityGroupPermissionViewEntity : ViewEntityBase
         if (string.IsNullOrEmpty(orderby) || Array.IndexOf(DB_NAME_FIELDS.Split(','), orderby) < 0) orderby = DB_GROUP_NAME;
         // This is a 1-based page offset. For example, limit 15 and start 2 skip 15 rows and return
         // rows 16 to 30. A start of 0 gives a negative offset, which returns from the first row.
-        int x = (limit * (start - 1));
+        int skip = (limit * (start - 1));
         // A limit of 0 produces "LIMIT 0", so the query returns an empty page.
-        return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_GROUP_PERMISSION_VIEW}   where 1=1 {sqlWhere} ) a where num> {x} order by num LIMIT {limit} ";
+        return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_GROUP_PERMISSION_VIEW}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";
     }
     /// <summary>
     /// 返回列表查询指定条数的select语句
@@ -315,9 +315,9 @@ public class SecurityGroupPermissionViewEntity : ViewEntityBase
         if (string.IsNullOrEmpty(orderby) || Array.IndexOf(DB_NAME_FIELDS.Split(','), orderby) < 0) orderby = DB_GROUP_NAME;
         // With a limit of 0 or below, no top clause is emitted, so all rows past the offset are
         // returned.
-        string x = (limit > 0 ? $"top {limit}" : "");
+        string top = (limit > 0 ? $"top {limit}" : "");
         // The offset is computed inline the same way as for MySQL, as limit * (start - 1).
-        return $" select {x} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_GROUP_PERMISSION_VIEW}  with(nolock) where 1=1 {sqlWhere} ) a where num> {(limit * (start - 1))} order by num";
+        return $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_GROUP_PERMISSION_VIEW}  with(nolock) where 1=1 {sqlWhere} ) a where num> {(limit * (start - 1))} order by num";
     }
 
     /// <summary>

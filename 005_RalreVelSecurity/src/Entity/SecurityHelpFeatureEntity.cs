@@ -346,9 +346,9 @@ public class SecurityHelpFeatureEntity : ViewEntityBase
         if (string.IsNullOrEmpty(orderby) || Array.IndexOf(DB_NAME_FIELDS.Split(','), orderby) < 0) orderby = DB_HELP_FEATURE_ID;
         // 1-based page offset. For example, limit 12 and start 4 skip 36 rows and return rows 37
         // to 48.
-        int x = (limit * (start - 1));
+        int skip = (limit * (start - 1));
         // A limit of 0 produces "LIMIT 0", which returns no rows.
-        return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_HELP_FEATURE}   where 1=1 {sqlWhere} ) a where num> {x} order by num LIMIT {limit} ";
+        return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_HELP_FEATURE}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";
     }
     /// <summary>
     /// 返回列表查询指定条数的select语句
@@ -359,10 +359,10 @@ public class SecurityHelpFeatureEntity : ViewEntityBase
         if (string.IsNullOrEmpty(orderby) || Array.IndexOf(DB_NAME_FIELDS.Split(','), orderby) < 0) orderby = DB_HELP_FEATURE_ID;
         // When limit is 0 or below, the top clause is omitted and every row past the offset is
         // returned.
-        string x = (limit > 0 ? $"top {limit}" : "");
+        string top = (limit > 0 ? $"top {limit}" : "");
         // For example, limit 5 and start 1 produce "top 5 ... where num> 0", which is the first
         // five rows.
-        return $" select {x} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_HELP_FEATURE}  with(nolock) where 1=1 {sqlWhere} ) a where num> {(limit * (start - 1))} order by num";
+        return $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_HELP_FEATURE}  with(nolock) where 1=1 {sqlWhere} ) a where num> {(limit * (start - 1))} order by num";
     }
 
     /// <summary>

@@ -283,9 +283,9 @@ public class SecurityHelpFeatureGroupEntity : ViewEntityBase
         if (string.IsNullOrEmpty(orderby) || Array.IndexOf(DB_NAME_FIELDS.Split(','), orderby) < 0) orderby = DB_HELP_FEATURE_GROUP_ID;
         // 1-based page offset. For example, limit 8 and start 2 skip 8 rows and return rows 9 to
         // 16.
-        int x = (limit * (start - 1));
+        int skip = (limit * (start - 1));
         // A limit of 0 produces "LIMIT 0" and returns nothing.
-        return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_HELP_FEATURE_GROUP}   where 1=1 {sqlWhere} ) a where num> {x} order by num LIMIT {limit} ";
+        return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_HELP_FEATURE_GROUP}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";
     }
     /// <summary>
     /// 返回列表查询指定条数的select语句
@@ -295,8 +295,8 @@ public class SecurityHelpFeatureGroupEntity : ViewEntityBase
         if (string.IsNullOrEmpty(orderbytag) || orderbytag.Trim() != "desc") orderbytag = "asc";
         if (string.IsNullOrEmpty(orderby) || Array.IndexOf(DB_NAME_FIELDS.Split(','), orderby) < 0) orderby = DB_HELP_FEATURE_GROUP_ID;
         // No top clause is used when limit is 0 or below, so every remaining row is returned.
-        string x = (limit > 0 ? $"top {limit}" : "");
-        return $" select {x} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_HELP_FEATURE_GROUP}  with(nolock) where 1=1 {sqlWhere} ) a where num> {(limit * (start - 1))} order by num";
+        string top = (limit > 0 ? $"top {limit}" : "");
+        return $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_HELP_FEATURE_GROUP}  with(nolock) where 1=1 {sqlWhere} ) a where num> {(limit * (start - 1))} order by num";
     }
 
     /// <summary>

@@ -209,10 +209,10 @@ public static SecurityHelpFunctionEntity GetInstance(string providerName)
             // directions; "function_name,intro" passes, "function_name, intro" falls back to the
             // key.
             if (string.IsNullOrEmpty(orderby)||!IsFieldList(orderby)) orderby = DB_HELP_FUNCTION_ID;
-            // Rows to skip for a 1-based page number: limit 20 and start 3 give x = 40, so rows 41
+            // Rows to skip for a 1-based page number: limit 20 and start 3 give skip = 40, so rows 41
             // to 60 are returned. start 1 or 0 returns from the first row.
-            int x = limit * (start - 1);
-            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_HELP_FUNCTION}   where 1=1 {sqlWhere} ) a where num> {x} order by num LIMIT {limit} " ;
+            int skip = limit * (start - 1);
+            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_HELP_FUNCTION}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} " ;
         }
 
         public string GetSelectTopFromBySqlServer(int limit, int start, string orderby, string orderbytag, string sqlWhere)
@@ -221,9 +221,9 @@ public static SecurityHelpFunctionEntity GetInstance(string providerName)
             if (string.IsNullOrEmpty(orderby)||!IsFieldList(orderby)) orderby = DB_HELP_FUNCTION_ID;
             // A limit of zero or less omits TOP and returns every row past the offset; with start
             // 1 the offset is zero, so all matching rows come back.
-            string x= limit>0? $"top {limit}":"" ;
+            string top= limit>0? $"top {limit}":"" ;
             // The outer select orders by num, so the returned rows follow num.
-            return $" select {x} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_HELP_FUNCTION}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
+            return $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_HELP_FUNCTION}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
 
         }
 

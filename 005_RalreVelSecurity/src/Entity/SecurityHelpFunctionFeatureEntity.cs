@@ -206,10 +206,10 @@ public static SecurityHelpFunctionFeatureEntity GetInstance(string providerName)
             // orderby is accepted only as exact column names joined by commas without spaces;
             // otherwise paging orders by help_function_feature_id, which may not follow sort_no.
             if (string.IsNullOrEmpty(orderby)||!IsFieldList(orderby)) orderby = DB_HELP_FUNCTION_FEATURE_ID;
-            // Offset for a 1-based page: limit 10 and start 2 give x = 10, returning rows 11 to
+            // Offset for a 1-based page: limit 10 and start 2 give skip = 10, returning rows 11 to
             // 20.
-            int x = limit * (start - 1);
-            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_HELP_FUNCTION_FEATURE}   where 1=1 {sqlWhere} ) a where num> {x} order by num LIMIT {limit} " ;
+            int skip = limit * (start - 1);
+            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_HELP_FUNCTION_FEATURE}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} " ;
         }
 
         public string GetSelectTopFromBySqlServer(int limit, int start, string orderby, string orderbytag, string sqlWhere)
@@ -217,9 +217,9 @@ public static SecurityHelpFunctionFeatureEntity GetInstance(string providerName)
           if (string.IsNullOrEmpty(orderbytag)||orderbytag.Trim()!="desc") orderbytag = "asc";
             if (string.IsNullOrEmpty(orderby)||!IsFieldList(orderby)) orderby = DB_HELP_FUNCTION_FEATURE_ID;
             // limit of zero or less drops TOP, so every row after the offset is returned.
-            string x= limit>0? $"top {limit}":"" ;
+            string top= limit>0? $"top {limit}":"" ;
             // The outer query orders by num, so rows follow the computed row numbers.
-            return $" select {x} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_HELP_FUNCTION_FEATURE}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
+            return $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_HELP_FUNCTION_FEATURE}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
 
         }
 

@@ -235,10 +235,10 @@ public static SecurityHelpStepEntity GetInstance(string providerName)
             // When orderby fails the column check, paging falls back to help_step_id, not step_no,
             // so steps come back in key order rather than step order unless step_no is passed.
             if (string.IsNullOrEmpty(orderby)||!IsFieldList(orderby)) orderby = DB_HELP_STEP_ID;
-            // Rows skipped for a 1-based page: limit 5 and start 4 give x = 15, returning rows 16
+            // Rows skipped for a 1-based page: limit 5 and start 4 give skip = 15, returning rows 16
             // to 20. A negative start yields a negative offset and no rows are skipped.
-            int x = limit * (start - 1);
-            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_HELP_STEP}   where 1=1 {sqlWhere} ) a where num> {x} order by num LIMIT {limit} " ;
+            int skip = limit * (start - 1);
+            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_HELP_STEP}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} " ;
         }
 
         public string GetSelectTopFromBySqlServer(int limit, int start, string orderby, string orderbytag, string sqlWhere)
@@ -246,9 +246,9 @@ public static SecurityHelpStepEntity GetInstance(string providerName)
           if (string.IsNullOrEmpty(orderbytag)||orderbytag.Trim()!="desc") orderbytag = "asc";
             if (string.IsNullOrEmpty(orderby)||!IsFieldList(orderby)) orderby = DB_HELP_STEP_ID;
             // A limit of zero or less leaves out TOP and returns all rows beyond the offset.
-            string x= limit>0? $"top {limit}":"" ;
+            string top= limit>0? $"top {limit}":"" ;
             // The outer query orders by the row numbers, so returned order follows them.
-            return $" select {x} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_HELP_STEP}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
+            return $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_HELP_STEP}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
 
         }
 

@@ -204,9 +204,9 @@ namespace RalreVel.Security.Entity
 			// orderby is accepted when it occurs anywhere in the DB_NAME_FIELDS text. Otherwise
 			// paging orders by permission_name.
 			if (string.IsNullOrEmpty(orderby) || !DB_NAME_FIELDS.Contains(orderby)) orderby = DB_PERMISSION_NAME;
-			int const_start = limit * (start - 1);
+			int skip = limit * (start - 1);
 			// With limit 0, LIMIT 0 returns no rows.
-			return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_PERMISSION_DEPENDENT}   where 1=1 {sqlWhere} ) a where num> {const_start} order by num LIMIT {limit} ";  
+			return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_PERMISSION_DEPENDENT}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";  
 		}
 
 		public string GetSelectTopFromBySqlServer(int limit, int start, string orderby, string orderbytag, string sqlWhere)
@@ -215,8 +215,8 @@ namespace RalreVel.Security.Entity
 			if (string.IsNullOrEmpty(orderby) || !DB_NAME_FIELDS.Contains(orderby)) orderby = DB_PERMISSION_NAME;
 			// When limit is 0 or less, top is omitted and the offset becomes 0, so every matching
 			// row is returned.
-			string const_limit = limit > 0 ? $"top {limit}" : "";
-			return $" select {const_limit} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_PERMISSION_DEPENDENT}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";  
+			string top = limit > 0 ? $"top {limit}" : "";
+			return $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_PERMISSION_DEPENDENT}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";  
 		}
 		#endregion
 

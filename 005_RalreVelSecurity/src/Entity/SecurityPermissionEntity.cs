@@ -201,8 +201,8 @@ namespace RalreVel.Security.Entity
 			// Order columns are accepted by substring match against DB_NAME_FIELDS. Any other
 			// value falls back to permission_name.
 			if (string.IsNullOrEmpty(orderby) || !DB_NAME_FIELDS.Contains(orderby)) orderby = DB_PERMISSION_NAME;
-			int const_start = limit * (start - 1);
-			return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_PERMISSION}   where 1=1 {sqlWhere} ) a where num> {const_start} order by num LIMIT {limit} ";  
+			int skip = limit * (start - 1);
+			return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_PERMISSION}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";  
 		}
 
 		public string GetSelectTopFromBySqlServer(int limit, int start, string orderby, string orderbytag, string sqlWhere)
@@ -211,8 +211,8 @@ namespace RalreVel.Security.Entity
 			if (string.IsNullOrEmpty(orderby) || !DB_NAME_FIELDS.Contains(orderby)) orderby = DB_PERMISSION_NAME;
 			// A limit of 0 or less drops top, and the offset becomes 0, so all matching rows come
 			// back.
-			string const_limit = limit > 0 ? $"top {limit}" : "";
-			return $" select {const_limit} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_PERMISSION}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";  
+			string top = limit > 0 ? $"top {limit}" : "";
+			return $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_PERMISSION}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";  
 		}
 		#endregion
 

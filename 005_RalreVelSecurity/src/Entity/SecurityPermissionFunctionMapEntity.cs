@@ -187,8 +187,8 @@ namespace RalreVel.Security.Entity
 			// Unknown or empty orderby falls back to permission_name. A substring of the field
 			// list is accepted as is.
 			if (string.IsNullOrEmpty(orderby) || !DB_NAME_FIELDS.Contains(orderby)) orderby = DB_PERMISSION_NAME;
-			int const_start = limit * (start - 1);
-			return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_PERMISSION_FUNCTION_MAP}   where 1=1 {sqlWhere} ) a where num> {const_start} order by num LIMIT {limit} ";  
+			int skip = limit * (start - 1);
+			return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_PERMISSION_FUNCTION_MAP}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";  
 		}
 
 		public string GetSelectTopFromBySqlServer(int limit, int start, string orderby, string orderbytag, string sqlWhere)
@@ -197,8 +197,8 @@ namespace RalreVel.Security.Entity
 			if (string.IsNullOrEmpty(orderby) || !DB_NAME_FIELDS.Contains(orderby)) orderby = DB_PERMISSION_NAME;
 			// No top when limit is 0 or less, and the offset is then 0, returning all matching
 			// rows.
-			string const_limit = limit > 0 ? $"top {limit}" : "";
-			return $" select {const_limit} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_PERMISSION_FUNCTION_MAP}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";  
+			string top = limit > 0 ? $"top {limit}" : "";
+			return $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_PERMISSION_FUNCTION_MAP}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";  
 		}
 		#endregion
 

@@ -170,8 +170,8 @@ namespace RalreVel.Security.Entity
 			if (string.IsNullOrEmpty(orderbytag) || orderbytag.Trim() != "desc") orderbytag = "asc";
 			// Falls back to permission_name unless orderby occurs within DB_NAME_FIELDS.
 			if (string.IsNullOrEmpty(orderby) || !DB_NAME_FIELDS.Contains(orderby)) orderby = DB_PERMISSION_NAME;
-			int const_start = limit * (start - 1);
-			return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_PERMISSION_FUNCTION_MAP_VIEW}   where 1=1 {sqlWhere} ) a where num> {const_start} order by num LIMIT {limit} ";  
+			int skip = limit * (start - 1);
+			return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_PERMISSION_FUNCTION_MAP_VIEW}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";  
 		}
 
 		public string GetSelectTopFromBySqlServer(int limit, int start, string orderby, string orderbytag, string sqlWhere)
@@ -179,8 +179,8 @@ namespace RalreVel.Security.Entity
 			if (string.IsNullOrEmpty(orderbytag) || orderbytag.Trim() != "desc") orderbytag = "asc";
 			if (string.IsNullOrEmpty(orderby) || !DB_NAME_FIELDS.Contains(orderby)) orderby = DB_PERMISSION_NAME;
 			// A limit of 0 or less omits top and yields an offset of 0, so all rows are returned.
-			string const_limit = limit > 0 ? $"top {limit}" : "";
-			return $" select {const_limit} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_PERMISSION_FUNCTION_MAP_VIEW}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";  
+			string top = limit > 0 ? $"top {limit}" : "";
+			return $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_PERMISSION_FUNCTION_MAP_VIEW}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";  
 		}
 		#endregion
 

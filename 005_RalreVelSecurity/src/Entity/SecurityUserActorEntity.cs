@@ -229,9 +229,9 @@ public string GetSelectFromByMySql()
             if (string.IsNullOrEmpty(orderby) || !DB_NAME_FIELDS.Contains(orderby))
                 orderby = DB_USER_NAME;
 
-            int startCount = limit * (start - 1);
+            int skip = limit * (start - 1);
 
-            return $@" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_USER_ACTOR}  where 1=1 {sqlWhere} ) a where num> {startCount} order by num LIMIT {limit} ";
+            return $@" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_USER_ACTOR}  where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";
         }
 
         public string GetSelectTopFromBySqlServer(int limit,int start,string orderby,string orderbytag,string sqlWhere)

@@ -604,11 +604,11 @@ public class SecurityUserEntity : RalreVel.Core.DatabaseAccessor.Entity.ViewEnti
             if (String.IsNullOrEmpty(orderby) || Array.IndexOf(DB_NAME_FIELDS.Split(','), orderby) < 0) orderby = DB_USER_NAME;
             // Offset of rows to skip. start 1 gives 0. start 0 or lower gives a zero or negative
             // offset, so paging starts from the first row.
-            int x = limit * (start - 1);
+            int skip = limit * (start - 1);
             // sqlWhere is appended after "where 1=1", so it must be empty or begin with a
             // connective such as " and ...". num stays inside the derived table "a" and is not in
             // the outer column list.
-            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_USER}   where 1=1 {sqlWhere} ) a where num> {x} order by num LIMIT {limit} ";
+            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_USER}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";
         }
 
         /// <summary>
@@ -621,10 +621,10 @@ public class SecurityUserEntity : RalreVel.Core.DatabaseAccessor.Entity.ViewEnti
             if (String.IsNullOrEmpty(orderby) || Array.IndexOf(DB_NAME_FIELDS.Split(','), orderby) < 0) orderby = DB_USER_NAME;
             // When limit is 0 or negative, TOP is left out and every row past the offset is
             // returned. With limit 0 the offset is also 0, so the whole filtered table comes back.
-            string x = limit > 0 ? $"top {limit}" : "";
+            string top = limit > 0 ? $"top {limit}" : "";
             // Example: limit 10, start 2 gives "top 10" and num > 10, which returns rows 11 to 20
             // in the chosen order.
-            return $" select {x} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_USER}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit*(start-1)} order by num";
+            return $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_USER}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit*(start-1)} order by num";
         }
         /// <summary>
         /// Copies every mapped field through CopyFrom into an instance with the same provider name.

@@ -242,9 +242,9 @@ public class SecurityUserLoginLogEntity : RalreVel.Core.DatabaseAccessor.Entity.
             // orderby must exactly match a column in DB_NAME_FIELDS. Otherwise it falls back to
             // login_log_id, the identity key.
             if (String.IsNullOrEmpty(orderby) || Array.IndexOf(DB_NAME_FIELDS.Split(','), orderby) < 0) orderby = DB_LOGIN_LOG_ID;
-            int x = limit * (start - 1);
+            int skip = limit * (start - 1);
             // sqlWhere follows "where 1=1" and must be empty or start with " and ...".
-            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_USER_LOGIN_LOG}   where 1=1 {sqlWhere} ) a where num> {x} order by num LIMIT {limit} ";
+            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_USER_LOGIN_LOG}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";
         }
 
         public string GetSelectTopFromBySqlServer(int limit, int start, string orderby, string orderbytag, string sqlWhere)
@@ -253,10 +253,10 @@ public class SecurityUserLoginLogEntity : RalreVel.Core.DatabaseAccessor.Entity.
             if (String.IsNullOrEmpty(orderby) || Array.IndexOf(DB_NAME_FIELDS.Split(','), orderby) < 0) orderby = DB_LOGIN_LOG_ID;
             // When limit is 0 or below, TOP is dropped. The offset is then 0 or negative, so every
             // matching row is returned.
-            string x = limit > 0 ? $"top {limit}" : "";
+            string top = limit > 0 ? $"top {limit}" : "";
             // Example: limit 25, start 4 gives "top 25" with num > 75, which returns rows 76 to
             // 100.
-            return $" select {x} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_USER_LOGIN_LOG}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit*(start-1)} order by num";
+            return $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_SECURITY_USER_LOGIN_LOG}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit*(start-1)} order by num";
         }
         /// <summary>
         /// The clone keeps ProviderName, so it can dispatch the Get* select builders.
