@@ -284,8 +284,7 @@ namespace RalreVel.Master.Entity
 			int skip = limit * (start - 1);
 			// Row numbers are computed over the filtered rows, and the outer filter pages on them.
 			// sqlWhere is inserted unchanged.
-			string sql = $" select {FamilyFolderFavoriteEntity.DB_NAME_FIELDS} from (select {FamilyFolderFavoriteEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {FamilyFolderFavoriteEntity.DB_NAME_FAMILY_FOLDER_FAVORITE}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";
-			return sql;
+			return $" select {FamilyFolderFavoriteEntity.DB_NAME_FIELDS} from (select {FamilyFolderFavoriteEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {FamilyFolderFavoriteEntity.DB_NAME_FAMILY_FOLDER_FAVORITE}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";
 		}
 
 		/// <summary>フォルダお気に入りオブジェクトの指定した条件のオブジェクトを取得するSQL文を取得する
@@ -311,8 +310,7 @@ namespace RalreVel.Master.Entity
             // is returned. The MySQL version has no such guard.
             string top = limit > 0 ? $"top {limit}" : "";
             // The offset is limit * (start - 1). For example, limit 10 and start 2 give num > 10.
-            string sql = $" select {top} {FamilyFolderFavoriteEntity.DB_NAME_FIELDS} from (select {FamilyFolderFavoriteEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {FamilyFolderFavoriteEntity.DB_NAME_FAMILY_FOLDER_FAVORITE}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
-			return sql;
+            return $" select {top} {FamilyFolderFavoriteEntity.DB_NAME_FIELDS} from (select {FamilyFolderFavoriteEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {FamilyFolderFavoriteEntity.DB_NAME_FAMILY_FOLDER_FAVORITE}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
 		}
 		/// <summary>
 		/// 現在のフォルダお気に入りエンティティのコピーを作成します。	
@@ -621,8 +619,7 @@ namespace RalreVel.Master.Entity
 
 			// For example, limit 15 and start 2 give skip 15, so view rows 16 to 30 are returned.
 			int skip = limit * (start - 1);
-			string sql = $" select {FamilyFolderFavoriteViewEntity.DB_NAME_FIELDS} from (select {FamilyFolderFavoriteViewEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {FamilyFolderFavoriteViewEntity.DB_NAME_FAMILY_FOLDER_FAVORITE_VIEW}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";
-			return sql;
+			return $" select {FamilyFolderFavoriteViewEntity.DB_NAME_FIELDS} from (select {FamilyFolderFavoriteViewEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {FamilyFolderFavoriteViewEntity.DB_NAME_FAMILY_FOLDER_FAVORITE_VIEW}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";
 		}
 
 		/// <summary>フォルダお気に入りオブジェクトの指定した条件のオブジェクトを取得するSQL文を取得する
@@ -644,8 +641,7 @@ namespace RalreVel.Master.Entity
 
             // A non-positive limit drops top, so all rows after the offset are returned.
             string top = limit > 0 ? $"top {limit}" : "";
-            string sql = $" select {top} {FamilyFolderFavoriteViewEntity.DB_NAME_FIELDS} from (select {FamilyFolderFavoriteViewEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {FamilyFolderFavoriteViewEntity.DB_NAME_FAMILY_FOLDER_FAVORITE_VIEW}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
-			return sql;
+            return $" select {top} {FamilyFolderFavoriteViewEntity.DB_NAME_FIELDS} from (select {FamilyFolderFavoriteViewEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {FamilyFolderFavoriteViewEntity.DB_NAME_FAMILY_FOLDER_FAVORITE_VIEW}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
 		}
 		/// <summary>
 		/// 現在のフォルダお気に入りエンティティのコピーを作成します。	

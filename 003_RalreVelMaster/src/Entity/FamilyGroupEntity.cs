@@ -338,8 +338,7 @@ namespace RalreVel.Master.Entity
 			// For example, limit 50 and start 1 give skip 0, which is the first page. A start of 0
 			// produces a negative offset.
 			int skip = limit * (start - 1);
-			string sql = $" select {FamilyGroupEntity.DB_NAME_FIELDS} from (select {FamilyGroupEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {FamilyGroupEntity.DB_NAME_FAMILY_GROUP}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";
-			return sql;
+			return $" select {FamilyGroupEntity.DB_NAME_FIELDS} from (select {FamilyGroupEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {FamilyGroupEntity.DB_NAME_FAMILY_GROUP}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";
 		}
 
 		/// <summary>グループオブジェクトの指定した条件のオブジェクトを取得するSQL文を取得する
@@ -364,8 +363,7 @@ namespace RalreVel.Master.Entity
             string top = limit > 0 ? $"top {limit}" : "";
             // The offset is limit * (start - 1), computed inline. The outer select has no order
             // by.
-            string sql = $" select {top} {FamilyGroupEntity.DB_NAME_FIELDS} from (select {FamilyGroupEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {FamilyGroupEntity.DB_NAME_FAMILY_GROUP}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
-			return sql;
+            return $" select {top} {FamilyGroupEntity.DB_NAME_FIELDS} from (select {FamilyGroupEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {FamilyGroupEntity.DB_NAME_FAMILY_GROUP}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
 		}
 		/// <summary>
 		/// 現在のグループエンティティのコピーを作成します。	

@@ -338,8 +338,7 @@ namespace RalreVel.Master.Entity
 
 			// For example, limit 25 and start 4 give skip 75, so rows 76 to 100 are returned.
 			int skip = limit * (start - 1);
-			string sql = $" select {FamilyGroupFolderEntity.DB_NAME_FIELDS} from (select {FamilyGroupFolderEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {FamilyGroupFolderEntity.DB_NAME_FAMILY_GROUP_FOLDER}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";
-			return sql;
+			return $" select {FamilyGroupFolderEntity.DB_NAME_FIELDS} from (select {FamilyGroupFolderEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {FamilyGroupFolderEntity.DB_NAME_FAMILY_GROUP_FOLDER}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";
 		}
 
 		/// <summary>グループフォルダオブジェクトの指定した条件のオブジェクトを取得するSQL文を取得する
@@ -362,8 +361,7 @@ namespace RalreVel.Master.Entity
             // A non-positive limit omits top, so all rows after the offset are returned.
             string top = limit > 0 ? $"top {limit}" : "";
             // The offset is limit * (start - 1), and the nolock hint applies to the inner scan.
-            string sql = $" select {top} {FamilyGroupFolderEntity.DB_NAME_FIELDS} from (select {FamilyGroupFolderEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {FamilyGroupFolderEntity.DB_NAME_FAMILY_GROUP_FOLDER}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
-			return sql;
+            return $" select {top} {FamilyGroupFolderEntity.DB_NAME_FIELDS} from (select {FamilyGroupFolderEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {FamilyGroupFolderEntity.DB_NAME_FAMILY_GROUP_FOLDER}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
 		}
 		/// <summary>
 		/// 現在のグループフォルダエンティティのコピーを作成します。	

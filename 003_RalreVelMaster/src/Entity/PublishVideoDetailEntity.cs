@@ -435,8 +435,7 @@ namespace RalreVel.Master.Entity
 
             // The row_number window needs MySQL 8 or later. The outer LIMIT caps the page size,
             // and limit 0 returns no rows.
-            string top = $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_PUBLISH_VIDEO_DETAIL}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";
-            return top;
+            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_PUBLISH_VIDEO_DETAIL}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";
         }
 
 
@@ -455,8 +454,7 @@ namespace RalreVel.Master.Entity
 
             // The outer query filters and orders by num, so the returned page keeps the
             // row_number order.
-            string topResult = $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_PUBLISH_VIDEO_DETAIL}  with(nolock) where 1=1 {sqlWhere} ) a where num> {skip} order by num";
-            return topResult;
+            return $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_PUBLISH_VIDEO_DETAIL}  with(nolock) where 1=1 {sqlWhere} ) a where num> {skip} order by num";
         }
 
 

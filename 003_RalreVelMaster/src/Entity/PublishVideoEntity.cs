@@ -394,8 +394,7 @@ namespace RalreVel.Master.Entity
             var skip = limit * (start - 1);
 
             // LIMIT caps the page. With limit 0 the query returns nothing.
-            string top = $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_PUBLISH_VIDEO}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";
-            return top;
+            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_PUBLISH_VIDEO}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";
         }
 
 
@@ -411,8 +410,7 @@ namespace RalreVel.Master.Entity
             var skip = limit * (start - 1);
 
             // The outer select orders by num, so the page follows the row_number order.
-            string topResult = $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_PUBLISH_VIDEO}  with(nolock) where 1=1 {sqlWhere} ) a where num> {skip} order by num";
-            return topResult;
+            return $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_PUBLISH_VIDEO}  with(nolock) where 1=1 {sqlWhere} ) a where num> {skip} order by num";
         }
 
 

@@ -215,8 +215,7 @@ namespace RalreVel.AI.Entity
             // row_number is computed after sqlWhere filters, so the numbering and the paging
             // offset apply to the filtered rows only. The same where text must be passed to
             // GetSelectCountFrom for the page count to agree.
-            string sql = $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_BOOK_DMS_FILE_VIEW}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
-            return sql;
+            return $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_BOOK_DMS_FILE_VIEW}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
         }
 
         /// <summary>

@@ -202,8 +202,7 @@ namespace RalreVel.AI.Entity
             string top = limit > 0 ? $"top {limit}" : "";
             // Numbering is applied after filtering, so pass the same sqlWhere to
             // GetSelectCountFrom when working out the page count.
-            string sql = $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_DMS_FILE}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
-            return sql;
+            return $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}) as num from {DB_NAME_DMS_FILE}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
         }
 
         /// <summary>
