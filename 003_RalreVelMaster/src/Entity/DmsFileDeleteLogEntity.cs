@@ -583,9 +583,9 @@ namespace RalreVel.Master.Entity
         /// </summary>
         public DmsFileDeleteLogEntity Clone()
         {
-            var newEnity = GetInstance(ProviderName);
-            newEnity.CopyFrom(this);
-            return newEnity;
+            var newEntity = GetInstance(ProviderName);
+            newEntity.CopyFrom(this);
+            return newEntity;
         }
 
     }

@@ -335,9 +335,9 @@ namespace RalreVel.Master.Entity
         /// </summary>
         public DmsFileUploadDeleteLogEntity Clone()
         {
-            var newEnity = GetInstance(ProviderName);
-            newEnity.CopyFrom(this);
-            return newEnity;
+            var newEntity = GetInstance(ProviderName);
+            newEntity.CopyFrom(this);
+            return newEntity;
         }
 
     }
