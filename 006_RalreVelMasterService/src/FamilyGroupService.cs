@@ -674,17 +674,17 @@ namespace RalreVel.Master.Service
 
 		[PermissionOperate("FamilyGroup", Operate.Insert)]
 		[UnitOfWork]
-		public void InsertFamilyGroupPermission(FamilyGroupPermissionEntity []managers)
+		public void InsertFamilyGroupPermission(FamilyGroupPermissionEntity []permissions)
 		{
 			IRepository<FamilyGroupPermissionEntity> repo = repository.GetRepository<IRepository<FamilyGroupPermissionEntity>>();
 
 
-			if (managers == null || managers.Length == 0)
+			if (permissions == null || permissions.Length == 0)
 			{
 				return;
 			}
 
-			foreach (FamilyGroupPermissionEntity entity in managers)
+			foreach (FamilyGroupPermissionEntity entity in permissions)
 			{
                 if (IsFamilyManager(entity.FamilyName) == false)
                 {

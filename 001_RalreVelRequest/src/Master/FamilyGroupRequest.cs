@@ -61,10 +61,9 @@ namespace RalreVel.Request.Master
             // array.
             Task.Run(() => serviceRequest.PostAsJsonAsync<FamilyGroupManagerEntity, object>("/FamilyGroup/InsertFamilyGroupManager", manager)).GetAwaiter().GetResult();
         }
-        public void InsertFamilyGroupPermission(FamilyGroupPermissionEntity[] managers)
+        public void InsertFamilyGroupPermission(FamilyGroupPermissionEntity[] permissions)
         {
-            // The parameter is named managers, but it carries permission entities.
-            Task.Run(() => serviceRequest.PostAsJsonAsync<FamilyGroupPermissionEntity[], object>("/FamilyGroup/InsertFamilyGroupPermission", managers)).GetAwaiter().GetResult();
+            Task.Run(() => serviceRequest.PostAsJsonAsync<FamilyGroupPermissionEntity[], object>("/FamilyGroup/InsertFamilyGroupPermission", permissions)).GetAwaiter().GetResult();
         }
         public void UpdateFamilyGroupManager(FamilyGroupManagerEntity manager)
         {

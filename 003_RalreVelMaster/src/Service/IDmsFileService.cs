@@ -10,8 +10,8 @@ namespace RalreVel.Master.Service
     /// </summary>
     public interface IDmsFileService : IServiceBase<DmsFileEntity, long, DmsFileSearchCriteria>
     {
-        DmsFileResultData FindBySearchCriteria(DmsFileSearchCriteria tc);
-        object PrintBySearchCriteria(DmsFileSearchCriteria tc);
+        DmsFileResultData FindBySearchCriteria(DmsFileSearchCriteria criteria);
+        object PrintBySearchCriteria(DmsFileSearchCriteria criteria);
 
         DmsFileEntity CreateDmsFile(DmsFileEntity dmsFile);
         /// <summary>
@@ -71,7 +71,7 @@ namespace RalreVel.Master.Service
         int FindDmsFolderMapByFolderName(string folderName);
         string FindFolderNameParentByFolderName(string folderName);
 
-        void CreateFamilyGroupFolder(FamilyGroupFolderEntity[] dmsFolderMaps);
-        void DeleteFamilyGroupFolder(FamilyGroupFolderEntity[] dmsFolderMaps);
+        void CreateFamilyGroupFolder(FamilyGroupFolderEntity[] familyGroupFolders);
+        void DeleteFamilyGroupFolder(FamilyGroupFolderEntity[] familyGroupFolders);
     }
 }

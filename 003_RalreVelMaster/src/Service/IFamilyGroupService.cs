@@ -13,8 +13,8 @@ namespace RalreVel.Master.Service
     /// </summary>
     public interface IFamilyGroupService : IServiceBase<FamilyGroupData, string, FamilyGroupSearchCriteria>
     {
-        FamilyGroupResultData FindBySearchCriteria(FamilyGroupSearchCriteria tc);
-        object PrintBySearchCriteria(FamilyGroupSearchCriteria tc);
+        FamilyGroupResultData FindBySearchCriteria(FamilyGroupSearchCriteria criteria);
+        object PrintBySearchCriteria(FamilyGroupSearchCriteria criteria);
 
         FamilyGroupResultData FindFamilyUserBySearchCriteria(FamilyGroupManagerUserSearchCriteria criteria);
 
@@ -26,7 +26,7 @@ namespace RalreVel.Master.Service
         /// <summary>
         /// Takes an array, so several permission rows are inserted in one call.
         /// </summary>
-        void InsertFamilyGroupPermission(FamilyGroupPermissionEntity[] managers);
+        void InsertFamilyGroupPermission(FamilyGroupPermissionEntity[] permissions);
 
         void InsertFamilyGroupManager(FamilyGroupManagerEntity manager);
         void UpdateFamilyGroupManager(FamilyGroupManagerEntity manager);

@@ -14,8 +14,8 @@ namespace RalreVel.Master.Service
     public interface IFamilyPersonService : IServiceBase<FamilyPersonData, string, FamilyPersonSearchCriteria>
     {
         FamilyPersonEntity[] FindAll();
-        FamilyPersonResultData FindBySearchCriteria(FamilyPersonSearchCriteria tc);
-        object PrintBySearchCriteria(FamilyPersonSearchCriteria tc);
+        FamilyPersonResultData FindBySearchCriteria(FamilyPersonSearchCriteria criteria);
+        object PrintBySearchCriteria(FamilyPersonSearchCriteria criteria);
 
         /// <summary>
         /// Takes several string keys for deletion in one call.

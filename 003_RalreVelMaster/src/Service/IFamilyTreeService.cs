@@ -18,8 +18,8 @@ namespace RalreVel.Master.Service
         /// Loads a tree focused on one person; key is the tree id and personId the focused person.
         /// </summary>
         FamilyTreeData FindByCurrentPerson(string key, string personId);
-        FamilyTreeResultData FindBySearchCriteria(FamilyTreeSearchCriteria tc);
-        object PrintBySearchCriteria(FamilyTreeSearchCriteria tc);
+        FamilyTreeResultData FindBySearchCriteria(FamilyTreeSearchCriteria criteria);
+        object PrintBySearchCriteria(FamilyTreeSearchCriteria criteria);
 
         void Deletes(string[] keys);
         /// <summary>

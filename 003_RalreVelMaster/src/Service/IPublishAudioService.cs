@@ -7,8 +7,8 @@ namespace RalreVel.Master.Service
 {
     public interface IPublishAudioService : IServiceBase<PublishAudioData, string, PublishAudioSearchCriteria>
     {
-        PublishAudioResultData FindBySearchCriteria(PublishAudioSearchCriteria tc);
-        object PrintBySearchCriteria(PublishAudioSearchCriteria tc);
+        PublishAudioResultData FindBySearchCriteria(PublishAudioSearchCriteria criteria);
+        object PrintBySearchCriteria(PublishAudioSearchCriteria criteria);
 
         /// <summary>
         /// Loads the default audio album.

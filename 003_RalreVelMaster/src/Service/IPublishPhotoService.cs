@@ -7,8 +7,8 @@ namespace RalreVel.Master.Service
 {
     public interface IPublishPhotoService : IServiceBase<PublishPhotoData, string, PublishPhotoSearchCriteria>
     {
-        PublishPhotoResultData FindBySearchCriteria(PublishPhotoSearchCriteria tc);
-        object PrintBySearchCriteria(PublishPhotoSearchCriteria tc);
+        PublishPhotoResultData FindBySearchCriteria(PublishPhotoSearchCriteria criteria);
+        object PrintBySearchCriteria(PublishPhotoSearchCriteria criteria);
 
          /// <summary>
          /// Adds one file to the named photo album.

@@ -7,8 +7,8 @@ namespace RalreVel.Master.Service
 {
     public interface IPublishVideoService : IServiceBase<PublishVideoData, string, PublishVideoSearchCriteria>
     {
-        PublishVideoResultData FindBySearchCriteria(PublishVideoSearchCriteria tc);
-        object PrintBySearchCriteria(PublishVideoSearchCriteria tc);
+        PublishVideoResultData FindBySearchCriteria(PublishVideoSearchCriteria criteria);
+        object PrintBySearchCriteria(PublishVideoSearchCriteria criteria);
 
         /// <summary>
         /// Loads the default video album.

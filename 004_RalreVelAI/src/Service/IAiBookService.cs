@@ -13,7 +13,7 @@ namespace RalreVel.AI.Service
 	{
 		#region Base
 
-		AiBookResultData FindBySearchCriteria(AiBookSearchCriteria tc);
+		AiBookResultData FindBySearchCriteria(AiBookSearchCriteria criteria);
 		void Deletes(string[] keys);
 
 		#endregion
@@ -36,6 +36,6 @@ namespace RalreVel.AI.Service
 		/// <summary>
 		/// Returns the MP3 audio for a sentence view as an MVC action result for streaming.
 		/// </summary>
-		IActionResult GetMp3Stream(AiSentenceViewEntity aiChapter);
+		IActionResult GetMp3Stream(AiSentenceViewEntity aiSentenceView);
 	}
 }

@@ -13,10 +13,10 @@ namespace RalreVel.AI.Service
 	{
 		#region Base
 
-		DmsFileResultData FindBySearchCriteria(DmsFileSearchCriteria tc);
+		DmsFileResultData FindBySearchCriteria(DmsFileSearchCriteria criteria);
 		#endregion
 
-		object PrintBySearchCriteria(DmsFileSearchCriteria tc);
+		object PrintBySearchCriteria(DmsFileSearchCriteria criteria);
 
 		/// <summary>
 		/// 上传文件

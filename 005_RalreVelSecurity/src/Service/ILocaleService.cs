@@ -16,7 +16,7 @@ namespace RalreVel.Security.Service
         /// </summary>
         SelectOption[] FindSelectOption(string groupName, bool blank);
         LocaleEntity[] FindAll();
-        LocaleResultData FindBySearchCriteria(LocaleSearchCriteria tc);
+        LocaleResultData FindBySearchCriteria(LocaleSearchCriteria criteria);
         void UpdateLocaleData(LocaleData data);
         /// <summary>
         /// Returns an untyped object, so callers must know its shape.

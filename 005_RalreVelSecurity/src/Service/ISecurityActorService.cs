@@ -16,8 +16,8 @@ namespace RalreVel.Security.Service
         /// Separate from FindAll so callers can list actors without permission data.
         /// </summary>
         SecurityActorEntity[] FindAllByNoPermission();
-        SecurityActorResultData FindBySearchCriteria(SecurityActorSearchCriteria tc);
-        object PrintBySearchCriteria(SecurityActorSearchCriteria tc);
+        SecurityActorResultData FindBySearchCriteria(SecurityActorSearchCriteria criteria);
+        object PrintBySearchCriteria(SecurityActorSearchCriteria criteria);
         /// <summary>
         /// Bulk delete by key; an empty array gives nothing to delete.
         /// </summary>

@@ -10,8 +10,8 @@ namespace RalreVel.Security.Service
     /// </summary>
     public interface ISecurityFunctionService : IServiceBase<SecurityFunctionData, string, SecurityFunctionSearchCriteria>
     {
-        SecurityFunctionResultData FindBySearchCriteria(SecurityFunctionSearchCriteria tc);
-        object PrintBySearchCriteria(SecurityFunctionSearchCriteria tc);
+        SecurityFunctionResultData FindBySearchCriteria(SecurityFunctionSearchCriteria criteria);
+        object PrintBySearchCriteria(SecurityFunctionSearchCriteria criteria);
         /// <summary>
         /// Looks up a single function by name rather than by its string key.
         /// </summary>

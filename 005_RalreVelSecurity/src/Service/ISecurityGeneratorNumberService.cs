@@ -10,8 +10,8 @@ namespace RalreVel.Security.Service
     /// </summary>
     public interface ISecurityGeneratorNumberService : IServiceBase<SecurityGeneratorNumberEntity, int, SecurityGeneratorNumberSearchCriteria>
     {
-        SecurityGeneratorNumberResultData FindBySearchCriteria(SecurityGeneratorNumberSearchCriteria tc);
-        object PrintBySearchCriteria(SecurityGeneratorNumberSearchCriteria tc);
+        SecurityGeneratorNumberResultData FindBySearchCriteria(SecurityGeneratorNumberSearchCriteria criteria);
+        object PrintBySearchCriteria(SecurityGeneratorNumberSearchCriteria criteria);
 
         /// <summary>
         /// The overloads add prefix, refresh period and format; shorter ones leave those arguments

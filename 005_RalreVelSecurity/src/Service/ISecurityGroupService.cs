@@ -11,8 +11,8 @@ namespace RalreVel.Security.Service
     public interface ISecurityGroupService : IServiceBase<SecurityGroupData, string, SecurityGroupSearchCriteria>
     {
         SecurityGroupEntity[] FindAll();
-        SecurityGroupResultData FindBySearchCriteria(SecurityGroupSearchCriteria tc);
-        object PrintBySearchCriteria(SecurityGroupSearchCriteria tc);
+        SecurityGroupResultData FindBySearchCriteria(SecurityGroupSearchCriteria criteria);
+        object PrintBySearchCriteria(SecurityGroupSearchCriteria criteria);
         /// <summary>
         /// Bulk delete by key, matching the other security services.
         /// </summary>

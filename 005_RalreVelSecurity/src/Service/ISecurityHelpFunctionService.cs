@@ -13,11 +13,11 @@ namespace RalreVel.Security.Service
         /// Returns a single data object, not an array as FindAll does elsewhere.
         /// </summary>
         SecurityHelpFunctionData FindAll();
-        SecurityHelpFunctionResultData FindBySearchCriteria(SecurityHelpFunctionSearchCriteria tc);
+        SecurityHelpFunctionResultData FindBySearchCriteria(SecurityHelpFunctionSearchCriteria criteria);
         /// <summary>
         /// Searches feature groups; FindBySearchCriteria searches functions.
         /// </summary>
-        SecurityHelpFunctionResultData FindFeatureBySearchCriteria(SecurityHelpFunctionSearchCriteria tc);
+        SecurityHelpFunctionResultData FindFeatureBySearchCriteria(SecurityHelpFunctionSearchCriteria criteria);
         SecurityHelpFunctionData FindByFunctionName(string functionName);
         SecurityHelpFunctionData SaveFunction(SecurityHelpFunctionData data);
         /// <summary>

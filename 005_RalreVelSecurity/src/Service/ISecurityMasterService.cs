@@ -11,8 +11,8 @@ namespace RalreVel.Security.Service
     public interface ISecurityMasterService : IServiceBase<SecurityMasterEntity, SecurityMasterEntityKey, SecurityMasterSearchCriteria>
     {
         SecurityMasterEntity[] FindAll();
-        SecurityMasterResultData FindBySearchCriteria(SecurityMasterSearchCriteria tc);
-        object PrintBySearchCriteria(SecurityMasterSearchCriteria tc);
+        SecurityMasterResultData FindBySearchCriteria(SecurityMasterSearchCriteria criteria);
+        object PrintBySearchCriteria(SecurityMasterSearchCriteria criteria);
         /// <summary>
         /// Unlike the other services, bulk delete takes whole entities because the key is
         /// composite.

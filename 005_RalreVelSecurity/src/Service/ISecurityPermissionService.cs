@@ -13,9 +13,9 @@ namespace RalreVel.Security.Service
         /// FindDependentBySearchCriteria and FindDependentsBySearchCriteria are separate calls;
         /// keep both names as they are.
         /// </summary>
-        SecurityPermissionResultData FindDependentBySearchCriteria(SecurityPermissionSearchCriteria tc);
-        SecurityPermissionResultData FindBySearchCriteria(SecurityPermissionSearchCriteria tc);
-        object PrintBySearchCriteria(SecurityPermissionSearchCriteria tc);
+        SecurityPermissionResultData FindDependentBySearchCriteria(SecurityPermissionSearchCriteria criteria);
+        SecurityPermissionResultData FindBySearchCriteria(SecurityPermissionSearchCriteria criteria);
+        object PrintBySearchCriteria(SecurityPermissionSearchCriteria criteria);
         SecurityPermissionResultData FindDependentsBySearchCriteria(SecurityPermissionSearchCriteria criteria);
         void Deletes(string[] keys);
     }

@@ -12,7 +12,7 @@ namespace RalreVel.Security.Service
         /// <summary>
         /// Returns plain entities rather than a result-data wrapper.
         /// </summary>
-        SecurityUserPreferenceEntity[] FindBySearchCriteria(SecurityUserPreferenceSearchCriteria tc);
-        object PrintBySearchCriteria(SecurityUserPreferenceSearchCriteria tc);
+        SecurityUserPreferenceEntity[] FindBySearchCriteria(SecurityUserPreferenceSearchCriteria criteria);
+        object PrintBySearchCriteria(SecurityUserPreferenceSearchCriteria criteria);
     }
 }

@@ -15,8 +15,8 @@ namespace RalreVel.Security.Service
         /// </summary>
         SecurityUserEntity FindByStaffId(string staffid);
         SecurityUserEntity[] FindAll();
-        SecurityUserResultData FindBySearchCriteria(SecurityUserSearchCriteria tc);
-        object PrintBySearchCriteria(SecurityUserSearchCriteria tc);
+        SecurityUserResultData FindBySearchCriteria(SecurityUserSearchCriteria criteria);
+        object PrintBySearchCriteria(SecurityUserSearchCriteria criteria);
 
         /// <summary>
         /// Takes no username, so the user comes from the current context.
