@@ -108,7 +108,7 @@ namespace RalreVel.Security.Service
                 throw new ValidatedException("记录已存在.");
             }
 
-            ValidateHelper.Validate(service, (object)data.SecurityActor, "security_actor");
+            ValidateHelper.Validate(service, data.SecurityActor, "security_actor");
             entity = new SecurityActorEntity();
             ObjectCopyHelper.Copy(data.SecurityActor, entity);
             repository.InsertNow(entity);
@@ -130,7 +130,7 @@ namespace RalreVel.Security.Service
                 throw new ValidatedException("记录不存在.");
             }
 
-            ValidateHelper.Validate(service, (object)data.SecurityActor, "security_actor");
+            ValidateHelper.Validate(service, data.SecurityActor, "security_actor");
             ObjectCopyHelper.Copy(data.SecurityActor, entity);
             repository.UpdateNow(entity);
             
@@ -142,20 +142,20 @@ namespace RalreVel.Security.Service
         }
         private void SaveSecurityUserActor(SecurityActorData data)
         {
-            IRepository<SecurityUserActorEntity> repositorysecurity_actor_group = repository.GetRepository<IRepository<SecurityUserActorEntity>>();
-            var entitys = repositorysecurity_actor_group.Entities.Where(x => x.ActorName == data.SecurityActor.ActorName).ToArray();
+            IRepository<SecurityUserActorEntity> userActorRepository = repository.GetRepository<IRepository<SecurityUserActorEntity>>();
+            var entitys = userActorRepository.Entities.Where(x => x.ActorName == data.SecurityActor.ActorName).ToArray();
             if (entitys != null && entitys.Length> 0)
             {
                 foreach (var entity in entitys)
                 {
-                    repositorysecurity_actor_group.DeleteNow(entity);
+                    userActorRepository.DeleteNow(entity);
                 }
             }
             if (data.SecurityUserActors != null && data.SecurityUserActors.Length > 0)
             {
-                foreach(var group in data.SecurityUserActors)
+                foreach(var userActor in data.SecurityUserActors)
                 {
-                    repositorysecurity_actor_group.InsertNow(new SecurityUserActorEntity() { UserName = group.UserName, ActorName = data.SecurityActor.ActorName });
+                    userActorRepository.InsertNow(new SecurityUserActorEntity() { UserName = userActor.UserName, ActorName = data.SecurityActor.ActorName });
                 }
             }
         }

@@ -348,12 +348,12 @@ namespace RalreVel.Security.Service
 
             var sagRepository = this.repository.GetRepository<IRepository<SecurityActorGroupEntity>>();
 
-            var securityoperatorgroups = sagRepository.Entities.Where(x => x.GroupName == key).ToArray();
-            if (securityoperatorgroups != null && securityoperatorgroups.Length > 0)
+            var actorGroups = sagRepository.Entities.Where(x => x.GroupName == key).ToArray();
+            if (actorGroups != null && actorGroups.Length > 0)
             {
-                foreach (var securityoperatorgroup in securityoperatorgroups)
+                foreach (var actorGroup in actorGroups)
                 {
-                    sagRepository.DeleteNow(securityoperatorgroup);
+                    sagRepository.DeleteNow(actorGroup);
                 }
             }
 

@@ -388,15 +388,15 @@ namespace RalreVel.Security.Service
             if (functionFeatures == null || functionFeatures.Length == 0) return;
             int index = 1;
             SecurityHelpFunctionFeatureEntity[] sortedFeatures = functionFeatures.OrderBy(x => x.SortNo).ToArray();
-            foreach (SecurityHelpFunctionFeatureEntity step in sortedFeatures)
+            foreach (SecurityHelpFunctionFeatureEntity functionFeature in sortedFeatures)
             {
-                if (string.IsNullOrEmpty(step.HelpFunctionFeatureId))
+                if (string.IsNullOrEmpty(functionFeature.HelpFunctionFeatureId))
                 {
-                    step.HelpFunctionFeatureId = NewId("HELP_FUNCTION_FEATURE_ID");
+                    functionFeature.HelpFunctionFeatureId = NewId("HELP_FUNCTION_FEATURE_ID");
                 }
-                step.FunctionName = functionName;
-                step.SortNo = index++;
-                repositoryFunctionFeature.InsertNow(step);
+                functionFeature.FunctionName = functionName;
+                functionFeature.SortNo = index++;
+                repositoryFunctionFeature.InsertNow(functionFeature);
             }
         }
 
@@ -416,15 +416,15 @@ namespace RalreVel.Security.Service
             if (features == null || features.Length == 0) return;
             int index = 1;
             SecurityHelpFeatureEntity[] sortedFeatures = features.OrderBy(x => x.SortNo).ToArray();
-            foreach (SecurityHelpFeatureEntity step in sortedFeatures)
+            foreach (SecurityHelpFeatureEntity feature in sortedFeatures)
             {
-                if (string.IsNullOrEmpty(step.HelpFeatureId))
+                if (string.IsNullOrEmpty(feature.HelpFeatureId))
                 {
-                    step.HelpFeatureId = NewId("HELP_FEATURE_ID");
+                    feature.HelpFeatureId = NewId("HELP_FEATURE_ID");
                 }
-                step.HelpFeatureGroupId = helpFeatureGroupId;
-                step.SortNo = index++;
-                repositoryFeatures.InsertNow(step);
+                feature.HelpFeatureGroupId = helpFeatureGroupId;
+                feature.SortNo = index++;
+                repositoryFeatures.InsertNow(feature);
             }
         }
 

@@ -64,9 +64,9 @@ namespace RalreVel.Security.Service
             }
 
             // Compose the SQL
-            var context = SecurityPermissionEntity.GetInstance(repository.GetDbContext().Database.ProviderName);
+            var entity = SecurityPermissionEntity.GetInstance(repository.GetDbContext().Database.ProviderName);
 
-            var sql = context.GetSelectTopFrom(
+            var sql = entity.GetSelectTopFrom(
                 criteria.limit,
                 criteria.page,
                 criteria.orderby.StringToDbField(),
@@ -87,7 +87,7 @@ namespace RalreVel.Security.Service
             // Count the get rows
             if (rows is not null && rows.Length > 0)
             {
-                sql = context.GetSelectCountFrom(filter);
+                sql = entity.GetSelectCountFrom(filter);
                 total = Convert.ToInt64(repository.ExecuteScalar(sql));
             }
 
@@ -117,10 +117,10 @@ namespace RalreVel.Security.Service
                 filter = SearchFilter.ComposeWhereClause(criteria.Filter);
             }
 
-            var context = SecurityPermissionDependentEntity.GetInstance(repository.GetDbContext().Database.ProviderName);
+            var entity = SecurityPermissionDependentEntity.GetInstance(repository.GetDbContext().Database.ProviderName);
 
             // Compose the SQL
-            var sql = context.GetSelectTopFrom(
+            var sql = entity.GetSelectTopFrom(
                 criteria.limit,
                 criteria.page,
                 criteria.orderby.StringToDbField(),
@@ -141,7 +141,7 @@ namespace RalreVel.Security.Service
             // Count the get rows
             if (rows is not null && rows.Length > 0)
             {
-                sql = context.GetSelectCountFrom(filter);
+                sql = entity.GetSelectCountFrom(filter);
                 total = Convert.ToInt64(repository.ExecuteScalar(sql));
             }
 
@@ -171,9 +171,9 @@ namespace RalreVel.Security.Service
             }
 
             // Compose the SQL
-            var context = SecurityPermissionDependentEntity.GetInstance(repository.GetDbContext().Database.ProviderName);
+            var entity = SecurityPermissionDependentEntity.GetInstance(repository.GetDbContext().Database.ProviderName);
 
-            var sql = context.GetSelectTopFrom(
+            var sql = entity.GetSelectTopFrom(
                 criteria.limit,
                 criteria.page,
                 criteria.orderby.StringToDbField(),
@@ -196,7 +196,7 @@ namespace RalreVel.Security.Service
             // Count the get rows
             if (rows is not null && rows.Length > 0)
             {
-                sql = context.GetSelectCountFrom(filter);
+                sql = entity.GetSelectCountFrom(filter);
                 total = Convert.ToInt64(repository.ExecuteScalar(sql));
             }
 

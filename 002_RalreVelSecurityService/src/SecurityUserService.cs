@@ -253,13 +253,13 @@ namespace RalreVel.Security.Service
             var securityFunctions = this.service.GetRepository<IRepository<SecurityFunctionEntity>>().DetachedEntities.Where(x => pfMaps.Select(x => x.FunctionName).Contains(x.FunctionName)).ToArray();
             if (securityFunctions == null || securityFunctions.Length == 0) return null;
             var sfMaps = this.service.GetRepository<IRepository<SecurityFunctionMapEntity>>().DetachedEntities.ToArray();
-            var securityFunctiones = this.service.GetRepository<IRepository<SecurityFunctionEntity>>().DetachedEntities.ToArray();
+            var allSecurityFunctions = this.service.GetRepository<IRepository<SecurityFunctionEntity>>().DetachedEntities.ToArray();
             if (sfMaps == null || sfMaps.Length == 0) return null;
             List<SecurityFunctionDisplayData> datas = new List<SecurityFunctionDisplayData>();
             List<SecurityFunctionMapEntity> maps = new List<SecurityFunctionMapEntity>();
             foreach (var security in securityFunctions)
             {
-                PackSecurityFunction(datas, maps, security, securityFunctiones, sfMaps);
+                PackSecurityFunction(datas, maps, security, allSecurityFunctions, sfMaps);
             }
             resultData.SecurityFunctionMaps = maps.ToArray();
             resultData.SecurityFunctionDisplayDatas = datas.OrderBy(x => x.Orderby).ToArray();

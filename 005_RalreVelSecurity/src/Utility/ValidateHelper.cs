@@ -25,9 +25,9 @@ namespace RalreVel.Security.Utility
         /// Each property is matched to a schema field by name with underscores removed and case
         /// ignored, so "user_name" matches UserName.
         /// </summary>
-        public static void ValidateString(dynamic dynamic, SysTableSchemaViewEntity[] sysTableSchemas)
+        public static void ValidateString(dynamic data, SysTableSchemaViewEntity[] sysTableSchemas)
         {
-            var props = dynamic.GetType().GetProperties();
+            var props = data.GetType().GetProperties();
 
             foreach (var prop in props)
             {
@@ -40,9 +40,9 @@ namespace RalreVel.Security.Utility
                 
                 // Null or empty values are skipped, so an empty string never fails the length
                 // check.
-                if (string.IsNullOrEmpty(prop.GetValue(dynamic, null))) continue;
+                if (string.IsNullOrEmpty(prop.GetValue(data, null))) continue;
 
-                var permission = property.MaxLength;
+                var maxLength = property.MaxLength;
                 
                 // A Description attribute, when present, replaces the property name in the error
                 // message.
@@ -53,9 +53,9 @@ namespace RalreVel.Security.Utility
                     title = ((DescriptionAttribute)attributes[0]).Description;
 
                 // Throws on the first field that is too long; later fields are not checked.
-                if (((string)prop.GetValue(dynamic, null)).Length > permission)
+                if (((string)prop.GetValue(data, null)).Length > maxLength)
                 {
-                    throw new ValidatedException(string.Format("{0}长度不能超过【{1}】字符.", title, permission));
+                    throw new ValidatedException(string.Format("{0}长度不能超过【{1}】字符.", title, maxLength));
                 }
             }
         }
