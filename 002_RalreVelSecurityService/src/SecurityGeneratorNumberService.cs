@@ -93,9 +93,7 @@ public class SecurityGeneratorNumberService : ISecurityGeneratorNumberService
         var sql = $"{entity.GetSelectFrom()} where 1=1 {conditionMessage}";
         var datas = repository.FromSql(sql).ToArray();
 
-        var dataToExcelHelper = new DataToExcelHelper<SecurityGeneratorNumberEntity>(service);
-
-        return dataToExcelHelper.ToExcel(criteria.ReportName, criteria.ReportName, columns, headers.ToArray(),
+        return new DataToExcelHelper<SecurityGeneratorNumberEntity>(service).ToExcel(criteria.ReportName, criteria.ReportName, columns, headers.ToArray(),
             datas, presetData);
     }
 

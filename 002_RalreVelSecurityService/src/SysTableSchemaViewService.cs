@@ -20,8 +20,7 @@ namespace RalreVel.Security.Service
 
         public List<SysTableSchemaViewEntity> FindByTableName(string tableName)
         {
-            var result = repository.DetachedEntities.Where(x => x.TableName == tableName).ToList();
-            return result;
+            return repository.DetachedEntities.Where(x => x.TableName == tableName).ToList();
         }
     }
 }

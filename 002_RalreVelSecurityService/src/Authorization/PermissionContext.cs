@@ -67,24 +67,20 @@ namespace RalreVel.Security.Service.Authorization {
             userInfo.UserGroups = userGroups.Select(x => x.GroupName).ToArray();
 
             //with the GroupPermission
-            SecurityGroupPermissionViewEntity[] userPermissions = this.service
+            userInfo.Permissions = this.service
                 .GetRepository<IRepository<SecurityGroupPermissionViewEntity>>()
                 .DetachedEntities
                 .AsEnumerable()
                 .Join(userGroups, p => p.GroupName, g => g.GroupName, (p, g) => p)
                 .ToArray();
 
-            userInfo.Permissions = userPermissions.ToArray();
-
             //with the GroupPermissionDependent
-            SecurityGroupPermissionDependentViewEntity[] userDependents = this.service
+            userInfo.PermissionDependents = this.service
                 .GetRepository<IRepository<SecurityGroupPermissionDependentViewEntity>>()
                 .DetachedEntities
                 .AsEnumerable()
                 .Join(userGroups, p => p.GroupName, g => g.GroupName, (p, g) => p)
                 .ToArray();
-
-            userInfo.PermissionDependents = userDependents.ToArray();
 
             //with the GroupFunction
             userInfo.PermissionFunctionMaps = this.service

@@ -6,7 +6,7 @@ using Microsoft.Extensions.DependencyInjection.Extensions;
 
 namespace RalreVel.Security.Service.DependencyInjection
 {
-    [PackLevel(100)]
+    [PackLevel(PackLevel.BusinessDataAccess)]
     public class RalreVelSecurityServicePack : RalreVelPack
     {
         public override PackLevel Level => PackLevel.BusinessDataAccess;

@@ -29,10 +29,9 @@ namespace RalreVel.Security.Service.DependencyInjection
         {
             var masterEntity = GetSecurityMaster(category, subcategory, codeItem);
 
-            if (masterEntity is SecurityMasterEntity)
+            if (masterEntity is SecurityMasterEntity master)
             {
-                var result = (SecurityMasterEntity)masterEntity;
-                return result.Value;
+                return master.Value;
             }
 
             return null;
@@ -45,8 +44,7 @@ namespace RalreVel.Security.Service.DependencyInjection
             keyMaster.MasterCategory = category;
             keyMaster.MasterCodeItem = codeItem;
             var masterService = service.ServiceProvider.GetService<ISecurityMasterService>();
-            var result = masterService.FindByKey(keyMaster);
-            return result;
+            return masterService.FindByKey(keyMaster);
         }
 
         public void SetSecurityMaster(string category, string subcategory, string codeItem, string value)

@@ -42,8 +42,7 @@ namespace RalreVel.Security.Service.DependencyInjection
                 Where(x => x.GroupName == groupName && x.Name == name && x.Lang == context.GetCulture()).
                 FirstOrDefault();
             if (localeEntity == null) throw new ValidatedException();
-            var result = localeEntity.Value;
-            return result;
+            return localeEntity.Value;
         }
 
         public TableName<string>[] GetDataSource(string groupName)
@@ -51,8 +50,7 @@ namespace RalreVel.Security.Service.DependencyInjection
             var values = repository.DetachedEntities.
                 Where(x => x.GroupName == groupName && x.Lang == context.GetCulture()).
                     Select(x => x.Name).ToArray();
-            var result = GetComposeMessages(groupName, values);
-            return result;
+            return GetComposeMessages(groupName, values);
         }
 
         public TableName<T>[] GetComposeMessages<T>(string groupName, T[] values)

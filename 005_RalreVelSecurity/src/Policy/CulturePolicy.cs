@@ -26,7 +26,7 @@ namespace RalreVel.Security.Policy
         {
             // Looked up as a keyed service under the class name, and the static field is
             // overwritten on every call.
-            instance = ApplicationServiceContext.ServiceProvider.GetKeyedService<CulturePolicy>((object)typeof(CulturePolicy).Name);
+            instance = ApplicationServiceContext.ServiceProvider.GetKeyedService<CulturePolicy>(typeof(CulturePolicy).Name);
 
             return instance;
         }

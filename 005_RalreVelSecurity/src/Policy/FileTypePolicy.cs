@@ -240,8 +240,7 @@ namespace RalreVel.Security.Policy
             string subPath = ServiceSettingsPolicy.GetDmsFileBackupDirectory(service);
             string extension = Path.GetExtension(orderKey).Replace(".", "");
 
-            string path    = Path.Combine(subPath, createdBy, extension, orderKey);
-            return path;
+            return Path.Combine(subPath, createdBy, extension, orderKey);
         }
 
         /// <summary>

@@ -19,10 +19,8 @@ namespace RalreVel.Security.Utility
         }
         public bool Assert(string permissionName)
         {
-            // Retrieve passes only if any permission row has this name, whatever its action flags;
-            // the trailing note marks Retrieve as the enum's zero value.
-            var operate = Operate.Retrieve; // 0
-            return Assert(permissionName, operate);
+            // Retrieve passes only if any permission row has this name, whatever its action flags.
+            return Assert(permissionName, Operate.Retrieve);
         }
 
         /// <summary>
