@@ -74,24 +74,24 @@ namespace RalreVel.AI.Utility
         /// <summary>
         /// 判断一行是否是章节标题
         /// </summary>
-        private bool IsChapterTitle(string line, string cptPattern)
+        private bool IsChapterTitle(string line, string chapterPattern)
         {
             // 去除首尾空白
             string trimmedLine = line.Trim();
 
-            var pattern = new[]
+            var patterns = new[]
             {
                 @"^第\s*[\u4e00-\u9fa50-9]+\s*章",     // 第 xxx 章
                 @"^第\s*[0-9]+\s*章",                  // 第 123 章
             };
             // A caller pattern is added after the built-ins. Matching is case-insensitive.
-            if (!string.IsNullOrEmpty(cptPattern))
+            if (!string.IsNullOrEmpty(chapterPattern))
             {
-                System.Array.Resize(ref pattern, pattern.Length + 1);
-                pattern[pattern.Length - 1] = cptPattern;
+                System.Array.Resize(ref patterns, patterns.Length + 1);
+                patterns[patterns.Length - 1] = chapterPattern;
             }
 
-            foreach (var p in pattern)
+            foreach (var p in patterns)
             {
                 if (Regex.IsMatch(trimmedLine, p, RegexOptions.IgnoreCase))
                 {

@@ -18,7 +18,7 @@ namespace RalreVel.AI.Utility
             // A book with no chapters keeps its AiSentences unchanged.
             if (data.AiChapters == null || data.AiChapters.Length == 0) return;
 
-            var atmpSentences = new List<AiSentenceEntity>();
+            var bookSentences = new List<AiSentenceEntity>();
 
             foreach (var aiChapter in data.AiChapters)
             {
@@ -27,10 +27,10 @@ namespace RalreVel.AI.Utility
                 SplitChapterIntoParagraphs(data, aiChapter);
 
                 if (data.AiSentences == null || data.AiSentences.Length == 0) continue;
-                atmpSentences.AddRange(data.AiSentences);
+                bookSentences.AddRange(data.AiSentences);
             }
 
-            data.AiSentences = atmpSentences.ToArray();
+            data.AiSentences = bookSentences.ToArray();
         }
 
         /// <summary>
@@ -45,7 +45,6 @@ namespace RalreVel.AI.Utility
 
             // 拆分，把空行去掉
             var allSentences = new List<AiSentenceEntity>();
-            var fragments = new List<AiSentenceEntity>();
 
             if (string.IsNullOrWhiteSpace(aiChapter.Content)) return data;
 
@@ -56,7 +55,7 @@ namespace RalreVel.AI.Utility
                      .ToList();
 
             // 保存句子，同时把行分段
-            var fr = new SentenceSplitter();
+            var sentenceSplitter = new SentenceSplitter();
             int seq = 1;
             foreach (var paragraph in paragraphs)
             {
@@ -71,11 +70,11 @@ namespace RalreVel.AI.Utility
                 // ParagraphId restarts at 1 for each chapter. Skipped lines do not consume a
                 // number.
                 aiParagraph.ParagraphId = seq++;
-                aiParagraph.DialogueIndc = fr.IsDialogue(paragraph) ? "Y" : "N";
+                aiParagraph.DialogueIndc = sentenceSplitter.IsDialogue(paragraph) ? "Y" : "N";
 
                 // Extract sentence from paragraph
                 // 所有加刮号的地方，都能丰富人物描述
-                fragments = fr.SplitByConfigurableQuotes(aiParagraph);
+                var fragments = sentenceSplitter.SplitByConfigurableQuotes(aiParagraph);
 
                 if (fragments != null && fragments.Count() > 0)
                     allSentences.AddRange(fragments);

@@ -69,7 +69,7 @@ namespace RalreVel.AI.Utility
             var segments = new List<AiSentenceEntity>();
             AiSentenceEntity aiSentenceEntity;
             int currentPos = 0;
-            int ns = 1;
+            int sentenceIndex = 1;
             string text = aiParagraphEntity.Content.Trim();
             // 使用构造时生成的正则替代硬编码模式
             var matches = _dynamicQuotePattern.Matches(text);
@@ -95,7 +95,7 @@ namespace RalreVel.AI.Utility
                     aiSentenceEntity.ChapterId = aiParagraphEntity.ChapterId;
                     aiSentenceEntity.Content = beforeQuote;
                     aiSentenceEntity.DialogueIndc = "N";
-                    aiSentenceEntity.SentenceIndex = ns++;
+                    aiSentenceEntity.SentenceIndex = sentenceIndex++;
                     aiSentenceEntity.ParagraphId = aiParagraphEntity.ParagraphId;
                     aiSentenceEntity.Status = "G";
 
@@ -111,7 +111,7 @@ namespace RalreVel.AI.Utility
                     aiSentenceEntity.ChapterId = aiParagraphEntity.ChapterId;
                     aiSentenceEntity.Content = content;
                     aiSentenceEntity.DialogueIndc = "Y";
-                    aiSentenceEntity.SentenceIndex = ns++;
+                    aiSentenceEntity.SentenceIndex = sentenceIndex++;
                     aiSentenceEntity.ParagraphId = aiParagraphEntity.ParagraphId;
                     aiSentenceEntity.Status = "P";
                     segments.Add(aiSentenceEntity);
@@ -130,7 +130,7 @@ namespace RalreVel.AI.Utility
                 aiSentenceEntity.ChapterId = aiParagraphEntity.ChapterId;
                 aiSentenceEntity.Content = remaining;
                 aiSentenceEntity.DialogueIndc = "N";
-                aiSentenceEntity.SentenceIndex = ns++;
+                aiSentenceEntity.SentenceIndex = sentenceIndex++;
                 aiSentenceEntity.ParagraphId = aiParagraphEntity.ParagraphId;
                 aiSentenceEntity.Status = "G";
                 segments.Add(aiSentenceEntity);
