@@ -463,20 +463,20 @@ namespace RalreVel.Master.Service
 			repository2.InsertNow(folderMap);
 
 			var repository3 = repository.GetRepository<IRepository<DmsFileEntity>>();
-			var dmsFileDeleteLog = new DmsFileEntity();
-			ObjectCopyHelper.Copy(dmsFile, dmsFileDeleteLog);
-			dmsFileDeleteLog.OrderKey = dmsFileDeleteLog.FileName = folder.FolderName;
-			dmsFileDeleteLog.FileId = 0;
-			dmsFileDeleteLog.FilePath = parentFolderName;
-			repository3.InsertNow(dmsFileDeleteLog);
+			var restoredFile = new DmsFileEntity();
+			ObjectCopyHelper.Copy(dmsFile, restoredFile);
+			restoredFile.OrderKey = restoredFile.FileName = folder.FolderName;
+			restoredFile.FileId = 0;
+			restoredFile.FilePath = parentFolderName;
+			repository3.InsertNow(restoredFile);
 
-			var uploadDelog = new DmsFileUploadEntity();
-			uploadDelog.FileId = dmsFileDeleteLog.FileId;
-			uploadDelog.FileCategory = "MASTER";
-			uploadDelog.UploadName = sequence.GetNo("UPLOAD_DMS_FILE", "UPLOAD_NAME", "DR", "N", "00000000"); ;
-			uploadDelog.OrgFileName = dmsFileDeleteLog.OrgFileName;
+			var upload = new DmsFileUploadEntity();
+			upload.FileId = restoredFile.FileId;
+			upload.FileCategory = "MASTER";
+			upload.UploadName = sequence.GetNo("UPLOAD_DMS_FILE", "UPLOAD_NAME", "DR", "N", "00000000"); ;
+			upload.OrgFileName = restoredFile.OrgFileName;
 			var repository4 = repository.GetRepository<IRepository<DmsFileUploadEntity>>();
-			repository4.InsertNow(uploadDelog);
+			repository4.InsertNow(upload);
 
 			var repository5 = repository.GetRepository<IRepository<DmsFileDeleteLogEntity>>();
 			var dmsFiles = repository5.DetachedEntities.Where(x => x.FilePath == dmsFile.FileName).ToArray();
@@ -519,16 +519,16 @@ namespace RalreVel.Master.Service
 				dmsFileUpload.UploadName = sequence.GetNo("UPLOAD_DMS_FILE", "UPLOAD_NAME", "FL", "N", "00000000");
 				dmsFileUpload.OrgFileName = fileUpload.OrgFileName;
 
-				DmsFileEntity dmsFileDeleteLog = new DmsFileEntity();
-				ObjectCopyHelper.Copy(dmsFile, dmsFileDeleteLog);
-				dmsFileDeleteLog.FilePath = parentFolder;
-				dmsFileDeleteLog.FileId = 0;
-				repository1.InsertNow(dmsFileDeleteLog);
-				dmsFileUpload.FileId = dmsFileDeleteLog.FileId;
+				DmsFileEntity restoredFile = new DmsFileEntity();
+				ObjectCopyHelper.Copy(dmsFile, restoredFile);
+				restoredFile.FilePath = parentFolder;
+				restoredFile.FileId = 0;
+				repository1.InsertNow(restoredFile);
+				dmsFileUpload.FileId = restoredFile.FileId;
 				repository2.InsertNow(dmsFileUpload);
 				DmsFolderMapEntity folderMap = new DmsFolderMapEntity();
 				folderMap.FolderNameParent = parentFolder;
-				folderMap.FolderNameSon = dmsFileDeleteLog.FileName;
+				folderMap.FolderNameSon = restoredFile.FileName;
 				repository4.InsertNow(folderMap);
 
 			}
@@ -620,7 +620,7 @@ namespace RalreVel.Master.Service
 			var repository1 = repository.GetRepository<IRepository<DmsFolderEntity>>();
 			var sequence = service.ServiceProvider.GetService<ISecurityGeneratorNumberService>();
 			DmsFolderEntity folder = null;
-			string FolderName = dmsFile.FilePath;
+			string parentFolderName = dmsFile.FilePath;
 			{
 				folder = repository1.DetachedEntities.Where(x => x.FolderLocalName == service.UserId).FirstOrDefault();
 				if (folder == null)
@@ -632,7 +632,7 @@ namespace RalreVel.Master.Service
 				}
 				if (string.IsNullOrEmpty(dmsFile.FilePath))
 				{
-					FolderName = folder.FolderName;
+					parentFolderName = folder.FolderName;
 				}
 			}
 
@@ -642,14 +642,14 @@ namespace RalreVel.Master.Service
 			repository1.InsertNow(folder);
 			var folderMap = new DmsFolderMapEntity();
 			var repository2 = repository.GetRepository<IRepository<DmsFolderMapEntity>>();
-			folderMap.FolderNameParent = FolderName;
+			folderMap.FolderNameParent = parentFolderName;
 			folderMap.FolderNameSon = folder.FolderName;
 			repository2.InsertNow(folderMap);
 			var dmsFileNew = new DmsFileEntity();
 			dmsFileNew.OrderKey = dmsFileNew.FileName = folder.FolderName;
 			dmsFileNew.OrgFileName = dmsFile.FileName;
 			dmsFileNew.AllowRenameIndc = dmsFileNew.IsDirectoryIndc = dmsFileNew.AllowDeleteIndc = "Y";
-			dmsFileNew.FilePath = FolderName;
+			dmsFileNew.FilePath = parentFolderName;
 			dmsFileNew.OwerId = service.UserId;
 			dmsFileNew.IsLinkIndc = "N";
 			repository.InsertNow(dmsFileNew);
@@ -666,16 +666,16 @@ namespace RalreVel.Master.Service
         {
 			var sequence = service.ServiceProvider.GetService<ISecurityGeneratorNumberService>();
 			var repository1 = repository.GetRepository<IRepository<DmsFolderEntity>>();
-			var @folder = repository1.DetachedEntities.Where(x => x.FolderLocalName == familyGroup.FamilyName).FirstOrDefault();
-			if (@folder == null)
+			var folder = repository1.DetachedEntities.Where(x => x.FolderLocalName == familyGroup.FamilyName).FirstOrDefault();
+			if (folder == null)
 			{
-				@folder = new DmsFolderEntity();
-				@folder.FolderName = familyGroup.FamilyName;
-				@folder.FolderLocalName = familyGroup.FamilyName;
-				repository1.InsertNow(@folder);
+				folder = new DmsFolderEntity();
+				folder.FolderName = familyGroup.FamilyName;
+				folder.FolderLocalName = familyGroup.FamilyName;
+				repository1.InsertNow(folder);
 			}
 			if (familyGroupFolders != null &&familyGroupFolders.Length>0)
-				CreateFamilyGroupFolderDetail(@folder, familyGroupFolders);
+				CreateFamilyGroupFolderDetail(folder, familyGroupFolders);
 		}
 
 		[PermissionOperate("DmsFile", Operate.Insert)]
@@ -974,22 +974,21 @@ namespace RalreVel.Master.Service
 			}
 			else
 			{
-				List<byte[]> paths = new List<byte[]>();
-				List<string> lines = new List<string>();
+				List<string> chunkPaths = new List<string>();
 				for (int index = 1; index <= Convert.ToInt32(fileNames[fileNames.Length - 1].Split('.')[0]); index++)
 				{
 					fileNames[fileNames.Length - 2] = index.ToString();
 					string fileName = fileNames.ToDelimiteredList('-');
-					lines.Add(CombineInside(uploadDirectory, fileName));
+					chunkPaths.Add(CombineInside(uploadDirectory, fileName));
 				}
 				if (File.Exists(backupName))
 					File.Delete(backupName);
 				using (FileStream fileStream = File.Create(backupName))
 				{
-					foreach (var line in lines)
+					foreach (var chunkPath in chunkPaths)
 					{
-						var cvs = File.ReadAllBytes(line);
-						fileStream.Write(cvs, 0, cvs.Length);
+						var chunk = File.ReadAllBytes(chunkPath);
+						fileStream.Write(chunk, 0, chunk.Length);
 					}
 				}
 			}
@@ -1088,13 +1087,12 @@ namespace RalreVel.Master.Service
 			}
 			else
 			{
-				List<byte[]> paths = new List<byte[]>();
-				List<string> lines = new List<string>();
+				List<string> chunkPaths = new List<string>();
 				for (int index = 1; index <= Convert.ToInt32(fileNames[fileNames.Length - 1].Split('.')[0]); index++)
 				{
 					fileNames[fileNames.Length - 2] = index.ToString();
 					string fileName = fileNames.ToDelimiteredList('-');
-					lines.Add(CombineInside(uploadDirectory, fileName));
+					chunkPaths.Add(CombineInside(uploadDirectory, fileName));
 				}
 				dmsFile.FileName = Path.GetFileName(fullPath); ;
 				string backupfileDirectory = ServiceSettingsPolicy.GetDmsFileBackupDirectory(service);
@@ -1108,11 +1106,11 @@ namespace RalreVel.Master.Service
 					File.Delete(backupName);
 				using (FileStream fileStream = File.Create(backupName))
 				{
-					foreach (var line in lines)
+					foreach (var chunkPath in chunkPaths)
 					{
-						var cvs = File.ReadAllBytes(line);
-						fileStream.Write(cvs, 0, cvs.Length);
-						dmsFile.FileSize += cvs.Length;
+						var chunk = File.ReadAllBytes(chunkPath);
+						fileStream.Write(chunk, 0, chunk.Length);
+						dmsFile.FileSize += chunk.Length;
 					}
 					dmsFile.FileSize = Convert.ToInt32(dmsFile.FileSize / 1024);
 				}
@@ -1122,12 +1120,12 @@ namespace RalreVel.Master.Service
 				}
 				else if (FileTypePolicy.GetType(backupName.ToLower()) == "V")
 				{
-					foreach (var line in lines)
+					foreach (var chunkPath in chunkPaths)
 					{
-						if (File.Exists(line)) File.Delete(line);
+						if (File.Exists(chunkPath)) File.Delete(chunkPath);
 					}
-					string newMp4Name = backupName.Replace(extension, ".jpg");
-					TsToM3u8(dmsFile.OrderKey, backupName, newMp4Name, 6);
+					string thumbnailName = backupName.Replace(extension, ".jpg");
+					TsToM3u8(dmsFile.OrderKey, backupName, thumbnailName, 6);
 				}
 			}
 			return dmsFile;
@@ -1165,7 +1163,6 @@ namespace RalreVel.Master.Service
 		}
 		public void TsToM3u8(string documentId, string mp4Url, string m3u8Url, int videoLength = 6)
 		{
-			//使用pictrue方式++---start
 			var call = string.Format(service.Configuration["Ffmpeg:Pictrue"], mp4Url, m3u8Url);
 			try
 			{
@@ -1204,10 +1201,10 @@ namespace RalreVel.Master.Service
 			if (string.IsNullOrEmpty(extension))
 				extension = "ext";
 			string fileDirectory = Path.Combine(service.UserId, extension.Replace(".", ""), "");
-			string scareImgName = Path.Combine(ServiceSettingsPolicy.GetDmsFileScaleDirectory(service), fileDirectory, dmsFile.OrderKey);
-			if (!Directory.Exists(Path.GetDirectoryName(scareImgName)))
+			string scaledImageName = Path.Combine(ServiceSettingsPolicy.GetDmsFileScaleDirectory(service), fileDirectory, dmsFile.OrderKey);
+			if (!Directory.Exists(Path.GetDirectoryName(scaledImageName)))
 			{
-				Directory.CreateDirectory(Path.GetDirectoryName(scareImgName));
+				Directory.CreateDirectory(Path.GetDirectoryName(scaledImageName));
 			}
 			using (var image = SixLabors.ImageSharp.Image.Load(fullName))
 			{
@@ -1238,7 +1235,7 @@ namespace RalreVel.Master.Service
 					if (width > 430)
 						image.Mutate(a => a.Crop(new SixLabors.ImageSharp.Rectangle((width - 430 )/2,0, 430, 932)));
 				}
-				image.Save(scareImgName);//缩小的存储路径
+				image.Save(scaledImageName);//缩小的存储路径
 			}
 		}
 		public void RunMyProcess(string exePath, string Parameters)
@@ -1266,7 +1263,7 @@ namespace RalreVel.Master.Service
 			var repository1 = repository.GetRepository<IRepository<DmsFolderEntity>>();
 			var sequence = service.ServiceProvider.GetService<ISecurityGeneratorNumberService>();
 			DmsFolderEntity folder = null;
-			string FolderName = dmsFile.FilePath;
+			string parentFolderName = dmsFile.FilePath;
 			if (string.IsNullOrEmpty(dmsFile.FilePath))
 			{
 				folder = repository1.DetachedEntities.Where(x => x.FolderLocalName == service.UserId).FirstOrDefault();
@@ -1277,7 +1274,7 @@ namespace RalreVel.Master.Service
 					folder.FolderLocalName = service.UserId;
 					repository1.InsertNow(folder);
 				}
-				FolderName = folder.FolderName;
+				parentFolderName = folder.FolderName;
 			}
 			var upload = new DmsFileUploadEntity();
 			upload.FileCategory = "MASTER";
@@ -1292,7 +1289,7 @@ namespace RalreVel.Master.Service
 			dmsFileNew.LandscapeIndc = dmsFile.LandscapeIndc;
 			dmsFileNew.AllowDeleteIndc = dmsFileNew.AllowRenameIndc = "Y";
 			dmsFileNew.IsDirectoryIndc = "N";
-			dmsFileNew.FilePath = FolderName;
+			dmsFileNew.FilePath = parentFolderName;
 			dmsFileNew.OwerId = service.UserId;
 			dmsFileNew.IsLinkIndc = "N";
 			repository.InsertNow(dmsFileNew);
@@ -1301,7 +1298,7 @@ namespace RalreVel.Master.Service
 			repository2.InsertNow(upload);
 			var folderMap = new DmsFolderMapEntity();
 			var repository3 = repository.GetRepository<IRepository<DmsFolderMapEntity>>();
-			folderMap.FolderNameParent = FolderName;
+			folderMap.FolderNameParent = parentFolderName;
 			folderMap.FolderNameSon = dmsFileNew.FileName;
 			repository3.InsertNow(folderMap);
 			return dmsFileNew;
@@ -1357,30 +1354,28 @@ namespace RalreVel.Master.Service
 					contentType = "application/pdf";
 					break;
 			}
-			var result = new FileStreamResult(fileStream, contentType)
+			return new FileStreamResult(fileStream, contentType)
 			{
 				FileDownloadName = uploadFile.OrgFileName
 			};
-			return result;
 		}
 		[PermissionOperate("DmsFile", Operate.View)]
 		public object DownloadFilePreview(DmsFileEntity dmsFile)
 		{
-			var physicalfileDirectory = ServiceSettingsPolicy.GetDmsFileScaleDirectory(service);
+			var scaleDirectory = ServiceSettingsPolicy.GetDmsFileScaleDirectory(service);
 			string extension = Path.GetExtension(dmsFile.OrderKey);
 			string fileDirectory = Path.Combine(dmsFile.CreatedBy, extension.Replace(".", ""), "");
-			string physicalPath = CombineInside(physicalfileDirectory, Path.Combine(fileDirectory, dmsFile.OrderKey));
+			string physicalPath = CombineInside(scaleDirectory, Path.Combine(fileDirectory, dmsFile.OrderKey));
 			if (!File.Exists(physicalPath))
 				throw new ValidatedException("文件不存在.");
 			var fileStream = File.OpenRead(physicalPath);
 
 			string contentType = "application/octet-stream";
 
-			var result = new FileStreamResult(fileStream, contentType)
+			return new FileStreamResult(fileStream, contentType)
 			{
 				FileDownloadName = dmsFile.OrderKey
 			};
-			return result;
 		}
 		[PermissionOperate("DmsFile", Operate.View)]
 		public object DownloadFileCombine(string fileName)
@@ -1395,11 +1390,10 @@ namespace RalreVel.Master.Service
 
 			string contentType = "application/octet-stream";
 
-			var result = new FileStreamResult(fileStream, contentType)
+			return new FileStreamResult(fileStream, contentType)
 			{
 				FileDownloadName = fileName
 			};
-			return result;
 		}
 		#endregion
 		#region 家庭网盘
@@ -1407,16 +1401,16 @@ namespace RalreVel.Master.Service
 		public SelectOption[] FindFamilyDmsFolders()
 		{
 			var repository1 = repository.GetRepository<IRepository<FamilyGroupManagerUserViewEntity>>();
-			var familyCollections = repository1.DetachedEntities.Where(x => x.UserName == service.UserId && x.ValidIndc == "Y").ToArray();
+			var memberships = repository1.DetachedEntities.Where(x => x.UserName == service.UserId && x.ValidIndc == "Y").ToArray();
 			List<SelectOption> options = new List<SelectOption>();
-			if (familyCollections == null || familyCollections.Length == 0)
+			if (memberships == null || memberships.Length == 0)
 				return options.ToArray();
 			SelectOption option = null;
-			foreach (var childFolder in familyCollections)
+			foreach (var membership in memberships)
 			{
 				option = new SelectOption();
-				option.BindValue = childFolder.FamilyName;
-				option.DisplayName = childFolder.FamilyLocalName;
+				option.BindValue = membership.FamilyName;
+				option.DisplayName = membership.FamilyLocalName;
 				options.Add(option);
 			}
 			return options.ToArray();

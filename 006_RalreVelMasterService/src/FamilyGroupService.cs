@@ -42,7 +42,7 @@ namespace RalreVel.Master.Service
         public FamilyGroupData FindByKey(string key)
         {
             FamilyGroupManagerUserViewEntity[] users;
-            FamilyGroupPermissionUserFolderViewEntity[] ufs;
+            FamilyGroupPermissionUserFolderViewEntity[] userFolders;
             FamilyGroupData data = new FamilyGroupData();
             FamilyGroupEntity g = repository.DetachedEntities.Where(x => x.FamilyName == key).FirstOrDefault();
             if (g == null)
@@ -82,8 +82,8 @@ namespace RalreVel.Master.Service
 			IRepository<FamilyGroupManagerUserViewEntity> repoUser = repository.GetRepository<IRepository<FamilyGroupManagerUserViewEntity>>();
 			users = repoUser.DetachedEntities.Where(x => x.FamilyName == key).ToArray();
 
-			IRepository<FamilyGroupPermissionUserFolderViewEntity> pfs = repository.GetRepository<IRepository<FamilyGroupPermissionUserFolderViewEntity>>();
-			ufs = pfs.DetachedEntities.Where(x => x.FamilyName == key).ToArray();
+			IRepository<FamilyGroupPermissionUserFolderViewEntity> userFolderRepository = repository.GetRepository<IRepository<FamilyGroupPermissionUserFolderViewEntity>>();
+			userFolders = userFolderRepository.DetachedEntities.Where(x => x.FamilyName == key).ToArray();
 
 			if (users == null || users.Length == 0)
 			{
@@ -127,7 +127,7 @@ namespace RalreVel.Master.Service
 				data.FamilyGroupPermissions = permissions.Select(x => new FamilyGroupPermissionDisplayData(x)
                 {
                     UserLocalName = users.Where(y => y.UserName == x.UserName).FirstOrDefault().UserLocalName,
-                    FolderLocalName = ufs.Where(y=>y.UserName==x.UserName && y.FolderName == x.FolderName).FirstOrDefault().FolderLocalName
+                    FolderLocalName = userFolders.Where(y=>y.UserName==x.UserName && y.FolderName == x.FolderName).FirstOrDefault().FolderLocalName
                 })
 				                                    .ToArray();
 				if(isMgr==false)
@@ -226,13 +226,13 @@ namespace RalreVel.Master.Service
             string subFilter = $@"select family_name from family_group_manager where user_name='{userId}'  ";
             filter += $@" and  valid_indc='Y'  and ( open_indc='Y' or (open_indc='N' and family_name in ({subFilter})))";
 
-            FamilyGroupEntity view = FamilyGroupEntity.GetInstance(repository.GetDbContext().Database.ProviderName);
+            FamilyGroupEntity instance = FamilyGroupEntity.GetInstance(repository.GetDbContext().Database.ProviderName);
 
-            string strFilter = view.GetSelectTopFrom(criteria.limit, criteria.page, criteria.orderby.StringToDbField(), criteria.orderbytag, filter);
+            string sql = instance.GetSelectTopFrom(criteria.limit, criteria.page, criteria.orderby.StringToDbField(), criteria.orderbytag, filter);
             string errorMessage = null;
             try
             {
-                items = repository.FromSql(strFilter).ToArray();
+                items = repository.FromSql(sql).ToArray();
 
             }
             catch (Exception e)
@@ -242,8 +242,8 @@ namespace RalreVel.Master.Service
 
             if (items != null && items.Length > 0)
             {
-                strFilter = view.GetSelectCountFrom(filter);
-                total = Convert.ToInt64(repository.ExecuteScalar(strFilter));
+                sql = instance.GetSelectCountFrom(filter);
+                total = Convert.ToInt64(repository.ExecuteScalar(sql));
             }
 
             resultData.Limit = criteria.limit;
@@ -279,11 +279,11 @@ namespace RalreVel.Master.Service
 
 			FamilyGroupManagerUserViewEntity view = FamilyGroupManagerUserViewEntity.GetInstance(repository.GetDbContext().Database.ProviderName);
 
-			string strFilter = view.GetSelectTopFrom(criteria.limit, criteria.page, criteria.orderby.StringToDbField(), criteria.orderbytag, filter);
+			string sql = view.GetSelectTopFrom(criteria.limit, criteria.page, criteria.orderby.StringToDbField(), criteria.orderbytag, filter);
 			string errorMessage = null;
 			try
 			{
-				items = userRepository.FromSql(strFilter).ToArray();
+				items = userRepository.FromSql(sql).ToArray();
 
 			}
 			catch (Exception e)
@@ -293,8 +293,8 @@ namespace RalreVel.Master.Service
 
 			if (items != null && items.Length > 0)
 			{
-				strFilter = view.GetSelectCountFrom(filter);
-				total = Convert.ToInt64(repository.ExecuteScalar(strFilter));
+				sql = view.GetSelectCountFrom(filter);
+				total = Convert.ToInt64(repository.ExecuteScalar(sql));
 			}
 
 			resultData.Limit = criteria.limit;
@@ -322,15 +322,15 @@ namespace RalreVel.Master.Service
 			string userId = service.UserId?.Replace("'", "''");
 			filter += $@" and user_name='{userId}' ";
 
-			IRepository<FamilyFolderFavoriteViewEntity> userRepository = repository.GetRepository<IRepository<FamilyFolderFavoriteViewEntity>>();
+			IRepository<FamilyFolderFavoriteViewEntity> favoriteRepository = repository.GetRepository<IRepository<FamilyFolderFavoriteViewEntity>>();
 
 			FamilyFolderFavoriteViewEntity view = FamilyFolderFavoriteViewEntity.GetInstance(repository.GetDbContext().Database.ProviderName);
 
-			string strFilter = view.GetSelectTopFrom(criteria.limit, criteria.page, criteria.orderby.StringToDbField(), criteria.orderbytag, filter);
+			string sql = view.GetSelectTopFrom(criteria.limit, criteria.page, criteria.orderby.StringToDbField(), criteria.orderbytag, filter);
 			string errorMessage = null;
 			try
 			{
-				items = userRepository.FromSql(strFilter).ToArray();
+				items = favoriteRepository.FromSql(sql).ToArray();
 
 			}
 			catch (Exception e)
@@ -340,8 +340,8 @@ namespace RalreVel.Master.Service
 
 			if (items != null && items.Length > 0)
 			{
-				strFilter = view.GetSelectCountFrom(filter);
-				total = Convert.ToInt64(repository.ExecuteScalar(strFilter));
+				sql = view.GetSelectCountFrom(filter);
+				total = Convert.ToInt64(repository.ExecuteScalar(sql));
 			}
 
 			resultData.Limit = criteria.limit;
@@ -423,10 +423,10 @@ namespace RalreVel.Master.Service
 
                     familyGroupFolderRepository.DeleteNow(old);
                     //级联删除文件夹
-                    DmsFolderEntity two = dmsFolderRepository.DetachedEntities.Where(x => x.FolderName == old.FolderName).FirstOrDefault();
-                    if (two != null)
+                    DmsFolderEntity folder = dmsFolderRepository.DetachedEntities.Where(x => x.FolderName == old.FolderName).FirstOrDefault();
+                    if (folder != null)
                     {
-                        dmsFileService.DeleteFolder(two.FolderName);
+                        dmsFileService.DeleteFolder(folder.FolderName);
                     }
 
 					IRepository<FamilyGroupPermissionEntity> familyGroupPermissionRepository = repository.GetRepository<IRepository<FamilyGroupPermissionEntity>>();
@@ -456,17 +456,17 @@ namespace RalreVel.Master.Service
                     continue;
                 }
                 ValidateHelper.Validate(service, entity, "family_group_folder");
-                FamilyGroupFolderEntity de = new FamilyGroupFolderEntity()
+                FamilyGroupFolderEntity newFolder = new FamilyGroupFolderEntity()
                 {
                     FolderName = noGenerator.GetNo("DMS_FOLDER", "FOLDER_NAME", "FG", "N", "00000000"),
                     FamilyName = familyName,
                     FolderLocalName = entity.FolderLocalName,
                     Notice = entity.Notice
                 };
-                de.TopFolderName = de.FolderName;
-                familyGroupFolderRepository.InsertNow(de);
+                newFolder.TopFolderName = newFolder.FolderName;
+                familyGroupFolderRepository.InsertNow(newFolder);
 
-                entity.FolderName = de.FolderName;
+                entity.FolderName = newFolder.FolderName;
 
                 FamilyGroupPermissionEntity p = new FamilyGroupPermissionEntity();
                 p.FamilyName = familyName;

@@ -72,8 +72,8 @@ namespace RalreVel.Master.Service
             var childrenRepository = repository.GetRepository<IRepository<FamilyTreeChildrenMapViewEntity>>();
             var spouseRepository = repository.GetRepository<IRepository<FamilyTreeSpouseMapViewEntity>>();
 
-            dat.CurrentPerson.FamilyTreeSpouseMaps = spouseRepository.GetRepository<IRepository<FamilyTreeSpouseMapViewEntity>>().DetachedEntities.Where(x => x.TreeId == treeId).OrderBy(x => x.Orderby).ToArray();
-            dat.CurrentPerson.FamilyTreeChildrenMaps = childrenRepository.GetRepository<IRepository<FamilyTreeChildrenMapViewEntity>>().DetachedEntities.Where(x => x.TreeId == treeId).OrderBy(x => x.Orderby).ToArray();
+            dat.CurrentPerson.FamilyTreeSpouseMaps = spouseRepository.DetachedEntities.Where(x => x.TreeId == treeId).OrderBy(x => x.Orderby).ToArray();
+            dat.CurrentPerson.FamilyTreeChildrenMaps = childrenRepository.DetachedEntities.Where(x => x.TreeId == treeId).OrderBy(x => x.Orderby).ToArray();
 
             var persons = new List<string>();
             persons.Add(ftree.AncestorPersonId);
@@ -86,10 +86,10 @@ namespace RalreVel.Master.Service
                 persons.AddRange(dat.CurrentPerson.FamilyTreeChildrenMaps.Select(x => x.ChildrenId).ToArray());
             }
             persons = persons.Distinct().ToList();
-            var ecs = personrepository.DetachedEntities.Where(x => persons.AsQueryable().Contains(x.PersonId)).ToArray();
-            if (ecs != null && ecs.Length != 0)
+            var personEntities = personrepository.DetachedEntities.Where(x => persons.AsQueryable().Contains(x.PersonId)).ToArray();
+            if (personEntities != null && personEntities.Length != 0)
             {
-                dat.CurrentPerson.FamilyTreePersons = ecs.Select(x => new FamilyPersonDisplayData(x)).ToArray();
+                dat.CurrentPerson.FamilyTreePersons = personEntities.Select(x => new FamilyPersonDisplayData(x)).ToArray();
                 FillAvatarUrl(dat.CurrentPerson.FamilyTreePersons);
             }
             return dat;
@@ -141,9 +141,9 @@ namespace RalreVel.Master.Service
             FillAvatarUrl(dat.CurrentPerson.FamilyPerson);
             var childrenRepository = repository.GetRepository<IRepository<FamilyTreeChildrenMapViewEntity>>();
             var spouseRepository = repository.GetRepository<IRepository<FamilyTreeSpouseMapViewEntity>>();
-            dat.CurrentPerson.FamilyTreeSpouseMaps = spouseRepository.GetRepository<IRepository<FamilyTreeSpouseMapViewEntity>>().DetachedEntities.Where(x => x.PersonId == currentPerson).OrderBy(x => x.Orderby).ToArray();
+            dat.CurrentPerson.FamilyTreeSpouseMaps = spouseRepository.DetachedEntities.Where(x => x.PersonId == currentPerson).OrderBy(x => x.Orderby).ToArray();
 
-            dat.CurrentPerson.FamilyTreeChildrenMaps = childrenRepository.GetRepository<IRepository<FamilyTreeChildrenMapViewEntity>>().DetachedEntities.Where(x => x.PersonId == currentPerson).OrderBy(x => x.Orderby).ToArray();
+            dat.CurrentPerson.FamilyTreeChildrenMaps = childrenRepository.DetachedEntities.Where(x => x.PersonId == currentPerson).OrderBy(x => x.Orderby).ToArray();
             var persons = new List<string>();
             if (!string.IsNullOrEmpty(currentPerson)) persons.Add(currentPerson);
             if (dat.CurrentPerson.FamilyTreeSpouseMaps != null)
@@ -155,10 +155,10 @@ namespace RalreVel.Master.Service
                 persons.AddRange(dat.CurrentPerson.FamilyTreeChildrenMaps.Select(x => x.ChildrenId).ToArray());
             }
             persons = persons.Where(x => !string.IsNullOrEmpty(x)).Distinct().ToList();
-            var ecs = personrepository.DetachedEntities.Where(x => persons.AsQueryable().Contains(x.PersonId)).ToArray();
-            if (ecs != null && ecs.Length != 0)
+            var personEntities = personrepository.DetachedEntities.Where(x => persons.AsQueryable().Contains(x.PersonId)).ToArray();
+            if (personEntities != null && personEntities.Length != 0)
             {
-                dat.CurrentPerson.FamilyTreePersons = ecs.Select(x => new FamilyPersonDisplayData(x)).ToArray();
+                dat.CurrentPerson.FamilyTreePersons = personEntities.Select(x => new FamilyPersonDisplayData(x)).ToArray();
                 FillAvatarUrl(dat.CurrentPerson.FamilyTreePersons);
             }
             if (!dat.IsCanAmend)
@@ -170,8 +170,8 @@ namespace RalreVel.Master.Service
         public FamilyTreeResultData FindBySearchCriteria(FamilyTreeSearchCriteria criteria)
         {
             var dat = new FamilyTreeResultData();
-            FamilyTreeViewEntity[] ecs = null;
-            var total = (long)0;
+            FamilyTreeViewEntity[] trees = null;
+            long total = 0;
             string where = null;
             if (criteria.Filter != null && criteria.Filter.Length != 0)
             {
@@ -185,14 +185,14 @@ namespace RalreVel.Master.Service
             string errorMessage = null;
             try
             {
-                ecs = viewRepository.FromSql(sql).ToArray();
+                trees = viewRepository.FromSql(sql).ToArray();
             }
             catch (Exception e)
             {
                 errorMessage = e.Message;
             }
 
-            if (ecs != null && ecs.Length != 0)
+            if (trees != null && trees.Length != 0)
             {
                 sql = entity.GetSelectCountFrom(where);
 
@@ -200,7 +200,7 @@ namespace RalreVel.Master.Service
             }
             dat.Limit = criteria.limit;
             dat.Page = criteria.page;
-            dat.Datas = ecs;
+            dat.Datas = trees;
             dat.Total = total;
             dat.ErrorMessage = errorMessage;
             return dat;
@@ -261,8 +261,8 @@ namespace RalreVel.Master.Service
 
         public void InsertFamilyTreePermission(FamilyTreePermissionEntity treePermissionEntity)
         {
-            var repNew = repository.GetRepository<IRepository<FamilyTreePermissionEntity>>();
-            repNew.InsertNow(treePermissionEntity);
+            var permissionRepository = repository.GetRepository<IRepository<FamilyTreePermissionEntity>>();
+            permissionRepository.InsertNow(treePermissionEntity);
         }
         [PermissionOperate("FamilyTree", Operate.Read)]
         [UnitOfWork]
@@ -351,16 +351,16 @@ namespace RalreVel.Master.Service
         }
         private void SaveSonMaps(string personId, FamilyTreeChildrenMapViewEntity[] maps)
         {
-            var sprepository = repository.GetRepository<IRepository<FamilyTreeChildrenMapViewEntity>>();
-            var spnrepository = repository.GetRepository<IRepository<FamilyTreeChildrenMapEntity>>();
+            var childrenViewRepository = repository.GetRepository<IRepository<FamilyTreeChildrenMapViewEntity>>();
+            var childrenRepository = repository.GetRepository<IRepository<FamilyTreeChildrenMapEntity>>();
             var personrepository = repository.GetRepository<IRepository<FamilyPersonEntity>>();
             FamilyPersonEntity person;
-            var oldmaps = sprepository.Entities.Where(x => x.PersonId == personId).ToArray();
+            var oldmaps = childrenViewRepository.Entities.Where(x => x.PersonId == personId).ToArray();
             if (oldmaps != null && oldmaps.Length != 0)
             {
                 foreach (var old in oldmaps)
                 {
-                    spnrepository.DeleteNow(new FamilyTreeChildrenMapEntity()
+                    childrenRepository.DeleteNow(new FamilyTreeChildrenMapEntity()
                     {
                         TreeId = old.TreeId
                         ,
@@ -382,7 +382,7 @@ namespace RalreVel.Master.Service
                     person.TreeId = map.TreeId;
                     personrepository.Update(person);
                 }
-                spnrepository.InsertNow(new FamilyTreeChildrenMapEntity()
+                childrenRepository.InsertNow(new FamilyTreeChildrenMapEntity()
                 {
                     TreeId = map.TreeId,
                     PersonId = personId,
@@ -396,8 +396,8 @@ namespace RalreVel.Master.Service
         }
         private void Validate(FamilyTreeEntity d)
         {
-            var tss = this.service.ServiceProvider.GetRequiredService<ISysTableSchemaViewService>();
-            var rows = tss.FindByTableName("family_tree");
+            var schemaService = this.service.ServiceProvider.GetRequiredService<ISysTableSchemaViewService>();
+            var rows = schemaService.FindByTableName("family_tree");
             ValidateHelper.ValidateString(d, rows.ToArray());
         }
 
@@ -455,10 +455,10 @@ namespace RalreVel.Master.Service
             }
             repository.DeleteNow(ent);
             var personrepository = repository.GetRepository<IRepository<FamilyPersonEntity>>();
-            var map = personrepository.DetachedEntities.Where(x => x.PersonId == ent.AncestorPersonId).FirstOrDefault();
-            if(map != null)
+            var ancestor = personrepository.DetachedEntities.Where(x => x.PersonId == ent.AncestorPersonId).FirstOrDefault();
+            if(ancestor != null)
             {
-                personrepository.DeleteNow(map);
+                personrepository.DeleteNow(ancestor);
             }
             DeleteSpouses(ent.AncestorPersonId);
             DeleteChildrens(ent.AncestorPersonId);
@@ -475,13 +475,13 @@ namespace RalreVel.Master.Service
         }
         private void DeleteChildrens(string personId)
         {
-            var spnrepository = repository.GetRepository<IRepository<FamilyTreeChildrenMapEntity>>();
-            var spnmaps = spnrepository.Entities.Where(x => x.PersonId == personId).ToArray();
-            if (spnmaps != null && spnmaps.Length != 0)
+            var childrenRepository = repository.GetRepository<IRepository<FamilyTreeChildrenMapEntity>>();
+            var childrenMaps = childrenRepository.Entities.Where(x => x.PersonId == personId).ToArray();
+            if (childrenMaps != null && childrenMaps.Length != 0)
             {
-                spnrepository.DeleteNow(spnmaps);
+                childrenRepository.DeleteNow(childrenMaps);
             }
-            foreach (var map in spnmaps)
+            foreach (var map in childrenMaps)
             {
                 DeleteChildrens(map.ChildrenId);
                 DeleteSpouses(map.ChildrenId);

@@ -64,11 +64,11 @@ public class PublishAudioService : IPublishAudioService
 
     if (publish.OwnerName != service.UserId && !publish.OpenIndc.IsYes() && data.FamilyGroups.Length != 0)
     {
-      var managers = repository.GetRepository<IRepository<FamilyGroupManagerEntity>>();
-      var ffs = managers.DetachedEntities
+      var managerRepository = repository.GetRepository<IRepository<FamilyGroupManagerEntity>>();
+      var managers = managerRepository.DetachedEntities
                 .Where(e => e.UserName == service.UserId && e.ValidIndc == "Y" && data.FamilyGroups.Select(x => x.FamilyName).Contains(e.FamilyName))
                 .Select(e => e.UserName);
-      if (ffs.Count() == 0) throw new ValidatedException("没有权限.");
+      if (managers.Count() == 0) throw new ValidatedException("没有权限.");
     }
 
     data.PublishAudio = publish;
@@ -86,7 +86,7 @@ public class PublishAudioService : IPublishAudioService
       {
         if (!string.IsNullOrEmpty(dtl.Pic) && FileTypePolicy.GetType(dtl.Pic) == "P")
         {
-          dtl.FormattedPic = dtl.FormattedPic = FileTypePolicy.PackPicUrl(service, dtl.CreatedBy, dtl.Pic);
+          dtl.FormattedPic = FileTypePolicy.PackPicUrl(service, dtl.CreatedBy, dtl.Pic);
         }
 
         if (!string.IsNullOrEmpty(dtl.Url) && FileTypePolicy.GetType(dtl.Url) == "A")
@@ -110,18 +110,18 @@ public class PublishAudioService : IPublishAudioService
     PublishAudioResultData result = new();
     PublishAudioEntity[] entities = null;
     long total = 0;
-    string wc = null;
+    string whereClause = null;
     if (criteria.Filter != null && criteria.Filter.Length > 0)
     {
-      wc = SearchFilter.ComposeWhereClause(criteria.Filter);
+      whereClause = SearchFilter.ComposeWhereClause(criteria.Filter);
     }
 
     string userId = service.UserId?.Replace("'", "''");
-    wc += string.Format(" and ({0} ='{1}' or {2} ='{3}') ", "owner_name", userId, "open_indc", criteria.IsModal ? userId : "Y");
+    whereClause += string.Format(" and ({0} ='{1}' or {2} ='{3}') ", "owner_name", userId, "open_indc", criteria.IsModal ? userId : "Y");
 
     PublishAudioEntity inst = PublishAudioEntity.GetInstance(repository.GetDbContext().Database.ProviderName);
 
-    string sql = inst.GetSelectTopFrom(criteria.limit, criteria.page, criteria.orderby.StringToDbField(), criteria.orderbytag, wc);
+    string sql = inst.GetSelectTopFrom(criteria.limit, criteria.page, criteria.orderby.StringToDbField(), criteria.orderbytag, whereClause);
     string errorMessage = null;
 
     try
@@ -135,7 +135,7 @@ public class PublishAudioService : IPublishAudioService
 
     if (entities != null && entities.Length > 0)
     {
-      sql = inst.GetSelectCountFrom(wc);
+      sql = inst.GetSelectCountFrom(whereClause);
       total = Convert.ToInt64(repository.ExecuteScalar(sql));
     }
 
@@ -236,9 +236,9 @@ public class PublishAudioService : IPublishAudioService
       }
     }
 
-    var repository = this.repository.GetRepository<IRepository<PublishAudioDetailEntity>>();
+    var detailRepository = this.repository.GetRepository<IRepository<PublishAudioDetailEntity>>();
 
-    var olds = repository.Entities.Where(x => x.PublishName == publishName).ToArray();
+    var olds = detailRepository.Entities.Where(x => x.PublishName == publishName).ToArray();
     if (olds != null && olds.Length > 0)
     {
       foreach (var old in olds)
@@ -254,23 +254,23 @@ public class PublishAudioService : IPublishAudioService
           old.OrderBy = newItem.OrderBy;
           old.Notice = newItem.Notice;
 
-          repository.UpdateNow(old);
+          detailRepository.UpdateNow(old);
           continue;
         }
 
-        repository.DeleteNow(old);
+        detailRepository.DeleteNow(old);
       }
     }
   }
 
-  private void Validate(PublishAudioEntity photoPublish)
+  private void Validate(PublishAudioEntity publishAudio)
   {
     List<SysTableSchemaViewEntity> schemas;
     ISysTableSchemaViewService sysTableSchemaViewService;
 
     sysTableSchemaViewService = service.ServiceProvider.GetRequiredService<ISysTableSchemaViewService>();
     schemas = sysTableSchemaViewService.FindByTableName("publish_audio");
-    ValidateHelper.ValidateString(photoPublish, schemas.ToArray());
+    ValidateHelper.ValidateString(publishAudio, schemas.ToArray());
   }
 
   private void SavePublishAudioFamilyGroup(string publishName, PublishAudioFamilyGroupEntity[] familyGroups)
@@ -293,13 +293,13 @@ public class PublishAudioService : IPublishAudioService
 
     if (familyGroups != null && familyGroups.Length > 0)
     {
-      foreach (PublishAudioFamilyGroupEntity detail in familyGroups)
+      foreach (PublishAudioFamilyGroupEntity familyGroup in familyGroups)
       {
-        if (string.IsNullOrEmpty(detail.CreatedBy))
+        if (string.IsNullOrEmpty(familyGroup.CreatedBy))
           familyRepository.InsertNow(new PublishAudioFamilyGroupEntity
           {
             PublishName = publishName,
-            FamilyName = detail.FamilyName
+            FamilyName = familyGroup.FamilyName
           });
       }
     }
@@ -337,13 +337,13 @@ public class PublishAudioService : IPublishAudioService
       }
     }
 
-    var detailGrpcRepository = repository.GetRepository<IRepository<PublishAudioFamilyGroupEntity>>();
-    var detailGrps = detailGrpcRepository.Entities.Where(x => x.PublishName == key).ToArray();
-    if (detailGrps != null && detailGrps.Length > 0)
+    var familyGroupRepository = repository.GetRepository<IRepository<PublishAudioFamilyGroupEntity>>();
+    var familyGroups = familyGroupRepository.Entities.Where(x => x.PublishName == key).ToArray();
+    if (familyGroups != null && familyGroups.Length > 0)
     {
-      foreach (var detailGrp in detailGrps)
+      foreach (var familyGroup in familyGroups)
       {
-        detailGrpcRepository.DeleteNow(detailGrp);
+        familyGroupRepository.DeleteNow(familyGroup);
       }
     }
   }
@@ -374,8 +374,8 @@ public class PublishAudioService : IPublishAudioService
     child.PublishName = publishName;
 
     // 从文件名解析 Title 和 Author（支持 "歌名 - 歌手" 格式）
-    string base_ = Path.GetFileNameWithoutExtension(dmsFile.OrgFileName);
-    string[] parts = base_.Split('-');
+    string baseName = Path.GetFileNameWithoutExtension(dmsFile.OrgFileName);
+    string[] parts = baseName.Split('-');
     child.Title = parts[0].Trim();
     if (parts.Length > 1) child.Author = parts[1].Trim();
     child.OwnerName = dmsFile.OwerId;

@@ -170,12 +170,12 @@ namespace RalreVel.Master.Service
         }
         public void CancelDefaultIndc(string? publishLocalName)
         {
-            var arrays = repository.DetachedEntities.Where(x => x.PublishName != publishLocalName && x.OwnerName == service.UserId && x.DefaultIndc == "Y").ToArray();
-            foreach (var array in arrays)
+            var defaults = repository.DetachedEntities.Where(x => x.PublishName != publishLocalName && x.OwnerName == service.UserId && x.DefaultIndc == "Y").ToArray();
+            foreach (var publish in defaults)
             {
-                array.DefaultIndc = "N";
+                publish.DefaultIndc = "N";
             }
-            if (arrays != null && arrays.Length != 0) repository.UpdateNow(arrays);
+            if (defaults != null && defaults.Length != 0) repository.UpdateNow(defaults);
         }
         private void Validate(PublishPhotoEntity publishPhoto)
         {
@@ -308,8 +308,7 @@ namespace RalreVel.Master.Service
             var details = new List<PublishPhotoDetailEntity>();
             if (String.IsNullOrEmpty(publishName)) return details.ToArray();
 
-            var ppRepository = repository.GetRepository<IRepository<PublishPhotoEntity>>();
-            var publishPhoto = ppRepository.DetachedEntities.Where(x => x.OwnerName == service.UserId && x.PublishName == publishName).FirstOrDefault();
+            var publishPhoto = repository.DetachedEntities.Where(x => x.OwnerName == service.UserId && x.PublishName == publishName).FirstOrDefault();
             if (publishPhoto == null) return details.ToArray();
 
 
@@ -383,7 +382,7 @@ namespace RalreVel.Master.Service
         private void InsertPublishPhotoDetail(DmsFileEntity dmsFile,string publishName)
         {
 
-            var details = repository.GetRepository<IRepository<PublishPhotoDetailEntity>>();
+            var detailRepository = repository.GetRepository<IRepository<PublishPhotoDetailEntity>>();
             var dmsDownloadPath = service.Configuration["FileServiceSettings:RequestPath"];
             var dmsPhysicalFileDirectory = service.Configuration["FileServiceSettings:PhysicalFileDirectory"];
 
@@ -397,7 +396,7 @@ namespace RalreVel.Master.Service
             var downloadPath = "/" + webPath.Replace(Path.DirectorySeparatorChar, '/');
 
             var fileName =Path.Combine(downloadPath, dmsFile.OrderKey);
-            var exists = details.DetachedEntities.Where(x => x.PublishName == publishName).ToArray();
+            var exists = detailRepository.DetachedEntities.Where(x => x.PublishName == publishName).ToArray();
             if (exists != null && exists.Where(x=>x.FileName ==fileName).Count()>0) return;
 
             var entity = new PublishPhotoDetailEntity();
@@ -407,7 +406,7 @@ namespace RalreVel.Master.Service
             if(exists!=null && exists.Length!=0) entity.OrderBy = exists.Sum(x => x.OrderBy) + 1;
             entity.FileName = fileName;
 
-            details.InsertNow(entity);
+            detailRepository.InsertNow(entity);
         }
     }
 }

@@ -150,10 +150,10 @@ namespace RalreVel.Master.Service
         [UnitOfWork]
         public PublishVideoData Insert(PublishVideoData data)
         {
-            var photoPublish = repository.DetachedEntities.Where(x =>x.PublishLocalName== data.PublishVideo.PublishLocalName).FirstOrDefault();
-            if (photoPublish != null)
+            var publishVideo = repository.DetachedEntities.Where(x =>x.PublishLocalName== data.PublishVideo.PublishLocalName).FirstOrDefault();
+            if (publishVideo != null)
             {
-                throw new ValidatedException("[" + photoPublish.PublishLocalName + "]已发布.");
+                throw new ValidatedException("[" + publishVideo.PublishLocalName + "]已发布.");
             }
 
             Validate(data.PublishVideo);
@@ -162,27 +162,27 @@ namespace RalreVel.Master.Service
                 CancelDefaultIndc(null);
             }
 
-            photoPublish = new PublishVideoEntity();
-            ObjectCopyHelper.Copy(data.PublishVideo, photoPublish);
+            publishVideo = new PublishVideoEntity();
+            ObjectCopyHelper.Copy(data.PublishVideo, publishVideo);
 
             ISecurityGeneratorNumberService securityGeneratorNumberService = service.ServiceProvider.GetService<ISecurityGeneratorNumberService>();
-            photoPublish.PublishName = securityGeneratorNumberService.GetNo("AUDIO_PUBLISH", "PUBLISH_NAME", "AP", YesNo.Yes, "yymmdd" + "00000");
+            publishVideo.PublishName = securityGeneratorNumberService.GetNo("AUDIO_PUBLISH", "PUBLISH_NAME", "AP", YesNo.Yes, "yymmdd00000");
 
-            photoPublish.OwnerName = service.UserId;
+            publishVideo.OwnerName = service.UserId;
 
-            repository.InsertNow(photoPublish);
+            repository.InsertNow(publishVideo);
 
-            SavePublishVideoFamilyGroup(photoPublish.PublishName,data.FamilyGroups);
+            SavePublishVideoFamilyGroup(publishVideo.PublishName,data.FamilyGroups);
 
-            return FindByKey(photoPublish.PublishName);
+            return FindByKey(publishVideo.PublishName);
         }
 
         [PermissionOperate(PermissionId.PublishVideo, Operate.Edit)]
         [UnitOfWork]
         public PublishVideoData Update(PublishVideoData data)
         {
-            var photoPublish = repository.DetachedEntities.Where(x => x.OwnerName == service.UserId && x.PublishName == data.PublishVideo.PublishName).FirstOrDefault();
-            if (photoPublish == null)
+            var publishVideo = repository.DetachedEntities.Where(x => x.OwnerName == service.UserId && x.PublishName == data.PublishVideo.PublishName).FirstOrDefault();
+            if (publishVideo == null)
             {
                 throw new ValidatedException("记录不存在.");
             }
@@ -193,16 +193,16 @@ namespace RalreVel.Master.Service
                 CancelDefaultIndc(data.PublishVideo.PublishName);
             }
 
-            photoPublish = new PublishVideoEntity();
-            ObjectCopyHelper.Copy(data.PublishVideo, photoPublish);
-            photoPublish.OwnerName = service.UserId;
+            publishVideo = new PublishVideoEntity();
+            ObjectCopyHelper.Copy(data.PublishVideo, publishVideo);
+            publishVideo.OwnerName = service.UserId;
 
-            repository.UpdateNow(photoPublish);
+            repository.UpdateNow(publishVideo);
 
-            SavePublishVideoDetails(photoPublish.PublishName, data.Details);
-            SavePublishVideoFamilyGroup(photoPublish.PublishName, data.FamilyGroups);
+            SavePublishVideoDetails(publishVideo.PublishName, data.Details);
+            SavePublishVideoFamilyGroup(publishVideo.PublishName, data.FamilyGroups);
 
-            return FindByKey(photoPublish.PublishName);
+            return FindByKey(publishVideo.PublishName);
         }
 
         private void SavePublishVideoDetails(string publishName, PublishVideoDetailEntity[] details)
@@ -244,10 +244,10 @@ namespace RalreVel.Master.Service
             }
         }
 
-        private void Validate(PublishVideoEntity photoPublish)
+        private void Validate(PublishVideoEntity publishVideo)
         {
-            List<SysTableSchemaViewEntity> colline = service.ServiceProvider.GetRequiredService<ISysTableSchemaViewService>().FindByTableName("publish_video");
-            ValidateHelper.ValidateString(photoPublish, colline.ToArray());
+            List<SysTableSchemaViewEntity> schemas = service.ServiceProvider.GetRequiredService<ISysTableSchemaViewService>().FindByTableName("publish_video");
+            ValidateHelper.ValidateString(publishVideo, schemas.ToArray());
         }
 
         private void SavePublishVideoFamilyGroup(string publishName, PublishVideoFamilyGroupEntity[] familyGroups)
@@ -279,25 +279,25 @@ namespace RalreVel.Master.Service
 
         public void CancelDefaultIndc(string publishLocalName)
         {
-            var photoPublishs = repository.DetachedEntities.Where(x=>x.PublishName!=publishLocalName && x.OwnerName==service.UserId && x.DefaultIndc==YesNo.Yes).ToArray();
-            foreach (var photoPublish in photoPublishs) 
+            var publishVideos = repository.DetachedEntities.Where(x=>x.PublishName!=publishLocalName && x.OwnerName==service.UserId && x.DefaultIndc==YesNo.Yes).ToArray();
+            foreach (var publishVideo in publishVideos) 
             {
-                photoPublish.DefaultIndc = YesNo.No;
+                publishVideo.DefaultIndc = YesNo.No;
             }
-            if (photoPublishs != null && photoPublishs.Length>0)  repository.UpdateNow(photoPublishs);
+            if (publishVideos != null && publishVideos.Length>0)  repository.UpdateNow(publishVideos);
         }
 
         [PermissionOperate(PermissionId.PublishVideo, Operate.Delete)]
         [UnitOfWork]
         public void Delete(string key)
         {
-            var photoPublish = repository.DetachedEntities.Where(x =>x.OwnerName==service.UserId && x.PublishName == key).FirstOrDefault();
-            if (photoPublish == null)
+            var publishVideo = repository.DetachedEntities.Where(x =>x.OwnerName==service.UserId && x.PublishName == key).FirstOrDefault();
+            if (publishVideo == null)
             {
                 throw new ValidatedException("记录不存在.");
             }
 
-            repository.DeleteNow(photoPublish);
+            repository.DeleteNow(publishVideo);
 
             var repositoryPublishVideoDetail = repository.GetRepository<IRepository<PublishVideoDetailEntity>>();
             var oldDetails = repositoryPublishVideoDetail.Entities.Where(x => x.PublishName == key).ToArray();

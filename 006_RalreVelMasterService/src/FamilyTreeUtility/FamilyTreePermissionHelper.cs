@@ -22,9 +22,9 @@ namespace RalreVel.Master.Service.FamilyTreeUtility
 
         public bool HasPermission(string treeId, string personId)
         {
-            var repor = service.GetRepository<IRepository<FamilyTreePermissionEntity>>();
+            var permissionRepository = service.GetRepository<IRepository<FamilyTreePermissionEntity>>();
 
-            var permissions = repor.DetachedEntities.Where(x => x.TreeId == treeId && x.UserName == service.UserId && x.ValidIndc == "Y").ToArray();
+            var permissions = permissionRepository.DetachedEntities.Where(x => x.TreeId == treeId && x.UserName == service.UserId && x.ValidIndc == "Y").ToArray();
 
             // Any valid manager grant for this tree shows every person, skipping the map walk.
             if (permissions != null && permissions.Where(x => x.ManagerIndc == "Y").Any())
@@ -41,17 +41,17 @@ namespace RalreVel.Master.Service.FamilyTreeUtility
             if (permissions == null || permissions.Length == 0)
                 return lsPersonId;
 
-            var repoc = service.GetRepository<IRepository<FamilyTreeChildrenMapEntity>>();
+            var childrenRepository = service.GetRepository<IRepository<FamilyTreeChildrenMapEntity>>();
 
             // An empty cached array triggers a reload, so a tree with no child rows queries again
             // on every call.
             if (childrens == null || childrens.Length == 0)
-                childrens = repoc.DetachedEntities.Where(x => x.TreeId == treeId).ToArray();
+                childrens = childrenRepository.DetachedEntities.Where(x => x.TreeId == treeId).ToArray();
 
-            var reps = service.GetRepository<IRepository<FamilyTreeSpouseMapEntity>>();
+            var spouseRepository = service.GetRepository<IRepository<FamilyTreeSpouseMapEntity>>();
 
             if (spouses == null || spouses.Length == 0)
-                spouses = reps.DetachedEntities.Where(x => x.TreeId == treeId).ToArray();
+                spouses = spouseRepository.DetachedEntities.Where(x => x.TreeId == treeId).ToArray();
 
 
             foreach (var f in permissions)
@@ -82,10 +82,10 @@ namespace RalreVel.Master.Service.FamilyTreeUtility
             {
                 // Only the first parent row is taken, so a second parent is reached only through
                 // the spouse map.
-                string s = childrens.Where(x => x.ChildrenId == personId).Select(x => x.PersonId).FirstOrDefault();
+                string parentId = childrens.Where(x => x.ChildrenId == personId).Select(x => x.PersonId).FirstOrDefault();
 
-                if (!ps.Contains(s))
-                    ps.Add(s);
+                if (!ps.Contains(parentId))
+                    ps.Add(parentId);
             }
             
             // Spouses are added but not walked, so their own relatives stay hidden.
