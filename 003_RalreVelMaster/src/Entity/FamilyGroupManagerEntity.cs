@@ -200,9 +200,8 @@ namespace RalreVel.Master.Entity
         /// <returns></returns>
         public FamilyGroupManagerEntity Clone()
         {
-            var result = new FamilyGroupManagerEntity();
+            var result = GetInstance(ProviderName);
             result.CopyFrom(this);
-            result.ProviderName = this.ProviderName;
             
             return result;
         }

@@ -421,8 +421,7 @@ namespace RalreVel.Master.Entity
         public PublishVideoEntity Clone()
         {
             // The provider name is carried over so the clone can build queries.
-            PublishVideoEntity result = new PublishVideoEntity();
-            result.ProviderName = this.ProviderName;
+            PublishVideoEntity result = GetInstance(ProviderName);
             result.CopyFrom(this);
             return result;
         } 

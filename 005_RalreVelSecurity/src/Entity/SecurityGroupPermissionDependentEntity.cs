@@ -296,14 +296,13 @@ namespace RalreVel.Security.Entity
         #endregion
 
         /// <summary>
-        /// Copies field values and the provider name into an instance made by the parameterless
-        /// constructor.
+        /// Copies field values into an instance made by GetInstance with this entity's provider
+        /// name.
         /// </summary>
         public SecurityGroupPermissionDependentEntity Clone()
         {
-            SecurityGroupPermissionDependentEntity newClassInstance = new SecurityGroupPermissionDependentEntity();
+            SecurityGroupPermissionDependentEntity newClassInstance = GetInstance(ProviderName);
             newClassInstance.CopyFrom(this);
-            newClassInstance.ProviderName = this.ProviderName;
             return newClassInstance;
         }
     }

@@ -273,7 +273,7 @@ public static SecurityHelpStepEntity GetInstance(string providerName)
         /// </summary>
         public SecurityHelpStepEntity Clone()
         {
-            SecurityHelpStepEntity x = new SecurityHelpStepEntity() { ProviderName = this.ProviderName };
+            SecurityHelpStepEntity x = GetInstance(ProviderName);
             x.CopyFrom(this);
             return x;
         }

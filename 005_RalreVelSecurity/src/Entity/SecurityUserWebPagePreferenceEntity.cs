@@ -327,7 +327,7 @@ namespace RalreVel.Security.Entity
 
         public SecurityUserWebPagePreferenceEntity Clone()
         {
-            SecurityUserWebPagePreferenceEntity x = new SecurityUserWebPagePreferenceEntity() { ProviderName = ProviderName };
+            SecurityUserWebPagePreferenceEntity x = GetInstance(ProviderName);
             x.CopyFrom(this);
             return x;
         }
