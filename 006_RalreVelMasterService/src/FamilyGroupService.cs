@@ -637,9 +637,7 @@ namespace RalreVel.Master.Service
 
             bool isMgr = false;
             //管理员
-            IRepository<FamilyGroupManagerEntity> managerRepository = repository.GetRepository<IRepository<FamilyGroupManagerEntity>>();
-            FamilyGroupManagerEntity[] managers = managerRepository.DetachedEntities.Where(x => x.ManagerIndc == "Y" && x.UserName == service.UserId && x.FamilyName == key && x.ValidIndc=="Y").ToArray();
-            if (managers == null || managers.Length == 0)
+            if (IsFamilyManager(key) == false)
             {
                 throw new ValidatedException("您不是管理员,不能解散");
             }
@@ -702,8 +700,7 @@ namespace RalreVel.Master.Service
 		{
 			
 			IRepository<FamilyGroupManagerEntity> repo = repository.GetRepository<IRepository<FamilyGroupManagerEntity>>();
-			FamilyGroupManagerEntity[] managers = repo.DetachedEntities.Where(x => x.ManagerIndc == "Y" && x.UserName == service.UserId && x.FamilyName == manager.FamilyName && x.ValidIndc == "Y").ToArray();
-			if (managers == null || managers.Length == 0)
+			if (IsFamilyManager(manager.FamilyName) == false)
 			{
 				throw new ValidatedException("您不是管理员");
 			}
@@ -722,8 +719,7 @@ namespace RalreVel.Master.Service
         {
 
             IRepository<FamilyGroupManagerEntity> repo = repository.GetRepository<IRepository<FamilyGroupManagerEntity>>();
-            FamilyGroupManagerEntity[] managers = repo.DetachedEntities.Where(x => x.ManagerIndc == "Y" && x.UserName == service.UserId && x.FamilyName == manager.FamilyName && x.ValidIndc == "Y").ToArray();
-            if (managers == null || managers.Length == 0)
+            if (IsFamilyManager(manager.FamilyName) == false)
             {
                 throw new ValidatedException("您不是管理员");
             }
