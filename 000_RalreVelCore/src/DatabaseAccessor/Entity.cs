@@ -16,6 +16,17 @@ namespace RalreVel.Core.DatabaseAccessor.Entity
         public abstract string GetSelectFrom();
         public abstract string GetSelectCountFrom(string sqlWhere);
         public abstract string GetSelectTopFrom(int limit, int start, string orderby, string orderbytag, string sqlWhere);
+
+        /// <summary>
+        /// The order-by tail that breaks ties on a two-column key, so paging is stable whichever
+        /// column is sorted on.
+        /// </summary>
+        protected static string TieBreak(string orderby, string first, string second)
+        {
+            if (orderby == first) return ", " + second;
+            if (orderby == second) return ", " + first;
+            return ", " + first + ", " + second;
+        }
     }
 
     public abstract class EntityBase<TKey> : ViewEntityBase

@@ -57,12 +57,6 @@ namespace RalreVel.Master.Entity
         {
             return Array.IndexOf(DB_NAME_FIELDS.Split(','), name) >= 0;
         }
-        private static string GetTieBreak(string orderby)
-        {
-            if (orderby == DB_FAMILY_NAME) return ", " + DB_PUBLISH_NAME;
-            if (orderby == DB_PUBLISH_NAME) return ", " + DB_FAMILY_NAME;
-            return ", " + DB_FAMILY_NAME + ", " + DB_PUBLISH_NAME;
-        }
         /// <summary>
         /// Use this factory rather than the constructor whenever queries are built. ProviderName
         /// has no other setter.
@@ -172,7 +166,7 @@ namespace RalreVel.Master.Entity
             // by the remaining link columns to keep paging stable.
             if (string.IsNullOrEmpty(orderby) || !IsFieldName(orderby)) orderby = PublishAudioFamilyGroupEntity.DB_FAMILY_NAME;
             int skip = limit * (start - 1);
-            return $@" select {PublishAudioFamilyGroupEntity.DB_NAME_FIELDS} from (select {PublishAudioFamilyGroupEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}{GetTieBreak(orderby)}) as num from {PublishAudioFamilyGroupEntity.DB_NAME_PUBLISH_AUDIO_FAMILY_GROUP}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";
+            return $@" select {PublishAudioFamilyGroupEntity.DB_NAME_FIELDS} from (select {PublishAudioFamilyGroupEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}{TieBreak(orderby, DB_FAMILY_NAME, DB_PUBLISH_NAME)}) as num from {PublishAudioFamilyGroupEntity.DB_NAME_PUBLISH_AUDIO_FAMILY_GROUP}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";
         }
         public string GetSelectTopFromBySqlServer(int limit, int start, string orderby, string orderbytag, string sqlWhere) {
             if (string.IsNullOrEmpty(orderbytag) || orderbytag.Trim() != "desc") orderbytag = "asc";
@@ -180,7 +174,7 @@ namespace RalreVel.Master.Entity
             // Without a positive limit, SQL Server returns all rows after the offset, whereas
             // MySQL's LIMIT 0 returns none.
             string top = limit > 0 ? $"top {limit}" : "";
-            return $@" select {top} {PublishAudioFamilyGroupEntity.DB_NAME_FIELDS} from (select {PublishAudioFamilyGroupEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}{GetTieBreak(orderby)}) as num from {PublishAudioFamilyGroupEntity.DB_NAME_PUBLISH_AUDIO_FAMILY_GROUP}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
+            return $@" select {top} {PublishAudioFamilyGroupEntity.DB_NAME_FIELDS} from (select {PublishAudioFamilyGroupEntity.DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}{TieBreak(orderby, DB_FAMILY_NAME, DB_PUBLISH_NAME)}) as num from {PublishAudioFamilyGroupEntity.DB_NAME_PUBLISH_AUDIO_FAMILY_GROUP}  with(nolock) where 1=1 {sqlWhere} ) a where num> {limit * (start - 1)} order by num";
         }
         /// <summary>
         /// The clone keeps ProviderName, so it can build queries.

@@ -76,12 +76,6 @@ namespace RalreVel.Master.Entity
             set;
         }
 			
-        private static string GetTieBreak(string orderby)
-        {
-            if (orderby == DB_FAMILY_NAME) return ", " + DB_PUBLISH_NAME;
-            if (orderby == DB_PUBLISH_NAME) return ", " + DB_FAMILY_NAME;
-            return ", " + DB_FAMILY_NAME + ", " + DB_PUBLISH_NAME;
-        }
         public static PublishPhotoFamilyGroupEntity GetInstance(String providerName)
         {
             return new PublishPhotoFamilyGroupEntity() { ProviderName = providerName };
@@ -189,7 +183,7 @@ namespace RalreVel.Master.Entity
             if (string.IsNullOrEmpty(orderby) || !DB_NAME_FIELDS.Contains(orderby)) orderby = DB_FAMILY_NAME;
             // Limit 5, start 4 gives 15, so the page returns rows 16 to 20.
             int skip = limit * (start - 1);
-            return @" select " + DB_NAME_FIELDS + @" from (select " + DB_NAME_FIELDS + @"  ,row_number() over(order by " + orderby + " " + orderbytag + GetTieBreak(orderby) + @") as num from " + DB_NAME_PUBLISH_PHOTO_FAMILY_GROUP + @"   where 1=1 " + sqlWhere + @" ) a where num> " + skip  + @" order by num LIMIT " + limit + @" ";
+            return @" select " + DB_NAME_FIELDS + @" from (select " + DB_NAME_FIELDS + @"  ,row_number() over(order by " + orderby + " " + orderbytag + TieBreak(orderby, DB_FAMILY_NAME, DB_PUBLISH_NAME) + @") as num from " + DB_NAME_PUBLISH_PHOTO_FAMILY_GROUP + @"   where 1=1 " + sqlWhere + @" ) a where num> " + skip  + @" order by num LIMIT " + limit + @" ";
         }
 		
         public String GetSelectTopFromBySqlServer(int limit, int start, String orderby, String orderbytag, String sqlWhere)
@@ -200,7 +194,7 @@ namespace RalreVel.Master.Entity
             String top = limit > 0 ? $"top {limit}" : "";
             // sqlWhere is inserted inside the numbered subquery, so paging counts only rows that
             // match it.
-            return @" select " + top + " " + DB_NAME_FIELDS + @" from (select " + DB_NAME_FIELDS + @"  ,row_number() over(order by " + orderby + " " + orderbytag + GetTieBreak(orderby) + @") as num from " + DB_NAME_PUBLISH_PHOTO_FAMILY_GROUP + @"  with(nolock) where 1=1 " + sqlWhere + @" ) a where num> " + limit * (start - 1) + " order by num";
+            return @" select " + top + " " + DB_NAME_FIELDS + @" from (select " + DB_NAME_FIELDS + @"  ,row_number() over(order by " + orderby + " " + orderbytag + TieBreak(orderby, DB_FAMILY_NAME, DB_PUBLISH_NAME) + @") as num from " + DB_NAME_PUBLISH_PHOTO_FAMILY_GROUP + @"  with(nolock) where 1=1 " + sqlWhere + @" ) a where num> " + limit * (start - 1) + " order by num";
         }
 
         public PublishPhotoFamilyGroupEntity Clone()

@@ -138,12 +138,6 @@ namespace RalreVel.Master.Entity
         /// </summary>
         private string ProviderName { get; set; }
 
-        private static string GetTieBreak(string orderby)
-        {
-            if (orderby == DB_FAMILY_NAME) return ", " + DB_PUBLISH_NAME;
-            if (orderby == DB_PUBLISH_NAME) return ", " + DB_FAMILY_NAME;
-            return ", " + DB_FAMILY_NAME + ", " + DB_PUBLISH_NAME;
-        }
         /// <summary>
         /// 创建对象实例
         /// </summary>
@@ -294,7 +288,7 @@ namespace RalreVel.Master.Entity
             var skip = limit * (start - 1);
 
             // LIMIT bounds the page, so limit 0 yields an empty result.
-            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}{GetTieBreak(orderby)}) as num from {DB_NAME_PUBLISH_VIDEO_FAMILY_GROUP}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";
+            return $" select {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}{TieBreak(orderby, DB_FAMILY_NAME, DB_PUBLISH_NAME)}) as num from {DB_NAME_PUBLISH_VIDEO_FAMILY_GROUP}   where 1=1 {sqlWhere} ) a where num> {skip} order by num LIMIT {limit} ";
         }
 
 
@@ -309,7 +303,7 @@ namespace RalreVel.Master.Entity
             // With limit 10 and start 4, rows with num above 30 are kept.
             var skip = limit * (start - 1);
 
-            return $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}{GetTieBreak(orderby)}) as num from {DB_NAME_PUBLISH_VIDEO_FAMILY_GROUP}  with(nolock) where 1=1 {sqlWhere} ) a where num> {skip} order by num";
+            return $" select {top} {DB_NAME_FIELDS} from (select {DB_NAME_FIELDS}  ,row_number() over(order by {orderby} {orderbytag}{TieBreak(orderby, DB_FAMILY_NAME, DB_PUBLISH_NAME)}) as num from {DB_NAME_PUBLISH_VIDEO_FAMILY_GROUP}  with(nolock) where 1=1 {sqlWhere} ) a where num> {skip} order by num";
         }
 
 
