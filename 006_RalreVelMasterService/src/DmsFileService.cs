@@ -310,7 +310,7 @@ namespace RalreVel.Master.Service
 		}
 		private void Delete(long key, bool hasCreateDmsFileDeleteLog)
 		{
-			var dmsFile = repository.DetachedEntities.Where(x => x.FileId == key).FirstOrDefault();
+			var dmsFile = repository.DetachedEntities.Where(x => x.FileId == key && x.CreatedBy == service.UserId).FirstOrDefault();
 			if (dmsFile == null)
 				return;
 			if (!hasCreateDmsFileDeleteLog)
@@ -542,7 +542,7 @@ namespace RalreVel.Master.Service
 		private void DeleteLog(long key,bool isRestore)
         {
 			var repository1 = repository.GetRepository<IRepository<DmsFileDeleteLogEntity>>();
-			var dmsFile = repository1.DetachedEntities.Where(x => x.FileId == key).FirstOrDefault();
+			var dmsFile = repository1.DetachedEntities.Where(x => x.FileId == key && x.CreatedBy == service.UserId).FirstOrDefault();
 			if (dmsFile == null)
 				return;
 			if (isRestore)
@@ -782,7 +782,7 @@ namespace RalreVel.Master.Service
 		public void UpdateDmsFolder(DmsFileEntity dmsFile)
 		{
 			var repository1 = repository.GetRepository<IRepository<DmsFileUploadEntity>>();
-			var dmsFileUpload = repository1.DetachedEntities.Where(x => x.FileId == dmsFile.FileId).FirstOrDefault();
+			var dmsFileUpload = repository1.DetachedEntities.Where(x => x.FileId == dmsFile.FileId && x.CreatedBy == service.UserId).FirstOrDefault();
 			if (dmsFileUpload == null)
 			{
 				throw new ValidatedException("记录不存在.");
@@ -887,7 +887,7 @@ namespace RalreVel.Master.Service
 		[UnitOfWork]
 		public void MoveDmsFolder(DmsFileEntity dmsFile)
 		{
-			var dbFile = repository.DetachedEntities.Where(x => x.FileId == dmsFile.FileId).FirstOrDefault();
+			var dbFile = repository.DetachedEntities.Where(x => x.FileId == dmsFile.FileId && x.CreatedBy == service.UserId).FirstOrDefault();
 			if (dbFile == null)
 				return;
 			if (dbFile.FilePath == dmsFile.FilePath)
@@ -1163,7 +1163,7 @@ namespace RalreVel.Master.Service
 		}
 		public void TsToM3u8(string documentId, string mp4Url, string m3u8Url, int videoLength = 6)
 		{
-			var call = string.Format(service.Configuration["Ffmpeg:Pictrue"], mp4Url, m3u8Url);
+			var call = FormatArguments(service.Configuration["Ffmpeg:Pictrue"], mp4Url, m3u8Url);
 			try
 			{
 				RunMyProcess(service.Configuration["Ffmpeg:Path"], call);
@@ -1183,7 +1183,7 @@ namespace RalreVel.Master.Service
 			{
 				Directory.CreateDirectory(folder);
 			}
-			call = string.Format(service.Configuration["Ffmpeg:Arguments"], mp4Url, videoLength, m3u8Path);
+			call = FormatArguments(service.Configuration["Ffmpeg:Arguments"], mp4Url, videoLength, m3u8Path);
 			var repository1 = repository.GetRepository<IRepository<SecurityScheduleTaskQueueEntity>>();
 			SecurityScheduleTaskQueueEntity scheduleTask = new SecurityScheduleTaskQueueEntity();
 			scheduleTask.DocumentId = documentId;
@@ -1192,6 +1192,12 @@ namespace RalreVel.Master.Service
 			scheduleTask.TaskParam = call;
 			repository1.InsertNow(scheduleTask);
 
+		}
+		// Each space-separated word of the setting is formatted alone and passed as one argument,
+		// so a path with spaces or quotes stays one argument.
+		private static string FormatArguments(string format, params object[] values)
+		{
+			return new CliWrap.Builders.ArgumentsBuilder().Add(format.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(x => string.Format(x.Trim('"'), values))).Build();
 		}
 
 		public void ImageToScare(string fullName, DmsFileEntity dmsFile)
@@ -1364,7 +1370,7 @@ namespace RalreVel.Master.Service
 		{
 			var scaleDirectory = ServiceSettingsPolicy.GetDmsFileScaleDirectory(service);
 			string extension = Path.GetExtension(dmsFile.OrderKey);
-			string fileDirectory = Path.Combine(dmsFile.CreatedBy, extension.Replace(".", ""), "");
+			string fileDirectory = Path.Combine(service.UserId, extension.Replace(".", ""), "");
 			string physicalPath = CombineInside(scaleDirectory, Path.Combine(fileDirectory, dmsFile.OrderKey));
 			if (!File.Exists(physicalPath))
 				throw new ValidatedException("文件不存在.");

@@ -59,6 +59,10 @@ public class DmsFileTests(ProgramFixture program)
 
         drive.UpdateDmsFolder(new DmsFileEntity { FileId = row.FileId, FileName = "Renamed" });
         drive.MoveDmsFolder(new DmsFileEntity { FileId = row.FileId, FilePath = parent });
+        var stranger = Member().Drive;
+        Assert.Equal("记录不存在.", Assert.Throws<ValidatedException>(() => stranger.UpdateDmsFolder(new DmsFileEntity { FileId = row.FileId, FileName = "Taken" })).Message);
+        stranger.MoveDmsFolder(new DmsFileEntity { FileId = row.FileId, FilePath = "elsewhere" });
+        stranger.Delete(row.FileId);
 
         var moved = Rows(drive, "Y").Single(x => x.FileName == child);
         Assert.Equal(("Renamed", parent), (moved.OrgFileName, moved.FilePath));
@@ -84,6 +88,11 @@ public class DmsFileTests(ProgramFixture program)
         var logs = drive.FindDeleteLogBySearchCriteria(new DmsFileSearchCriteria { limit = 50 }).Logs;
         Assert.Equal(["drop.txt", "keep.txt"], logs.Select(x => x.OrgFileName).Order());
         Assert.Equal("keep-1-1.txt", drive.FindDmsFileDeleteLogByKey(logs.Single(x => x.OrgFileName == "keep.txt").FileId).OrderKey);
+        var stranger = Member().Drive;
+        stranger.RestoreDmsFile(logs.Single(x => x.OrgFileName == "keep.txt").FileId);
+        stranger.DeleteLog(logs.Single(x => x.OrgFileName == "drop.txt").FileId);
+        Assert.Empty(Rows(stranger));
+        Assert.Equal(2, drive.FindDeleteLogBySearchCriteria(new DmsFileSearchCriteria { limit = 50 }).Logs.Length);
         drive.RestoreDmsFile(logs.Single(x => x.OrgFileName == "keep.txt").FileId);
         drive.DeleteLog(logs.Single(x => x.OrgFileName == "drop.txt").FileId);
 
@@ -152,6 +161,7 @@ public class DmsFileTests(ProgramFixture program)
 
         Assert.Equal("report body"u8.ToArray(), (byte[])drive.DownloadFile(report.FileId));
         Assert.Equal(new Size(932, 466), Image.Identify((byte[])drive.DownloadFilePreview(new DmsFileEntity { OrderKey = photo.OrderKey, CreatedBy = user })).Size());
+        Assert.Equal("文件不存在.", Assert.Throws<ValidatedException>(() => Member().Drive.DownloadFilePreview(new DmsFileEntity { OrderKey = photo.OrderKey, CreatedBy = user })).Message);
         Assert.Equal("report body"u8.ToArray(), (byte[])drive.DownloadFileCombine(report.OrderKey));
         Assert.Equal("文件不存在.", Assert.Throws<ValidatedException>(() => drive.DownloadFile(-1)).Message);
         Assert.Equal("文件不存在.", Assert.Throws<ValidatedException>(() => Member().Drive.DownloadFile(report.FileId)).Message);
