@@ -380,7 +380,7 @@ public class PublishAudioService : IPublishAudioService
     if (parts.Length > 1) child.Author = parts[1].Trim();
     child.OwnerName = dmsFile.OwerId;
 
-    if (childs != null && childs.Length > 0) child.OrderBy = childs.Sum(x => x.OrderBy) + 1;
+    if (childs != null && childs.Length > 0) child.OrderBy = childs.Max(x => x.OrderBy) + 1;
     child.Url = dmsFile.OrderKey;
 
     FillLyricAndPic(dmsFile, child);

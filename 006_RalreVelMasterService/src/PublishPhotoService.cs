@@ -403,7 +403,7 @@ namespace RalreVel.Master.Service
             entity.PublishName = publishName;
             entity.OwnerName = dmsFile.OwerId;
 
-            if(exists!=null && exists.Length!=0) entity.OrderBy = exists.Sum(x => x.OrderBy) + 1;
+            if(exists!=null && exists.Length!=0) entity.OrderBy = exists.Max(x => x.OrderBy) + 1;
             entity.FileName = fileName;
 
             detailRepository.InsertNow(entity);

@@ -67,6 +67,8 @@ public class PublishAlbumTests(ProgramFixture program)
         Assert.Equal(found.Details.Select(d => d.FileName), photos.FindPublishPhotoDetailByPublishName(name).Select(d => d.FileName));
         Assert.Equal(found.Details.Select(d => d.FileName), photos.FindPublishPhotoDetail().Select(d => d.FileName));
         Assert.Single(photos.FindBySearchCriteria(new PublishPhotoSearchCriteria { Filter = [new FilterItem { Column = "publish_name", Value = name }] }).Publishs);
+        photos.InsertPublishPhotoDetail(new PublishData { FileId = File(owner, folder, "lake.jpg"), PublishName = name });
+        Assert.Equal([0, 1, 2, 3], photos.FindByKey(name).Details.Select(d => d.OrderBy).Order());
 
         album.PublishPhoto.Notice = "summer";
         var updated = photos.Update(new PublishPhotoData { PublishPhoto = album.PublishPhoto, Details = [found.Details[2], found.Details[0]] });
@@ -117,6 +119,9 @@ public class PublishAlbumTests(ProgramFixture program)
         Assert.EndsWith(".jpg", detail.FormattedPic);
         Assert.Equal($"http://127.0.0.1:5000/files/backup/dms/{owner}/mp3/{detail.Url}", detail.FormattedUrl);
         Assert.StartsWith("AP", name);
+        foreach (var track in new[] { "Two.mp3", "Three.mp3", "Four.mp3" })
+            audios.InsertPublishAudioDetail(new PublishData { FileId = File(owner, folder, track), PublishName = name });
+        Assert.Equal([0, 1, 2, 3], audios.FindPublishAudioDefault().Details.Select(d => d.OrderBy).Order());
     }
 
     [Fact]
