@@ -101,6 +101,9 @@ namespace RalreVel.Master.Service
             ObjectCopyHelper.Copy(data.FamilyPerson, item);
             var secgenerator = service.ServiceProvider.GetService<ISecurityGeneratorNumberService>();
             item.PersonId = secgenerator.GetNo("FAMILY_PERSON", "PERSON_ID", "P", "N", "0000000");
+            if (!string.IsNullOrEmpty(item.TreeId) && !new FamilyTreePermissionHelper(service).HasPermission(item.TreeId, item.PersonId)) {
+                throw new ValidatedException("您没有修改权限.");
+            }
             repository.InsertNow(item);
             return FindByKey(item.PersonId);
         }

@@ -284,6 +284,10 @@ namespace RalreVel.Master.Service
         public void ApproveFamilyTreePermission(string treeId, string currentPersonId, string userName, string managerIndc)
         {
             var ftpRepository = repository.GetRepository<IRepository<FamilyTreePermissionEntity>>();
+            if (!ftpRepository.DetachedEntities.Any(x => x.TreeId == treeId && x.UserName == service.UserId && x.ManagerIndc == "Y" && x.ValidIndc == "Y"))
+            {
+                throw new ValidatedException("您不是管理员");
+            }
             var ftpEntity = ftpRepository.DetachedEntities.Where(x => x.TreeId == treeId && x.PersonId == currentPersonId && userName == x.UserName).FirstOrDefault();
             if (ftpEntity == null) return;
             ftpEntity.ManagerIndc = managerIndc;
@@ -295,6 +299,10 @@ namespace RalreVel.Master.Service
         public void RejectFamilyTreePermission(string treeId, string currentPersonId, string userName)
         {
             var ftpRepository = repository.GetRepository<IRepository<FamilyTreePermissionEntity>>();
+            if (!ftpRepository.DetachedEntities.Any(x => x.TreeId == treeId && x.UserName == service.UserId && x.ManagerIndc == "Y" && x.ValidIndc == "Y"))
+            {
+                throw new ValidatedException("您不是管理员");
+            }
             var ftpEntity = ftpRepository.DetachedEntities.Where(x => x.TreeId == treeId && x.PersonId == currentPersonId && userName == x.UserName).FirstOrDefault();
             if (ftpEntity == null) return;
             ftpRepository.DeleteNow(ftpEntity);

@@ -109,12 +109,15 @@ public class FamilyPersonAndTreeTests(ProgramFixture program)
         son.FamilyPerson.Alias = "Xiao";
         Assert.Equal("您没有修改权限.", Assert.Throws<ValidatedException>(() => strangerPersons.Update(son)).Message);
         Assert.Equal("您没有修改权限.", Assert.Throws<ValidatedException>(() => strangerPersons.Delete(child)).Message);
+        Assert.Equal("您没有修改权限.", Assert.Throws<ValidatedException>(() => strangerPersons.Insert(new FamilyPersonData { FamilyPerson = new FamilyPersonDisplayData { GenealogyName = "Cousin", Surname = "Li", Gender = "M", TreeId = treeId } })).Message);
 
         strangerTrees.RequestFamilyTreePermission(treeId, child);
         new FamilyTreeRequest(program.Request(rejected)).RequestFamilyTreePermission(treeId, child);
         Assert.Equal([(stranger, "N")], strangerTrees.FindByKey(treeId).FamilyTreePermissions.Select(x => (x.UserName, x.ValidIndc)));
         Assert.Equal(new[] { owner, rejected, stranger }.Order(), trees.FindByKey(treeId).FamilyTreePermissions.Select(x => x.UserName).Order());
 
+        Assert.Equal("您不是管理员", Assert.Throws<ValidatedException>(() => strangerTrees.ApproveFamilyTreePermission(treeId, child, stranger, "Y")).Message);
+        Assert.Equal("您不是管理员", Assert.Throws<ValidatedException>(() => strangerTrees.RejectFamilyTreePermission(treeId, child, rejected)).Message);
         trees.ApproveFamilyTreePermission(treeId, child, stranger, "N");
         trees.RejectFamilyTreePermission(treeId, child, rejected);
 
