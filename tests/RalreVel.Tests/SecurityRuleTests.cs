@@ -1,10 +1,12 @@
 using System.Net;
+using RalreVel.Core.DependencyInjection.Request;
 using RalreVel.Core.Service;
 using RalreVel.Request.Security;
 using RalreVel.Security;
 using RalreVel.Security.Data;
 using RalreVel.Security.Entity;
 using RalreVel.Security.SearchCriteria;
+using RalreVel.Security.Utility;
 using static RalreVel.Tests.SecurityServiceTests;
 
 namespace RalreVel.Tests;
@@ -108,6 +110,9 @@ public class SecurityRuleTests(ProgramFixture program)
         Assert.Equal([user], users.FindAll().Select(x => x.UserName));
         program.Insert(new SecurityGroupPermissionEntity { GroupName = group, PermissionName = "CanSeeAllUser", ViewIndc = "Y" });
         Assert.Equal("管理员", users.FindByKey("admin").SecurityUser.UserLocalName);
+
+        var context = new LoginContext("en", () => new SecurityUserPermissionInfo { Permissions = [new SecurityGroupPermissionViewEntity { PermissionName = "SecurityGroup", ViewIndc = "Y", CreateIndc = "N" }] });
+        Assert.Equal((true, false), (context.Assert("SecurityGroup", Operate.View), context.Assert("SecurityGroup", Operate.Create)));
     }
 
     [Fact]

@@ -33,8 +33,7 @@ public static class LoginContextExtensions
 
     /// <summary>
     /// Holds for a permission when any granted entry has that name and, for View, Create, Amend or
-    /// Delete, that operation's indicator holds the operation's name. A null permission list gives
-    /// false.
+    /// Delete, that operation's indicator holds "Y". A null permission list gives false.
     /// </summary>
     public static bool Assert(this LoginContext loginContext, string permissionName, Operate operate)
     {
@@ -54,15 +53,14 @@ public static class LoginContextExtensions
                 // Read only needs the permission name to be present, and ignores every indicator.
                 return permissionInfo.Permissions?.Any(x => x.PermissionName == permissionName) ?? false;
             case Operate.View:
-                // An indicator counts as set only when it equals the operation name exactly, for
-                // example "View".
-                return permissionInfo.Permissions?.Any(x => x.PermissionName == permissionName && x.ViewIndc == Operate.View.ToString()) ?? false;
+                // An indicator counts as set when it holds "Y", as in LoginContextPermission.
+                return permissionInfo.Permissions?.Any(x => x.PermissionName == permissionName && x.ViewIndc.IsYes()) ?? false;
             case Operate.Create:
-                return permissionInfo.Permissions?.Any(x => x.PermissionName == permissionName && x.CreateIndc == Operate.Create.ToString()) ?? false;
+                return permissionInfo.Permissions?.Any(x => x.PermissionName == permissionName && x.CreateIndc.IsYes()) ?? false;
             case Operate.Amend:
-                return permissionInfo.Permissions?.Any(x => x.PermissionName == permissionName && x.AmendIndc == Operate.Amend.ToString()) ?? false;
+                return permissionInfo.Permissions?.Any(x => x.PermissionName == permissionName && x.AmendIndc.IsYes()) ?? false;
             case Operate.Delete:
-                return permissionInfo.Permissions?.Any(x => x.PermissionName == permissionName && x.DeleteIndc == Operate.Delete.ToString()) ?? false;
+                return permissionInfo.Permissions?.Any(x => x.PermissionName == permissionName && x.DeleteIndc.IsYes()) ?? false;
             default:
                 // Any other operation value falls back to the name-only check, the same as Read.
                 return permissionInfo.Permissions?.Any(x => x.PermissionName == permissionName) ?? false;
