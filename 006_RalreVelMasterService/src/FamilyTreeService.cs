@@ -279,12 +279,17 @@ namespace RalreVel.Master.Service
             ftpEntity.ValidIndc = "N";
             InsertFamilyTreePermission(ftpEntity);
         }
+        private bool IsTreeManager(string treeId)
+        {
+            var ftpRepository = repository.GetRepository<IRepository<FamilyTreePermissionEntity>>();
+            return ftpRepository.DetachedEntities.Any(x => x.TreeId == treeId && x.UserName == service.UserId && x.ManagerIndc == "Y" && x.ValidIndc == "Y");
+        }
         [PermissionOperate("FamilyTree", Operate.Read)]
         [UnitOfWork]
         public void ApproveFamilyTreePermission(string treeId, string currentPersonId, string userName, string managerIndc)
         {
             var ftpRepository = repository.GetRepository<IRepository<FamilyTreePermissionEntity>>();
-            if (!ftpRepository.DetachedEntities.Any(x => x.TreeId == treeId && x.UserName == service.UserId && x.ManagerIndc == "Y" && x.ValidIndc == "Y"))
+            if (!IsTreeManager(treeId))
             {
                 throw new ValidatedException("您不是管理员");
             }
@@ -299,7 +304,7 @@ namespace RalreVel.Master.Service
         public void RejectFamilyTreePermission(string treeId, string currentPersonId, string userName)
         {
             var ftpRepository = repository.GetRepository<IRepository<FamilyTreePermissionEntity>>();
-            if (!ftpRepository.DetachedEntities.Any(x => x.TreeId == treeId && x.UserName == service.UserId && x.ManagerIndc == "Y" && x.ValidIndc == "Y"))
+            if (!IsTreeManager(treeId))
             {
                 throw new ValidatedException("您不是管理员");
             }
