@@ -222,7 +222,7 @@ namespace RalreVel.Master.Service
 			{
 				whereClause = SearchFilter.ComposeWhereClause(criteria.Filter);
 			}
-			if (criteria.UserIdIndc || criteria.Filter.Where(x => x.Column == "family_name").Count() == 0)
+			if (criteria.UserIdIndc || criteria.Filter == null || criteria.Filter.Where(x => x.Column == "family_name").Count() == 0)
 			{
 				whereClause += string.Format(" and {0} ='{1}' ", "created_by", service.UserId?.Replace("'", "''"));
 			}
@@ -934,7 +934,7 @@ namespace RalreVel.Master.Service
 			string extension = Path.GetExtension(file.Name.Replace(" ", "")).ToLower();
 			if (string.IsNullOrEmpty(extension))
 				extension = "ext";
-			string physicalPath = Path.Combine(folderName, extension.Replace(".", ""), "");
+			string physicalPath = Path.Combine(folderName ?? "", extension.Replace(".", ""), "");
 			string uploadDirectory = CombineInside(physicalfileDirectory, physicalPath);
 			if (!Directory.Exists(uploadDirectory))
 			{

@@ -147,6 +147,9 @@ public class DmsFileTests(ProgramFixture program)
         var (user, drive) = Member();
         Upload(user, "UploadFile", "face.png", Png(10, 10), 1, "FamilyPersonAvatar");
         Assert.True(File.Exists(Folder("BackupFileDirectory", "FamilyPersonAvatar", "png", "face-1-1.png")));
+        var loose = ProgramFixture.Name("loose");
+        Upload(user, "UploadFile", loose + ".txt", "no folder"u8.ToArray(), 1);
+        Assert.True(File.Exists(Folder("BackupFileDirectory", "txt", loose + "-1-1.txt")));
         Assert.Empty(Rows(drive));
     }
 

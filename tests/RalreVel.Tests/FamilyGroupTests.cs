@@ -142,6 +142,7 @@ public class FamilyGroupTests(ProgramFixture program)
         Assert.Equal(folders.Select(x => x.FolderName).Order(), found.Select(x => x.FolderName).Order());
 
         groups.DeleteFamilyFolderFavorite(folders[0].FolderName);
+        Assert.Equal(folders.Select(x => x.FolderLocalName).Order(), new DmsFileRequest(program.Request(user)).FindFamilyBySearchCriteria(new DmsFileSearchCriteria()).Families.Select(x => x.FolderLocalName).Order());
         Assert.Equal(new() { [folders[0].FolderLocalName] = "N", [folders[1].FolderLocalName] = "Y" }, Drive(user, folders[0].FamilyName, x => x.FavoriteIndc));
         Assert.Equal([folders[1].FolderName], groups.FamilyFolderFavoriteBySearchCriteria(new FamilyGroupManagerUserSearchCriteria()).Favorites.Select(x => x.FolderName));
         groups.DeleteFamilyFolderFavorites([new FamilyFolderFavoriteEntity { FolderName = folders[1].FolderName, UserName = user }]);
