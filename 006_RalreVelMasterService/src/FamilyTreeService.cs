@@ -253,9 +253,9 @@ namespace RalreVel.Master.Service
             if (data.CurrentPerson != null && data.CurrentPerson.FamilyTreeSpouseMaps != null && data.CurrentPerson.FamilyTreeSpouseMaps.Length != 0) data.CurrentPerson.FamilyTreeSpouseMaps.ToLookup(x => x.TreeId = tree.TreeId);
             if (data.CurrentPerson != null && data.CurrentPerson.FamilyTreeChildrenMaps != null && data.CurrentPerson.FamilyTreeChildrenMaps.Length != 0) data.CurrentPerson.FamilyTreeChildrenMaps.ToLookup(x => x.TreeId = tree.TreeId);
 
-            SaveSpouseMaps(currentPerson, data.CurrentPerson.FamilyTreeSpouseMaps);
+            if (data.CurrentPerson != null) SaveSpouseMaps(currentPerson, data.CurrentPerson.FamilyTreeSpouseMaps);
 
-            SaveSonMaps(currentPerson, data.CurrentPerson.FamilyTreeChildrenMaps);
+            if (data.CurrentPerson != null) SaveSonMaps(currentPerson, data.CurrentPerson.FamilyTreeChildrenMaps);
             return FindByCurrentPerson(tree.TreeId, currentPerson);
         }
 
@@ -446,9 +446,9 @@ namespace RalreVel.Master.Service
             if (data.CurrentPerson != null && data.CurrentPerson.FamilyTreeSpouseMaps != null && data.CurrentPerson.FamilyTreeSpouseMaps.Length != 0) data.CurrentPerson.FamilyTreeSpouseMaps.ToLookup(x => x.TreeId = tree.TreeId);
             if (data.CurrentPerson != null && data.CurrentPerson.FamilyTreeChildrenMaps != null && data.CurrentPerson.FamilyTreeChildrenMaps.Length != 0) data.CurrentPerson.FamilyTreeChildrenMaps.ToLookup(x => x.TreeId = tree.TreeId);
 
-            SaveSpouseMaps(data.CurrentPerson.FamilyPerson.PersonId, data.CurrentPerson.FamilyTreeSpouseMaps);
+            if (data.CurrentPerson != null) SaveSpouseMaps(currentPerson, data.CurrentPerson.FamilyTreeSpouseMaps);
 
-            SaveSonMaps(data.CurrentPerson.FamilyPerson.PersonId, data.CurrentPerson.FamilyTreeChildrenMaps);
+            if (data.CurrentPerson != null) SaveSonMaps(currentPerson, data.CurrentPerson.FamilyTreeChildrenMaps);
             return FindByCurrentPerson(data.FamilyTree.TreeId, currentPerson);
         }
 

@@ -66,6 +66,9 @@ public class FamilyPersonAndTreeTests(ProgramFixture program)
         Assert.Equal(["Grand", "Son", "Wife"], read.CurrentPerson.FamilyTreePersons.Select(x => x.GenealogyName).Order());
         Assert.All(new[] { ancestor, spouse, child }, x => Assert.True(persons.FindByKey(x).FamilyPerson.IsCanAmend));
         Assert.Equal(["Grand", "Son", "Wife"], trees.FindAllByTreeId(tree.FamilyTree.TreeId).CurrentPerson.FamilyTreePersons.Select(x => x.GenealogyName).Order());
+        var lone = Person(persons, "Lone");
+        var bare = trees.Insert(new FamilyTreeData { FamilyTree = new FamilyTreeDisplayData { TreeName = ProgramFixture.Name("Tree"), AncestorPersonId = lone, PublicIndc = "N" } });
+        Assert.Equal(("Lone", true), (bare.CurrentPerson.FamilyPerson.GenealogyName, bare.IsManager));
     }
 
     [Fact]
@@ -86,6 +89,9 @@ public class FamilyPersonAndTreeTests(ProgramFixture program)
         Assert.Equal("Grand", updated.CurrentPerson.FamilyPerson.GenealogyName);
         Assert.Equal([second], updated.CurrentPerson.FamilyTreeSpouseMaps.Select(x => x.SpouseId));
         Assert.Equal([child], updated.CurrentPerson.FamilyTreeChildrenMaps.Select(x => x.ChildrenId));
+        tree.FamilyTree.OrgTreeName = tree.FamilyTree.TreeName;
+        tree.CurrentPerson = new FamilyPersonData { FamilyTreeSpouseMaps = [new FamilyTreeSpouseMapViewEntity { SpouseId = spouse, Orderby = 1 }] };
+        Assert.Equal([spouse], trees.Update(tree).CurrentPerson.FamilyTreeSpouseMaps.Select(x => x.SpouseId));
         Assert.Equal([tree.FamilyTree.TreeId], trees.FindBySearchCriteria(new FamilyTreeSearchCriteria { Filter = [new FilterItem { Column = "tree_name", Value = tree.FamilyTree.TreeName }] }).Datas.Select(x => x.TreeId));
     }
 
