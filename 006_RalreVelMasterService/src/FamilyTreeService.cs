@@ -253,9 +253,12 @@ namespace RalreVel.Master.Service
             if (data.CurrentPerson != null && data.CurrentPerson.FamilyTreeSpouseMaps != null && data.CurrentPerson.FamilyTreeSpouseMaps.Length != 0) data.CurrentPerson.FamilyTreeSpouseMaps.ToLookup(x => x.TreeId = tree.TreeId);
             if (data.CurrentPerson != null && data.CurrentPerson.FamilyTreeChildrenMaps != null && data.CurrentPerson.FamilyTreeChildrenMaps.Length != 0) data.CurrentPerson.FamilyTreeChildrenMaps.ToLookup(x => x.TreeId = tree.TreeId);
 
-            if (data.CurrentPerson != null) SaveSpouseMaps(currentPerson, data.CurrentPerson.FamilyTreeSpouseMaps);
+            if (data.CurrentPerson != null)
+            {
+                SaveSpouseMaps(currentPerson, data.CurrentPerson.FamilyTreeSpouseMaps);
 
-            if (data.CurrentPerson != null) SaveSonMaps(currentPerson, data.CurrentPerson.FamilyTreeChildrenMaps);
+                SaveSonMaps(currentPerson, data.CurrentPerson.FamilyTreeChildrenMaps);
+            }
             return FindByCurrentPerson(tree.TreeId, currentPerson);
         }
 
@@ -446,9 +449,12 @@ namespace RalreVel.Master.Service
             if (data.CurrentPerson != null && data.CurrentPerson.FamilyTreeSpouseMaps != null && data.CurrentPerson.FamilyTreeSpouseMaps.Length != 0) data.CurrentPerson.FamilyTreeSpouseMaps.ToLookup(x => x.TreeId = tree.TreeId);
             if (data.CurrentPerson != null && data.CurrentPerson.FamilyTreeChildrenMaps != null && data.CurrentPerson.FamilyTreeChildrenMaps.Length != 0) data.CurrentPerson.FamilyTreeChildrenMaps.ToLookup(x => x.TreeId = tree.TreeId);
 
-            if (data.CurrentPerson != null) SaveSpouseMaps(currentPerson, data.CurrentPerson.FamilyTreeSpouseMaps);
+            if (data.CurrentPerson != null)
+            {
+                SaveSpouseMaps(currentPerson, data.CurrentPerson.FamilyTreeSpouseMaps);
 
-            if (data.CurrentPerson != null) SaveSonMaps(currentPerson, data.CurrentPerson.FamilyTreeChildrenMaps);
+                SaveSonMaps(currentPerson, data.CurrentPerson.FamilyTreeChildrenMaps);
+            }
             return FindByCurrentPerson(data.FamilyTree.TreeId, currentPerson);
         }
 
